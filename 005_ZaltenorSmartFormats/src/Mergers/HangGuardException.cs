@@ -1,0 +1,15 @@
+using System;
+
+namespace Zaltenor.SmartFormats.Mergers
+{
+    /// <summary>
+    /// Thrown by HangGuardTime.HangAssert once its time budget is spent; SaveMarkup catches it to
+    /// stop scanning.
+    /// </summary>
+    internal class HangGuardException : Exception
+    {
+        public HangGuardException()
+        {
+        }
+    }
+}

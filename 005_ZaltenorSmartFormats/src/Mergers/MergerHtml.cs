@@ -1,0 +1,504 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using mshtml;
+
+namespace Zaltenor.SmartFormats.Mergers
+{
+    /// <summary>
+    /// Joins two web pages into one UTF-8 page, each body wrapped in its own div with its styles
+    /// copied, and a line break between them.
+    /// </summary>
+    public class MergerHtml : Zaltenor.SmartFormats.Mergers.MergerBase
+    {
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
+        public static extern int GetShortPathName([MarshalAs(UnmanagedType.LPTStr)] string path, [MarshalAs(UnmanagedType.LPTStr)] StringBuilder shortPath, int shortPathLength);
+
+        private Dictionary<string, string> saved_preprocessor = new Dictionary<string, string>();
+
+        public MergerHtml()
+        {
+            this.Properties = Factory.DefaultProperties("html");
+        }
+
+        /// <summary>
+        /// Both documents are closed after writing; the result holds the markup of the combined
+        /// page.
+        /// </summary>
+        public override IConvData Merge(IConvData doc1, IConvData doc2)
+        {
+            IConvData convData = null;
+            IHTMLDocument2 doc = MergerHtml.Load(doc1);
+            IHTMLDocument2 htmlDoc2 = MergerHtml.Load(doc2);
+            MemoryStream memoryStream = new MemoryStream();
+            StreamWriter writer = new StreamWriter(memoryStream, Encoding.UTF8);
+            this.DoWork(doc, htmlDoc2, writer);
+            htmlDoc2.close();
+            doc.close();
+            htmlDoc2 = null;
+            doc = null;
+            return ConvData.CreateFromStream(memoryStream);
+        }
+
+        public static string LoadToString(string fileName)
+        {
+            string result = string.Empty;
+            StreamReader streamReader = null;
+            string validURLForFile = MergerHtml.GetValidURLForFile(fileName);
+            using (WebClient webClient = new WebClient())
+            {
+                streamReader = new StreamReader(webClient.OpenRead(validURLForFile));
+                using (streamReader)
+                {
+                    result = streamReader.ReadToEnd();
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Streams are read with encoding detected from a byte-order mark; otherwise the file path
+        /// is used.
+        /// </summary>
+        public static string LoadToString(IConvData data)
+        {
+            StreamReader streamReader = null;
+            if ((data.Status & ConvDataState.Stream) != 0)
+            {
+                streamReader = new StreamReader(data.Stream, true);
+            }
+            else
+            {
+                return MergerHtml.LoadToString(data.FileName);
+            }
+            string result = string.Empty;
+            using (streamReader)
+            {
+                result = streamReader.ReadToEnd();
+            }
+            return result;
+        }
+
+        public static IHTMLDocument2 Load(IConvData data)
+        {
+            IHTMLDocument2 iHTMLDocument = null;
+            string html = MergerHtml.LoadToString(data);
+            iHTMLDocument = MergerHtml.HtmlFromString(html);
+            return iHTMLDocument;
+        }
+
+        public static string GetValidURLForFile(string htmlFile)
+        {
+            StringBuilder stringBuilder = new StringBuilder(htmlFile.Length * 2);
+            MergerHtml.GetShortPathName(htmlFile, stringBuilder, stringBuilder.Capacity);
+            return "file://" + stringBuilder.ToString();
+        }
+
+        /// <summary>
+        /// Returns null when the charset the parser reports is not a known encoding.
+        /// </summary>
+        public static Encoding DetectHtmlStringEncoding(string html)
+        {
+            Encoding result = null;
+            IHTMLDocument2 ihtmldocument = new HTMLDocumentClass();
+            ihtmldocument.write(new object[]
+            {
+                html
+            });
+            if (ihtmldocument != null)
+            {
+                try
+                {
+                    result = Encoding.GetEncoding(ihtmldocument.charset);
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    ihtmldocument.close();
+                    ihtmldocument = null;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The first chunk decides the encoding: an FF FE mark means UTF-16, EF BB BF means UTF-8,
+        /// and anything else uses the system code page. The mark bytes are skipped. Any error
+        /// returns null.
+        /// </summary>
+        public static string HtmlStringFromFile(string filename)
+        {
+            try
+            {
+                StringBuilder stringBuilder = new StringBuilder();
+                byte[] array = new byte[8192];
+                string validURLForFile = MergerHtml.GetValidURLForFile(filename);
+                WebRequest webRequest = WebRequest.Create(validURLForFile);
+                WebResponse response = webRequest.GetResponse();
+                Stream responseStream = response.GetResponseStream();
+                int num = 0;
+                Encoding encoding = null;
+                do
+                {
+                    num = responseStream.Read(array, 0, array.Length);
+                    int num2 = 0;
+                    if (num != 0)
+                    {
+                        if (encoding == null)
+                        {
+                            if (num >= 2 && array[0] == 255 && array[1] == 254)
+                            {
+                                encoding = Encoding.Unicode;
+                                num2 = 2;
+                            }
+                            else if (num >= 3 && array[0] == 239 && array[1] == 187 && array[2] == 191)
+                            {
+                                encoding = Encoding.UTF8;
+                                num2 = 3;
+                            }
+                            else
+                            {
+                                encoding = Encoding.Default;
+                            }
+                        }
+                        stringBuilder.Append(encoding.GetString(array, num2, num - num2));
+                    }
+                }
+                while (num > 0);
+                return stringBuilder.ToString();
+            }
+            catch
+            {
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Removes conditional-comment blocks, first the "&lt;!--[ ... ]--&gt;" form and then
+        /// "&lt;![ ... ]&gt;".
+        /// </summary>
+        public static string HtmlStripVml(string html)
+        {
+            html = MergerHtml.SaveMarkup(html, "<!--[", "]-->");
+            html = MergerHtml.SaveMarkup(html, "<![", "]>");
+            return html;
+        }
+
+        /// <summary>
+        /// OBJECT elements are removed as well before the markup is parsed.
+        /// </summary>
+        internal static IHTMLDocument2 HtmlFromString(string html)
+        {
+            string begin = MergerHtml.HtmlStripVml(html);
+            begin = MergerHtml.SaveMarkup(begin, "<OBJECT", "</OBJECT>");
+            IHTMLDocument2 ihtmldocument = new HTMLDocumentClass();
+            ihtmldocument.write(new object[]
+            {
+                begin
+            });
+            return ihtmldocument;
+        }
+
+        /// <summary>
+        /// Deletes every span from begin to end, matching case-insensitively. Scanning stops after
+        /// 4 seconds and returns whatever has been removed so far.
+        /// </summary>
+        private static string SaveMarkup(string html, string begin, string end)
+        {
+            HangGuardTime hangGuardTime = new HangGuardTime(4f);
+            try
+            {
+                int num = 0;
+                do
+                {
+                    num = html.IndexOf(begin, num, StringComparison.InvariantCultureIgnoreCase);
+                    if (num != -1)
+                    {
+                        int num2 = num;
+                        // The search for end starts at the match itself, so for a begin like "<!["
+                        // an end of "]>" found later removes the whole block.
+                        num2 = html.IndexOf(end, num2, StringComparison.InvariantCultureIgnoreCase);
+                        if (num2 != -1)
+                        {
+                            html = html.Remove(num, num2 - num + end.Length);
+                        }
+                        else
+                        {
+                            num2 = num;
+                            // Without a full end marker, the end minus its last character is
+                            // tried, so "]>" becomes "]".
+                            string value = end.Remove(end.Length - 1);
+                            num2 = html.IndexOf(value, num2, StringComparison.InvariantCultureIgnoreCase);
+                            if (num2 != -1)
+                            {
+                                html = html.Remove(num, num2 - num + value.Length);
+                            }
+                            // Moving past this match keeps the loop from finding the same begin
+                            // again.
+                            num++;
+                        }
+                    }
+                    hangGuardTime.HangAssert();
+                }
+                while (num != -1);
+            }
+            catch (HangGuardException)
+            {
+            }
+            return html;
+        }
+
+        private string RestoreMarkup(string html)
+        {
+            foreach (KeyValuePair<string, string> keyValuePair in this.saved_preprocessor)
+            {
+                html = html.Replace(keyValuePair.Key, keyValuePair.Value);
+            }
+            return html;
+        }
+
+        /// <summary>
+        /// The page shell declares utf-8 to match the UTF-8 writer that receives the markup.
+        /// </summary>
+        protected void DoWork(IHTMLDocument2 doc1, IHTMLDocument2 doc2, StreamWriter writer)
+        {
+            IHTMLDocument2 ihtmldocument = new HTMLDocumentClass();
+            string str = string.Format("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"><meta name=\"Generator\" content=\"Zaltenor SmartFormats Lib\"><title>{0}</title></head><body></body></html>", this.Properties.GetPropertyValue("Title"));
+            ihtmldocument.write(new object[]
+            {
+                str
+            });
+            this.ProcessPage(ihtmldocument, doc1);
+            ((IHTMLDOMNode)ihtmldocument.body).appendChild((IHTMLDOMNode)ihtmldocument.createElement("BR"));
+            this.ProcessPage(ihtmldocument, doc2);
+            string value = ((HTMLDocumentClass)ihtmldocument).documentElement.outerHTML;
+            writer.Write(value);
+            writer.Flush();
+            ihtmldocument.close();
+            ihtmldocument = null;
+        }
+
+        /// <summary>
+        /// A GUID in "N" form gives a name made only of letters and digits, so it is valid as both
+        /// a class name and an id.
+        /// </summary>
+        private string GenNewClassName()
+        {
+            Guid guid = Guid.NewGuid();
+            return "HtmlMerger_" + guid.ToString("N");
+        }
+
+        /// <summary>
+        /// Only inline style sheets (no href) are searched, and selectors must match exactly with
+        /// case.
+        /// </summary>
+        private bool IsSelectorExists(string selector, IHTMLDocument2 doc)
+        {
+            bool result = false;
+            foreach (IHTMLStyleSheet ihtmlstyleSheet in doc.styleSheets)
+            {
+                if (ihtmlstyleSheet.href == null)
+                {
+                    int num = 0;
+                    for (num = 0; num < ihtmlstyleSheet.rules.length; num++)
+                    {
+                        HTMLStyleSheetRule htmlstyleSheetRule = ihtmlstyleSheet.rules.item(num);
+                        if (htmlstyleSheetRule.selectorText.Equals(selector))
+                        {
+                            result = true;
+                            return result;
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Walks the whole subtree and replaces the class on every element with the given tag.
+        /// </summary>
+        private void AddClassToTree(IHTMLElement target, string tag, string className)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (target.tagName.Equals(tag, StringComparison.InvariantCultureIgnoreCase))
+            {
+                target.className = className;
+            }
+            IHTMLDOMNode ihtmldomnode = target as IHTMLDOMNode;
+            for (IHTMLDOMNode ihtmldomnode2 = ihtmldomnode.firstChild; ihtmldomnode2 != null; ihtmldomnode2 = ihtmldomnode2.nextSibling)
+            {
+                IHTMLElement target2 = ihtmldomnode2 as IHTMLElement;
+                this.AddClassToTree(target2, tag, className);
+            }
+        }
+
+        private void RenameClassInTree(IHTMLElement target, string tag, string className, string newClassName)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (target.tagName.Equals(tag, StringComparison.InvariantCultureIgnoreCase) && target.className != null && target.className.Equals(className, StringComparison.InvariantCultureIgnoreCase))
+            {
+                target.className = newClassName;
+            }
+            IHTMLDOMNode ihtmldomnode = target as IHTMLDOMNode;
+            for (IHTMLDOMNode ihtmldomnode2 = ihtmldomnode.firstChild; ihtmldomnode2 != null; ihtmldomnode2 = ihtmldomnode2.nextSibling)
+            {
+                IHTMLElement target2 = ihtmldomnode2 as IHTMLElement;
+                this.RenameClassInTree(target2, tag, className, newClassName);
+            }
+        }
+
+        /// <summary>
+        /// Copies the style rules of doc1 into a new sheet of doc0 and renames classes so rules
+        /// from the two pages do not collide. Linked sheets are referenced again by their href.
+        /// </summary>
+        private void ProcessCSS(IHTMLDocument2 doc0, IHTMLDocument2 doc1, IHTMLElement target)
+        {
+            IHTMLStyleSheet ihtmlstyleSheet = doc0.createStyleSheet(string.Empty, -1);
+            foreach (IHTMLStyleSheet ihtmlstyleSheet2 in doc1.styleSheets)
+            {
+                if (ihtmlstyleSheet2.href != null)
+                {
+                    doc0.createStyleSheet(ihtmlstyleSheet2.href, -1);
+                }
+                int j = 0;
+                for (j = 0; j < ihtmlstyleSheet2.imports.length; j++)
+                {
+                    object index = j;
+                    ihtmlstyleSheet.addImport(ihtmlstyleSheet2.imports.item(ref index).ToString(), -1);
+                }
+                int i = 0;
+                for (i = 0; i < ihtmlstyleSheet2.rules.length; i++)
+                {
+                    HTMLStyleSheetRule htmlstyleSheetRule = ihtmlstyleSheet2.rules.item(i);
+                    string selectorText = htmlstyleSheetRule.selectorText;
+                    IHTMLRuleStyle style = htmlstyleSheetRule.style;
+                    string text = null;
+                    string text2 = null;
+                    // "p.note" splits into "p" and "note"; "#x" gives an empty tag and "x".
+                    string[] array = selectorText.Split(new char[]
+                    {
+                        '.',
+                        '#',
+                        ':'
+                    });
+                    if (array.Length > 1)
+                    {
+                        text = array[0];
+                        text2 = array[1];
+                    }
+                    else
+                    {
+                        text = array[0];
+                    }
+                    // A plain tag rule such as "p" would affect the other page too, so it is
+                    // scoped to a fresh class added to this page's elements.
+                    if (array.Length == 1 && !selectorText.StartsWith(".") && style != null && !string.IsNullOrEmpty(style.cssText))
+                    {
+                        string text3 = this.GenNewClassName();
+                        this.AddClassToTree(target, text, text3);
+                        string selector = text + "." + text3;
+                        ihtmlstyleSheet.addRule(selector, style.cssText, -1);
+                    }
+                    // When doc0 already has this selector, the rule is copied under a renamed
+                    // selector and the matching elements get the renamed class.
+                    if (this.IsSelectorExists(selectorText, doc0))
+                    {
+                        if (!string.IsNullOrEmpty(text2) && !string.IsNullOrEmpty(style.cssText) && text2 != "*")
+                        {
+                            string text4 = this.GenNewClassName();
+                            string text5 = selectorText + "_" + text4;
+                            text4 = text2 + "_" + text4;
+                            ihtmlstyleSheet.addRule(text5, style.cssText, -1);
+                            this.RenameClassInTree(target, text, text2, text4);
+                        }
+                    }
+                    else if (!string.IsNullOrEmpty(style.cssText))
+                    {
+                        ihtmlstyleSheet.addRule(selectorText, style.cssText, -1);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Does nothing when the page has no body or no body style.
+        /// </summary>
+        private void ProcessPage(IHTMLDocument2 doc0, IHTMLDocument2 doc1)
+        {
+            if (doc1 == null || doc1.body == null || doc1.body.style == null)
+            {
+                return;
+            }
+            IHTMLElement ihtmlelement = (IHTMLElement)doc0.createElement("div");
+            ihtmlelement.id = this.GenNewClassName();
+            object obj = doc1.body.style.cssText;
+            obj = doc1.body.getAttribute("className", 0);
+            if (obj != null)
+            {
+                // The body's class and bgcolor move onto the wrapper div, since the page's own
+                // body element is not kept.
+                ihtmlelement.setAttribute("className", obj, 0);
+            }
+            obj = doc1.body.getAttribute("bgcolor", 0);
+            if (obj != null)
+            {
+                ihtmlelement.style.backgroundColor = obj;
+            }
+            ((IHTMLDOMNode)doc0.body).appendChild((IHTMLDOMNode)ihtmlelement);
+            ihtmlelement.innerHTML = doc1.body.innerHTML;
+            // Styles are processed after the content is inserted so class changes reach the new
+            // elements.
+            this.ProcessCSS(doc0, doc1, ihtmlelement);
+            // Every element of the combined page is scanned each time, so the second call also
+            // visits the first page again.
+            for (int i = 0; i < doc0.all.length; i++)
+            {
+                try
+                {
+                    IHTMLElement ihtmlelement2 = doc0.all.item(i, i) as IHTMLElement;
+                    if (ihtmlelement2.tagName.ToUpper() == "IMG")
+                    {
+                        object attribute = ihtmlelement2.getAttribute("src", 0);
+                        if (attribute is string)
+                        {
+                            string text = attribute as string;
+                            if (text != null)
+                            {
+                                // Parsing from a string turns relative image paths into
+                                // "about:"-prefixed ones; removing the prefix gives back the
+                                // relative path.
+                                if (text.StartsWith("about:blank"))
+                                {
+                                    text = text.Replace("about:blank", string.Empty);
+                                    ihtmlelement2.setAttribute("src", text, 0);
+                                }
+                                else if (text.StartsWith("about:"))
+                                {
+                                    text = text.Replace("about:", string.Empty);
+                                    ihtmlelement2.setAttribute("src", text, 0);
+                                }
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        private static Regex charsetRegex = new Regex("charset=((\\w+)-?([0-9]+)?(-[0-9])?)(.*?)", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+    }
+}

@@ -1,0 +1,55 @@
+using System.IO;
+using System.Text;
+
+namespace Zaltenor.SmartFormats.Mergers
+{
+    /// <summary>
+    /// Concatenates two text files in the system code page, dropping empty lines and ending each
+    /// input with one empty line.
+    /// </summary>
+    internal class MergerTxt : Zaltenor.SmartFormats.Mergers.MergerBase
+    {
+        public override IConvData Merge(IConvData doc1, IConvData doc2)
+        {
+            IConvData convData = null;
+            MemoryStream memoryStream = new MemoryStream();
+            StreamWriter streamWriter = new StreamWriter(memoryStream, Encoding.Default);
+            IConvData[] array = new IConvData[]
+            {
+                doc1,
+                doc2
+            };
+            for (int i = 0; i < 2; i++)
+            {
+                IConvData convData2 = array[i];
+                StreamReader streamReader = null;
+                if ((convData2.Status & ConvDataState.Stream) != 0)
+                {
+                    streamReader = new StreamReader(convData2.Stream, Encoding.Default);
+                }
+                else
+                {
+                    streamReader = new StreamReader(convData2.FileName, Encoding.Default);
+                }
+                using (streamReader)
+                {
+                    string value;
+                    while ((value = streamReader.ReadLine()) != null)
+                    {
+                        // Blank lines inside the inputs are dropped, so the only blank lines in
+                        // the output are the separators.
+                        if (!string.IsNullOrEmpty(value))
+                        {
+                            streamWriter.WriteLine(value);
+                        }
+                    }
+                    streamReader.Close();
+                }
+                // This separator is written after each input, so the output also ends with an
+                // empty line.
+                streamWriter.WriteLine();
+            }
+            return ConvData.CreateFromStream(memoryStream);
+        }
+    }
+}

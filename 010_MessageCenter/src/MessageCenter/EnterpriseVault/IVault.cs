@@ -1,0 +1,11 @@
+using Redemption;
+namespace MessageCenter.EnterpriseVault
+{
+    public interface IVault
+    {
+        /// <summary>
+        /// Saves the given mail to the file path passed as tempfile, for later processing.
+        /// </summary>
+        void DownloadMessage(Redemption.RDOMail mail, string tempfile);
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace MessageCenter.Utils
+{
+    public class ComRegistration
+    {
+        private static Boolean findPath(ref String filename)
+        {
+            using (Log l = new Log("FindPath"))
+            {
+                Boolean result = false;
+                String folder, newPath;
+
+                String[] folders = { String.Empty,
+                                     Folders.GetCommonFolder(),
+                                     Folders.GetModulePath(Folders.AddinPath),
+                                     Environment.GetFolderPath(Environment.SpecialFolder.System)
+                };
+
+                foreach (String tmp in folders)
+                {
+                    folder = tmp;
+                    newPath = Path.Combine(folder, filename);
+
+                    l.Info("Checking for file: " + newPath);
+                    if (File.Exists(newPath))
+                    {
+                        filename = newPath;
+                        result = true;
+                        break;
+                    }
+                }
+
+                return result;
+            }
+        }
+
+        private static Boolean isFileMatchesGUID(ref String filename, Guid guid)
+        {
+            using (Log l = new Log("isFileMatchesGUID"))
+            {
+                Boolean result = false;
+                try
+                {
+                    l.Info("checking file \"" + filename + "\" against GUID " + guid.ToString());
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Activator.CreateInstance(Type.GetTypeFromCLSID(guid)));
+                    result = findPath(ref filename);
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    String strI = (result) ? "matches!" : "doesn't match.";
+                    l.Info(strI);
+                }
+
+                return result;
+            }
+        }
+
+        private static Boolean executeRegsvr32(String filename, Guid guid)
+        {
+            using (Log l = new Log("Regsvr32"))
+            {
+                l.Info("Start: registering \"" + filename + "\" with GUID " + guid.ToString());
+
+                if (!findPath(ref filename))
+                {
+                    l.Warning("File not found!");
+                    return false;
+                }
+
+                System.Diagnostics.Process regsrv32 = new System.Diagnostics.Process();
+                regsrv32.StartInfo.FileName = "regsvr32";
+                regsrv32.StartInfo.Arguments = "/s \"" + filename + "\" /silent";
+                regsrv32.Start();
+                regsrv32.WaitForExit();
+
+                l.Info("matches!");
+                return isFileMatchesGUID(ref filename, guid);
+            }
+        }
+
+        public static Boolean CheckAndRepair(String filename, String guid)
+        {
+            if (isFileMatchesGUID(ref filename, new Guid(guid))) return true;
+            else return executeRegsvr32(filename, new Guid(guid));
+        }
+    }
+}
