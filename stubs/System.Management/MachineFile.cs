@@ -1,6 +1,12 @@
 // Stand-in for the Windows management service (WMI): the "machine" is a JSON file whose path the
 // environment variable WMI_MACHINE_FILE gives. It maps each WMI class name to a list of instances,
 // each a set of named properties: { "Win32_PnPEntity": [ { "Name": "...", "PNPDeviceID": "..." } ] }.
+// Namespaces: class names are the keys whatever WMI namespace a class lives in (Win32_Processor in
+// root\cimv2, AntiVirusProduct in root\SecurityCenter2, MSFT_NetFirewallProfile in root\StandardCimv2,
+// ...), so a class name is unique in the file and the namespace of a scope or query does not select.
+// Computers: the file is the one computer; a query for any computer name is answered from it.
+// Dates are kept as WMI gives them, as CIM datetime text (yyyyMMddHHmmss.ffffff+UUU).
+// The same file answers PowerShell's Get-CimInstance and the other cmdlets of the modules in Modules/.
 using System;
 using System.Collections.Generic;
 using System.IO;

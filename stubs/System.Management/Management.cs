@@ -1,5 +1,5 @@
 // Stand-in for System.Management (WMI): only the members the project calls. Queries of the form
-// "SELECT * FROM <Class>" are answered from the machine file (see MachineFile.cs).
+// "SELECT * FROM <Class>" are answered from the machine file (see MachineFile.cs), in any scope.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +17,12 @@ namespace System.Management
             this.queryString = queryString;
         }
 
+        /// <summary>A query in a scope; the scope's namespace and computer do not select (MachineFile.cs).</summary>
+        public ManagementObjectSearcher(ManagementScope scope, ObjectQuery query)
+        {
+            this.queryString = query.QueryString;
+        }
+
         public ManagementObjectCollection Get()
         {
             Match match = SelectAll.Match(queryString);
@@ -25,6 +31,26 @@ namespace System.Management
             return new ManagementObjectCollection(MachineFile.Instances(match.Groups[1].Value)
                 .Select(properties => new ManagementObject(properties)).ToList());
         }
+    }
+
+    public class ManagementScope
+    {
+        public ManagementScope(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; }
+    }
+
+    public class ObjectQuery
+    {
+        public ObjectQuery(string queryString)
+        {
+            QueryString = queryString;
+        }
+
+        public string QueryString { get; }
     }
 
     public class ManagementObjectCollection : IEnumerable

@@ -1,0 +1,178 @@
+// Stand-in for the PowerShell engine (System.Management.Automation): this is how it runs scripts.
+// The scripts run, one after the other in a pipeline, in a pwsh process (PowerShell 7, found on PATH
+// or as the .NET global tool in ~/.dotnet/tools). Variables set with SetVariable cross over when they
+// are plain values (text, numbers, booleans, null); any other object becomes an object whose methods
+// (those the object's class declares) do nothing, so that a script may still call them. Each output
+// object comes back as a PSObject whose BaseObject is what the script wrote: arrays as object[],
+// numbers, text, booleans, dates; any other object as its JSON text. Non-terminating errors come back
+// as ErrorRecords; a terminating error throws a RuntimeException from Invoke.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Numerics;
+using System.Reflection;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace System.Management.Automation
+{
+    internal static class Pwsh
+    {
+        public static string FindExecutable()
+        {
+            foreach (string folder in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator))
+            {
+                string candidate = Path.Combine(folder.Length == 0 ? "." : folder, "pwsh");
+                if (File.Exists(candidate))
+                    return candidate;
+            }
+            string tool = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", ".dotnet", "tools", "pwsh");
+            if (File.Exists(tool))
+                return tool;
+            throw new RuntimeException("pwsh (PowerShell 7) was found neither on PATH nor in ~/.dotnet/tools.");
+        }
+
+        /// <summary>Runs the scripts as one pipeline with the variables set; fills output and errors.</summary>
+        public static void Run(IList<string> scripts, IDictionary<string, object> variables, ICollection<PSObject> output, ICollection<object> errors)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "pwsh-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var utf8 = new UTF8Encoding(true);
+                var pipeline = new List<string>();
+                for (int i = 0; i < scripts.Count; i++)
+                {
+                    string path = Path.Combine(folder, "script" + i + ".ps1");
+                    File.WriteAllText(path, scripts[i], utf8);
+                    pipeline.Add(". " + Quote(path));
+                }
+                string results = Path.Combine(folder, "results.txt");
+                string host = Path.Combine(folder, "host.ps1");
+                File.WriteAllText(host, HostScript(string.Join(" | ", pipeline), variables, results), utf8);
+
+                var info = new ProcessStartInfo(FindExecutable(), "-NoProfile -NonInteractive -File " + "\"" + host + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    RedirectStandardInput = true,
+                };
+                string hostErrors;
+                using (Process process = Process.Start(info))
+                {
+                    process.StandardInput.Close();
+                    var errorText = process.StandardError.ReadToEndAsync();
+                    process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                    hostErrors = errorText.Result;
+                }
+                if (!File.Exists(results))
+                    throw new RuntimeException("pwsh did not run the script: " + hostErrors.Trim());
+
+                foreach (string line in File.ReadAllLines(results, Encoding.UTF8))
+                {
+                    if (line.Length < 2)
+                        continue;
+                    JToken token = JToken.Parse(line.Substring(2));
+                    switch (line[0])
+                    {
+                        case 'O':
+                            object value = ToValue(token);
+                            output.Add(value == null ? null : new PSObject(value));
+                            break;
+                        case 'E':
+                            errors.Add(new PSObject(ToErrorRecord((JObject)token)));
+                            break;
+                        case 'T':
+                            ErrorRecord record = ToErrorRecord((JObject)token);
+                            throw new RuntimeException(record.Exception.Message);
+                    }
+                }
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        static string HostScript(string pipeline, IDictionary<string, object> variables, string results)
+        {
+            var text = new StringBuilder();
+            foreach (var pair in variables)
+                text.AppendLine(SetVariable(pair.Key, pair.Value));
+            text.AppendLine("$__results = [System.IO.StreamWriter]::new(" + Quote(results) + ", $false, [System.Text.UTF8Encoding]::new($false))");
+            text.AppendLine("function __Write($kind, $value) { $__results.WriteLine($kind + ' ' + (ConvertTo-Json -InputObject $value -Depth 32 -Compress -WarningAction SilentlyContinue)) }");
+            text.AppendLine("function __Error($e) { @{ Message = $e.Exception.Message; Category = $e.CategoryInfo.ToString(); ErrorId = $e.FullyQualifiedErrorId;");
+            text.AppendLine("    HasInvocation = $null -ne $e.InvocationInfo; Command = $(if ($e.InvocationInfo -and $e.InvocationInfo.MyCommand) { $e.InvocationInfo.MyCommand.Name } else { $null });");
+            text.AppendLine("    Position = $(if ($e.InvocationInfo) { $e.InvocationInfo.PositionMessage } else { '' }) } }");
+            text.AppendLine("try");
+            text.AppendLine("{");
+            text.AppendLine("    & { " + pipeline + " } 2>&1 | ForEach-Object { if ($_ -is [System.Management.Automation.ErrorRecord]) { __Write 'E' (__Error $_) } else { __Write 'O' $_ } }");
+            text.AppendLine("}");
+            text.AppendLine("catch { __Write 'T' (__Error $_) }");
+            text.AppendLine("finally { $__results.Close() }");
+            return text.ToString();
+        }
+
+        static string SetVariable(string name, object value)
+        {
+            string set = "Set-Variable -Name " + Quote(name) + " -Value ";
+            if (value == null)
+                return set + "$null";
+            if (value is bool)
+                return set + ((bool)value ? "$true" : "$false");
+            if (value is string || value is char)
+                return set + Quote(value.ToString());
+            if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint
+                || value is long || value is ulong || value is float || value is double || value is decimal)
+                return set + "([" + value.GetType().FullName + "]" + Quote(Convert.ToString(value, CultureInfo.InvariantCulture)) + ")";
+
+            // Not a plain value: an object with the same method names, each doing nothing.
+            var methods = value.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                .Where(m => !m.IsSpecialName).Select(m => m.Name).Distinct();
+            var text = new StringBuilder(set + "([pscustomobject]@{})");
+            foreach (string method in methods)
+                text.Append("; Add-Member -InputObject (Get-Variable -Name " + Quote(name) + " -ValueOnly) -MemberType ScriptMethod -Name " + Quote(method) + " -Value { }");
+            return text.ToString();
+        }
+
+        static string Quote(string text)
+        {
+            return "'" + Language.CodeGeneration.EscapeSingleQuotedStringContent(text) + "'";
+        }
+
+        static object ToValue(JToken token)
+        {
+            switch (token.Type)
+            {
+                case JTokenType.Array:
+                    return token.Select(ToValue).ToArray();
+                case JTokenType.Object:
+                    return token.ToString(Newtonsoft.Json.Formatting.None);
+                case JTokenType.Null:
+                    return null;
+                default:
+                    object value = ((JValue)token).Value;
+                    if (value is BigInteger && (BigInteger)value >= 0 && (BigInteger)value <= ulong.MaxValue)
+                        return (ulong)(BigInteger)value;
+                    return value;
+            }
+        }
+
+        static ErrorRecord ToErrorRecord(JObject error)
+        {
+            InvocationInfo invocation = null;
+            if ((bool)error["HasInvocation"])
+            {
+                string command = (string)error["Command"];
+                invocation = new InvocationInfo(command == null ? null : new CommandInfo(command), (string)error["Position"]);
+            }
+            return new ErrorRecord(new RuntimeException((string)error["Message"]), (string)error["ErrorId"],
+                new ErrorCategoryInfo((string)error["Category"]), invocation);
+        }
+    }
+}
