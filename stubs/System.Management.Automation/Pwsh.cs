@@ -1,11 +1,11 @@
 // Stand-in for the PowerShell engine (System.Management.Automation): this is how it runs scripts.
-// The scripts run, one after the other in a pipeline, in a pwsh process (PowerShell 7, found on PATH
-// or as the .NET global tool in ~/.dotnet/tools). Variables set with SetVariable cross over when they
-// are plain values (text, numbers, booleans, null); any other object becomes an object whose methods
-// (those the object's class declares) do nothing, so that a script may still call them. Each output
-// object comes back as a PSObject whose BaseObject is what the script wrote: arrays as object[],
-// numbers, text, booleans, dates; any other object as its JSON text. Non-terminating errors come back
-// as ErrorRecords; a terminating error throws a RuntimeException from Invoke.
+// The scripts run as one pipeline in a runspace of their own inside a pwsh process (PowerShell 7,
+// found on PATH or as the .NET global tool in ~/.dotnet/tools). Variables set with SetVariable cross
+// over when they are plain values (text, numbers, booleans, null); any other object becomes an object
+// whose methods (those the object's class declares) do nothing, so that a script may still call them.
+// Each output object comes back as a PSObject whose BaseObject is what the script wrote: arrays as
+// object[], numbers, text, booleans, dates; any other object as its JSON text. Non-terminating errors
+// come back as ErrorRecords; a terminating error throws a RuntimeException from Invoke.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -43,16 +43,15 @@ namespace System.Management.Automation
             try
             {
                 var utf8 = new UTF8Encoding(true);
-                var pipeline = new List<string>();
+                var files = new List<string>();
                 for (int i = 0; i < scripts.Count; i++)
                 {
-                    string path = Path.Combine(folder, "script" + i + ".ps1");
-                    File.WriteAllText(path, scripts[i], utf8);
-                    pipeline.Add(". " + Quote(path));
+                    files.Add(Path.Combine(folder, "script" + i + ".ps1"));
+                    File.WriteAllText(files[i], scripts[i], utf8);
                 }
                 string results = Path.Combine(folder, "results.txt");
                 string host = Path.Combine(folder, "host.ps1");
-                File.WriteAllText(host, HostScript(string.Join(" | ", pipeline), variables, results), utf8);
+                File.WriteAllText(host, HostScript(files, variables, results), utf8);
 
                 var info = new ProcessStartInfo(FindExecutable(), "-NoProfile -NonInteractive -File " + "\"" + host + "\"")
                 {
@@ -99,22 +98,41 @@ namespace System.Management.Automation
             }
         }
 
-        static string HostScript(string pipeline, IDictionary<string, object> variables, string results)
+        // The host script runs the scripts the way a hosting program does: in a runspace of their own
+        // (so a runtime error ends only its statement, and only throw ends the run), the variables set
+        // there first, then the scripts as one pipeline; it writes each output object, error record or
+        // terminating error as a line "O|E|T <json>" to the results file.
+        static string HostScript(IList<string> scripts, IDictionary<string, object> variables, string results)
         {
             var text = new StringBuilder();
-            foreach (var pair in variables)
-                text.AppendLine(SetVariable(pair.Key, pair.Value));
             text.AppendLine("$__results = [System.IO.StreamWriter]::new(" + Quote(results) + ", $false, [System.Text.UTF8Encoding]::new($false))");
             text.AppendLine("function __Write($kind, $value) { $__results.WriteLine($kind + ' ' + (ConvertTo-Json -InputObject $value -Depth 32 -Compress -WarningAction SilentlyContinue)) }");
             text.AppendLine("function __Error($e) { @{ Message = $e.Exception.Message; Category = $e.CategoryInfo.ToString(); ErrorId = $e.FullyQualifiedErrorId;");
             text.AppendLine("    HasInvocation = $null -ne $e.InvocationInfo; Command = $(if ($e.InvocationInfo -and $e.InvocationInfo.MyCommand) { $e.InvocationInfo.MyCommand.Name } else { $null });");
             text.AppendLine("    Position = $(if ($e.InvocationInfo) { $e.InvocationInfo.PositionMessage } else { '' }) } }");
+            text.AppendLine("$__runspace = [runspacefactory]::CreateRunspace([initialsessionstate]::CreateDefault())");
+            text.AppendLine("$__runspace.Open()");
+            text.AppendLine("$__variables = [powershell]::Create()");
+            text.AppendLine("$__variables.Runspace = $__runspace");
+            text.AppendLine("$null = $__variables.AddScript(@'");
+            foreach (var pair in variables)
+                text.AppendLine(SetVariable(pair.Key, pair.Value));
+            text.AppendLine("'@).Invoke()");
+            text.AppendLine("$__shell = [powershell]::Create()");
+            text.AppendLine("$__shell.Runspace = $__runspace");
+            foreach (string script in scripts)
+                text.AppendLine("$null = $__shell.AddScript([System.IO.File]::ReadAllText(" + Quote(script) + "))");
             text.AppendLine("try");
             text.AppendLine("{");
-            text.AppendLine("    & { " + pipeline + " } 2>&1 | ForEach-Object { if ($_ -is [System.Management.Automation.ErrorRecord]) { __Write 'E' (__Error $_) } else { __Write 'O' $_ } }");
+            text.AppendLine("    foreach ($__output in $__shell.Invoke()) { __Write 'O' $__output }");
+            text.AppendLine("    foreach ($__error in $__shell.Streams.Error) { __Write 'E' (__Error $__error) }");
             text.AppendLine("}");
-            text.AppendLine("catch { __Write 'T' (__Error $_) }");
-            text.AppendLine("finally { $__results.Close() }");
+            text.AppendLine("catch");
+            text.AppendLine("{");
+            text.AppendLine("    $__inner = $_.Exception.InnerException");
+            text.AppendLine("    if ($__inner -and $__inner.ErrorRecord) { __Write 'T' (__Error $__inner.ErrorRecord) } else { __Write 'T' (__Error $_) }");
+            text.AppendLine("}");
+            text.AppendLine("finally { $__results.Close(); $__shell.Dispose(); $__runspace.Dispose() }");
             return text.ToString();
         }
 
