@@ -21,6 +21,14 @@ namespace DevExpress.XtraEditors.Repository
         public void EndInit()
         {
         }
+
+        /// <summary>Raised when a setting changes, so the editors made from this item apply it.</summary>
+        public event System.EventHandler PropertiesChanged;
+
+        protected void OnPropertiesChanged()
+        {
+            PropertiesChanged?.Invoke(this, System.EventArgs.Empty);
+        }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -28,6 +36,29 @@ namespace DevExpress.XtraEditors.Repository
         public override Control CreateEditor()
         {
             return new TextBox();
+        }
+
+        private DevExpress.XtraEditors.Mask.MaskProperties _mask;
+        private char _passwordChar;
+
+        public DevExpress.XtraEditors.Mask.MaskProperties Mask
+        {
+            get
+            {
+                if (_mask == null)
+                {
+                    _mask = new DevExpress.XtraEditors.Mask.MaskProperties();
+                    _mask.Changed += (sender, e) => OnPropertiesChanged();
+                }
+                return _mask;
+            }
+        }
+
+        /// <summary>Shown in place of each typed character; '\0' shows the text.</summary>
+        public char PasswordChar
+        {
+            get { return _passwordChar; }
+            set { _passwordChar = value; OnPropertiesChanged(); }
         }
     }
 }
