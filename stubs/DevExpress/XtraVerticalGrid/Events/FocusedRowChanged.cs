@@ -1,0 +1,23 @@
+// Stand-in for DevExpress.XtraVerticalGrid.Events (DevExpress WinForms): the event raised when
+// another row of a vertical grid gets the focus.
+using System;
+using DevExpress.XtraVerticalGrid.Rows;
+
+namespace DevExpress.XtraVerticalGrid.Events
+{
+    public class FocusedRowChangedEventArgs : EventArgs
+    {
+        public FocusedRowChangedEventArgs(BaseRow row, BaseRow oldRow)
+        {
+            Row = row;
+            OldRow = oldRow;
+        }
+
+        /// <summary>The row that has the focus now; null when no row has it.</summary>
+        public BaseRow Row { get; }
+
+        public BaseRow OldRow { get; }
+    }
+
+    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+}
