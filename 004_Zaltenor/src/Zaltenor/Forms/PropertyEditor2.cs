@@ -111,11 +111,11 @@ namespace Zaltenor.Forms
 							row.Properties.Value = false;
 						}
 						break;
-					case Property.ValueType.SER_FILE:
-					// LOAD_FILE rows get a folder picker and SER_FILE rows a save-file picker.
-					case Property.ValueType.LOAD_FILE:
+					case Property.ValueType.SaveFile:
+					// Folder rows get a folder picker and SaveFile rows a save-file picker.
+					case Property.ValueType.Folder:
 						RepositoryItemButtonEdit buttonEdit = new RepositoryItemButtonEdit();
-						if (Property.ValueType.LOAD_FILE == element.Value.Type)
+						if (Property.ValueType.Folder == element.Value.Type)
 						{
 							AddFoldernameClick(buttonEdit);
 						}

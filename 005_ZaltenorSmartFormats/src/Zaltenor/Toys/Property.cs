@@ -407,7 +407,7 @@ namespace Zaltenor.Toys
         /// <summary>
         /// The valid values of the property.
         /// </summary>
-        public enum ValueType { String, Enum, Custom, Bool, Int, Float, SaveFile, OpenFile, Folder, Array };
+        public enum ValueType { String, Enum, Custom, Bool, Int, Float, SaveFile, OpenFile, Folder, Array, ReadOnly };
         #endregion
     }
 }

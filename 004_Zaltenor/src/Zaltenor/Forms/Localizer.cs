@@ -1,0 +1,23 @@
+namespace Zaltenor.Forms
+{
+    /// <summary>
+    /// Texts of the library's forms and controls.
+    /// </summary>
+    public static class Localizer
+    {
+        public static string WaitCaption
+        {
+            get { return "Please wait"; }
+        }
+
+        public static string WaitText
+        {
+            get { return "Please wait while the work is done..."; }
+        }
+
+        public static string WaitForFolderTreeNodeExpanding
+        {
+            get { return "Loading..."; }
+        }
+    }
+}
