@@ -25,8 +25,13 @@ namespace DevExpress.XtraEditors
         {
             Properties = properties;
             SetStyle(ControlStyles.Selectable, false);
-            // Docking runs from the last added control back, so the buttons go in first and the
-            // text field, added last, fills what is left.
+            // Docking runs from the last added control back, so the text field goes in first and
+            // fills what the buttons, added after it, leave.
+            _text.Dock = DockStyle.Fill;
+            _text.TextChanged += OnTextBoxChanged;
+            _text.Enter += (sender, e) => HideNullText();
+            _text.Leave += (sender, e) => ShowNullText();
+            Controls.Add(_text);
             foreach (EditorButton editorButton in properties.Buttons)
             {
                 EditorButton pressed = editorButton;
@@ -34,15 +39,11 @@ namespace DevExpress.XtraEditors
                 button.Text = editorButton.Caption;
                 button.Dock = DockStyle.Right;
                 button.Width = 24;
+                button.Padding = Padding.Empty;
                 button.TabStop = false;
                 button.Click += (sender, e) => Properties.RaiseButtonClick(this, new ButtonPressedEventArgs(pressed));
                 Controls.Add(button);
             }
-            _text.Dock = DockStyle.Fill;
-            _text.TextChanged += OnTextBoxChanged;
-            _text.Enter += (sender, e) => HideNullText();
-            _text.Leave += (sender, e) => ShowNullText();
-            Controls.Add(_text);
             Height = _text.PreferredHeight;
             Properties.PropertiesChanged += (sender, e) => ShowNullText();
             ShowNullText();

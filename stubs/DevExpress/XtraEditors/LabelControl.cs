@@ -26,6 +26,8 @@ namespace DevExpress.XtraEditors
             Appearance = new AppearanceObject();
             Appearance.Changed += (sender, e) => ApplyAppearance();
             AutoSize = true;
+            // Like the labels it stands in for, it shows what lies under it around its text.
+            BackColor = Color.Transparent;
         }
 
         public AppearanceObject Appearance { get; }
