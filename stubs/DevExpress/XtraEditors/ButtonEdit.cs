@@ -35,11 +35,9 @@ namespace DevExpress.XtraEditors
             foreach (EditorButton editorButton in properties.Buttons)
             {
                 EditorButton pressed = editorButton;
-                Button button = new Button();
-                button.Text = editorButton.Caption;
+                Button button = new CaptionButton(editorButton.Caption);
                 button.Dock = DockStyle.Right;
                 button.Width = 24;
-                button.Padding = Padding.Empty;
                 button.TabStop = false;
                 button.Click += (sender, e) => Properties.RaiseButtonClick(this, new ButtonPressedEventArgs(pressed));
                 Controls.Add(button);
@@ -92,6 +90,28 @@ namespace DevExpress.XtraEditors
                 _editValue = _text.Text;
                 EditValueChanged?.Invoke(this, EventArgs.Empty);
                 OnTextChanged(EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// A button that draws its caption itself: in a field's height the WinForms button of
+        /// Mono leaves its text out.
+        /// </summary>
+        private class CaptionButton : Button
+        {
+            private readonly string _caption;
+
+            public CaptionButton(string caption)
+            {
+                _caption = caption;
+                AccessibleName = caption;
+            }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                base.OnPaint(e);
+                TextRenderer.DrawText(e.Graphics, _caption, Font, ClientRectangle, ForeColor,
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
             }
         }
 
