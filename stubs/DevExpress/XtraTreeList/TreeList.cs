@@ -734,7 +734,8 @@ namespace DevExpress.XtraTreeList
 
         private void _AfterRemove(bool focusLost, TreeListNode newFocus)
         {
-            if (focusLost)
+            // The tree view may already have moved its selection (and so the focus) to another node.
+            if (focusLost && !_IsLive(_focused))
             {
                 _focused = null;
                 FocusedNode = _IsLive(newFocus) ? newFocus : null;
