@@ -702,6 +702,12 @@ namespace DevExpress.XtraTreeList
 
         // --- Helpers ---
 
+        /// <summary>Whether the node belongs to this tree and has not been deleted.</summary>
+        internal bool Contains(TreeListNode node)
+        {
+            return _IsLive(node);
+        }
+
         private TreeListNode _NodeOf(TreeNode treeNode)
         {
             TreeListNode node = treeNode == null ? null : treeNode.Tag as TreeListNode;

@@ -34,7 +34,7 @@ namespace DevExpress.XtraTreeList
 
         public void Add(TreeListNode node)
         {
-            if (node != null && node.TreeList == _tree && !_nodes.Contains(node))
+            if (_tree.Contains(node) && !_nodes.Contains(node))
             {
                 _nodes.Add(node);
                 _tree.PaintSelected(node, true);
