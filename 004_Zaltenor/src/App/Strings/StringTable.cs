@@ -89,5 +89,62 @@ namespace App.Strings
         public static string GetString241() { return "gridControl1"; }
         public static string GetString242() { return "gridView1"; }
         public static string GetString243() { return "PropertyEditor"; }
+
+        // FolderTreeControl, FolderTreeControlAsync: path separator; the desktop's special path
+        public static string GetString11() { return System.IO.Path.DirectorySeparatorChar.ToString(); }
+        public static string GetString12() { return "DESKTOP"; }
+
+        // MailPreview: class ids of the mail library and broker, text after an open error
+        public static string GetString61() { return "00000000-0000-0000-0000-000000000000"; }
+        public static string GetString63() { return "00000000-0000-0000-0000-000000000000"; }
+        public static string GetString65() { return ""; }
+
+        // FolderTreeControl: extensions of mail files shown in the mail preview
+        public static string GetString68() { return ".msg"; }
+        public static string GetString181() { return ".eml"; }
+
+        // ExplorerFolderTreeControl: names of the main menu and status bar
+        public static string GetString120() { return "Main menu"; }
+        public static string GetString121() { return "Status bar"; }
+
+        // FolderTreeControlBase: log texts around PrepareUnboundNodes
+        public static string GetString125() { return "PrepareUnboundNodes: start"; }
+        public static string GetString126() { return "PrepareUnboundNodes: end"; }
+
+        // TreeControl: names of the tree, its column (and field) and editor, and the control
+        public static string GetString133() { return "treeNodes"; }
+        public static string GetString134() { return "Name"; }
+        public static string GetString135() { return "repositoryItemTextEdit1"; }
+        public static string GetString136() { return "TreeControl"; }
+
+        // FolderTreeControl: log texts of ReloadTreeNode and SelectPath
+        public static string GetString171() { return "ReloadTreeNode: start"; }
+        public static string GetString172() { return "ReloadTreeNode: item read"; }
+        public static string GetString173() { return "ReloadTreeNode: folder item"; }
+        public static string GetString174() { return "ReloadTreeNode: updating the shell item"; }
+        public static string GetString175() { return "ReloadTreeNode: reloading the tree"; }
+        public static string GetString176() { return "ReloadTreeNode: tree reloaded"; }
+        public static string GetString177() { return "ReloadTreeNode: end"; }
+        public static string GetString192() { return "SelectPath: end"; }
+
+        // FolderTreeControlAsync: log texts (187, 188, 200, 201 are formats)
+        public static string GetString178() { return "Select node: "; }
+        public static string GetString179() { return "Selected node: "; }
+        public static string GetString180() { return "Node path: "; }
+        public static string GetString187() { return "Expand result: {0}"; }
+        public static string GetString188() { return "Expanded: {0}"; }
+        public static string GetString189() { return "Sub-folders appended"; }
+        public static string GetString197() { return "Path to expand: "; }
+        public static string GetString198() { return "(none)"; }
+        public static string GetString199() { return "Stopping the expand threads"; }
+        public static string GetString200() { return "Thread {0} could not be stopped: {1}"; }
+        public static string GetString201() { return "Stopping the threads failed: {0}"; }
+        public static string GetString202() { return "Done"; }
+        public static string GetString203() { return "Expanding node"; }
+        public static string GetString204() { return "Tree update locked"; }
+        public static string GetString205() { return "Expand thread started: "; }
+        public static string GetString206() { return "Expanding folder: "; }
+        public static string GetString207() { return "Handing the result to the UI thread"; }
+        public static string GetString208() { return "Expand failed: "; }
     }
 }

@@ -6,7 +6,6 @@ namespace Zaltenor.Forms
     using DevExpress.XtraTreeList;
     using DevExpress.XtraTreeList.Nodes;
     using Zaltenor.Toys;
-    using Zaltenor.Toys.Data.Abstract;
     using FolderTree.Shell;
     using log4net;
     using ShellDll;

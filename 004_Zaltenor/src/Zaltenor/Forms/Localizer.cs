@@ -19,5 +19,20 @@ namespace Zaltenor.Forms
         {
             get { return "Loading..."; }
         }
+
+        public static string CtrlFolderTree_RefreshTree
+        {
+            get { return "&Refresh"; }
+        }
+
+        public static string CtrlFolderTree_OpenInExplorer
+        {
+            get { return "&Open in file manager"; }
+        }
+
+        public static string CtrlFolderTree_FolderProperties
+        {
+            get { return "&Properties"; }
+        }
     }
 }
