@@ -298,7 +298,7 @@ namespace Zaltenor.Forms
                     this.CurrentTreeControl.TreeList.FocusedNode = result;
                 }
                 if (!isUpdateLocked)
-                    this.CurrentTreeControl.TreeList.EndUpdate();
+                    this.CurrentTreeControl.EndUpdate();
             }
             if (result == null)
             {

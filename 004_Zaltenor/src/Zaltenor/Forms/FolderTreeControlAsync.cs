@@ -255,7 +255,7 @@ namespace Zaltenor.Forms {
 					_CurrentTreeControl.TreeList.FocusedNode = node;
 				}
 				if (bLockUpdate) {
-					_CurrentTreeControl.TreeList.EndUpdate();
+					_CurrentTreeControl.EndUpdate();
 				}
 			}
 			if (node == null) {
