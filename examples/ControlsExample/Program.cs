@@ -28,6 +28,7 @@ namespace ControlsExample
             }
             Application.EnableVisualStyles();
             MainForm form = new MainForm();
+            TreeTabs.Add(form);
             Context.MainForm = form;
             if (tab != null)
             {
