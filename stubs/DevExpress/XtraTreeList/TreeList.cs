@@ -679,20 +679,35 @@ namespace DevExpress.XtraTreeList
             HiddenEditor?.Invoke(this, EventArgs.Empty);
         }
 
+        private Keys _keyClosingEditor = Keys.None;
+
         private void _OnEditorKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;
+                _keyClosingEditor = e.KeyCode;
                 CloseEditor();
             }
             else if (e.KeyCode == Keys.Escape)
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;
+                _keyClosingEditor = e.KeyCode;
                 HideEditor();
             }
+        }
+
+        /// <summary>The release of the key that closed the editor belongs to the editor, not to the tree.</summary>
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            if (e.KeyCode == _keyClosingEditor)
+            {
+                _keyClosingEditor = Keys.None;
+                return;
+            }
+            base.OnKeyUp(e);
         }
 
         private void _OnEditorLeave(object sender, EventArgs e)
