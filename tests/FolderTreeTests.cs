@@ -132,6 +132,12 @@ namespace Tests
 
                 Assert.Equal(Path.Combine(_folder, "beta"), selected.Last());
                 Assert.Equal(Path.Combine(_folder, "beta"), tree.SelectedPath);
+
+                string alpha = Path.Combine(_folder, "alpha");
+                tree.SelectedPath = alpha;
+
+                Assert.True(PumpUntil(() => selected.Last() == alpha), "SelectedPath focuses the folder");
+                Assert.False(tree.Tree.IsUpdateLocked, "the update lock SelectedPath took is released");
             }
         }
 
