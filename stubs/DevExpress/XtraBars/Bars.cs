@@ -272,9 +272,9 @@ namespace DevExpress.XtraBars
 
         public BarManager()
         {
-            Bars = new BarCollection(this);
-            DockControls = new BarDockControls(this);
-            Items = new BarItems(this);
+            Bars = new ManagedCollection<Bar>((bar, index) => { bar.Manager = this; LayoutBars(); });
+            DockControls = new ManagedCollection<BarDockControl>(OnDockControlAdded);
+            Items = new ManagedCollection<BarItem>((item, index) => item.Manager = this);
         }
 
         public BarManager(IContainer container)
@@ -286,12 +286,12 @@ namespace DevExpress.XtraBars
             }
         }
 
-        public BarCollection Bars { get; }
+        public ManagedCollection<Bar> Bars { get; }
 
         /// <summary>The dock controls; added without a side, they take top, bottom, left and right in turn.</summary>
-        public BarDockControls DockControls { get; }
+        public ManagedCollection<BarDockControl> DockControls { get; }
 
-        public BarItems Items { get; }
+        public ManagedCollection<BarItem> Items { get; }
 
         /// <summary>The control whose sides the bars dock to.</summary>
         public Control Form { get; set; }
@@ -345,126 +345,34 @@ namespace DevExpress.XtraBars
             LayoutBars();
         }
 
-        public class BarCollection : IEnumerable<Bar>
+        /// <summary>A list of the manager's bars, dock controls or items; each one added is handed to the manager.</summary>
+        public class ManagedCollection<T> : IEnumerable<T>
         {
-            private readonly List<Bar> _bars = new List<Bar>();
-            private readonly BarManager _manager;
+            private readonly List<T> _list = new List<T>();
+            private readonly Action<T, int> _added;
 
-            internal BarCollection(BarManager manager)
+            internal ManagedCollection(Action<T, int> added)
             {
-                _manager = manager;
+                _added = added;
             }
 
-            public int Count
+            public void Add(T value)
             {
-                get { return _bars.Count; }
+                _list.Add(value);
+                _added(value, _list.Count - 1);
             }
 
-            public Bar this[int index]
+            public void AddRange(T[] values)
             {
-                get { return _bars[index]; }
-            }
-
-            public void Add(Bar bar)
-            {
-                bar.Manager = _manager;
-                _bars.Add(bar);
-                _manager.LayoutBars();
-            }
-
-            public void AddRange(Bar[] bars)
-            {
-                foreach (Bar bar in bars)
+                foreach (T value in values)
                 {
-                    Add(bar);
+                    Add(value);
                 }
             }
 
-            public IEnumerator<Bar> GetEnumerator()
+            public IEnumerator<T> GetEnumerator()
             {
-                return _bars.GetEnumerator();
-            }
-
-            IEnumerator IEnumerable.GetEnumerator()
-            {
-                return GetEnumerator();
-            }
-        }
-
-        public class BarDockControls : IEnumerable<BarDockControl>
-        {
-            private readonly List<BarDockControl> _docks = new List<BarDockControl>();
-            private readonly BarManager _manager;
-
-            internal BarDockControls(BarManager manager)
-            {
-                _manager = manager;
-            }
-
-            public int Count
-            {
-                get { return _docks.Count; }
-            }
-
-            public BarDockControl this[int index]
-            {
-                get { return _docks[index]; }
-            }
-
-            public void Add(BarDockControl dock)
-            {
-                _docks.Add(dock);
-                _manager.OnDockControlAdded(dock, _docks.Count - 1);
-            }
-
-            public IEnumerator<BarDockControl> GetEnumerator()
-            {
-                return _docks.GetEnumerator();
-            }
-
-            IEnumerator IEnumerable.GetEnumerator()
-            {
-                return GetEnumerator();
-            }
-        }
-
-        public class BarItems : IEnumerable<BarItem>
-        {
-            private readonly List<BarItem> _items = new List<BarItem>();
-            private readonly BarManager _manager;
-
-            internal BarItems(BarManager manager)
-            {
-                _manager = manager;
-            }
-
-            public int Count
-            {
-                get { return _items.Count; }
-            }
-
-            public BarItem this[int index]
-            {
-                get { return _items[index]; }
-            }
-
-            public void Add(BarItem item)
-            {
-                item.Manager = _manager;
-                _items.Add(item);
-            }
-
-            public void AddRange(BarItem[] items)
-            {
-                foreach (BarItem item in items)
-                {
-                    Add(item);
-                }
-            }
-
-            public IEnumerator<BarItem> GetEnumerator()
-            {
-                return _items.GetEnumerator();
+                return _list.GetEnumerator();
             }
 
             IEnumerator IEnumerable.GetEnumerator()
