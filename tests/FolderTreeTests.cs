@@ -257,13 +257,13 @@ namespace Tests
                 TreeListNode root = AppendRoot(tree);
                 TreeListNode alpha = root.Nodes[0];
                 TreeListNode beta = root.Nodes[1];
-                alpha.Expanded = true;
-                tree.TreeList.FocusedNode = beta;
-                beta.Selected = true;
-
+                tree.TreeList.FocusedNode = alpha;
+                Key(tree.TreeList, "OnKeyDown", Keys.Down);
                 Key(tree.TreeList, "OnKeyUp", Keys.Delete);
 
+                // The arrow key moved the focus to beta and selected it.
                 Assert.Equal(new[] { beta }, deletes.Single());
+                alpha.Expanded = true;
 
                 // alpha/one lies inside the selected alpha, so only alpha stands for it.
                 alpha.Selected = true;

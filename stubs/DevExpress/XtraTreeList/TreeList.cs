@@ -28,6 +28,7 @@ namespace DevExpress.XtraTreeList
         private ImageList _shownImages;
         private TreeListNode _focused;
         private bool _expandingByCode;
+        private bool _movingByKey;
         private Control _editor;
         private TreeListNode _editedNode;
         private TreeListColumn _editedColumn;
@@ -306,7 +307,22 @@ namespace DevExpress.XtraTreeList
             TreeListNode node = _NodeOf(e.Node);
             if (node != _focused)
             {
-                _ChangeFocus(node, e.Action);
+                _ChangeFocus(node, _movingByKey ? TreeViewAction.ByKeyboard : e.Action);
+            }
+        }
+
+        // Mono's tree view reports a move made with the arrow keys with the action Unknown, as it
+        // does a move made by code: the move is marked here as the user's.
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            _movingByKey = true;
+            try
+            {
+                base.OnKeyDown(e);
+            }
+            finally
+            {
+                _movingByKey = false;
             }
         }
 
