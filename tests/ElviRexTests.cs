@@ -87,6 +87,7 @@ namespace Tests
         {
             string folder = TempFolder();
             string output = Path.Combine(folder, "out.json");
+            string log = Path.Combine(folder, "log.txt");
             int port = FreePort();
             var server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Programs.Folder, "InventoryServer.exe") + "\" " + port + " \"" + Path.Combine(folder, "received") + "\"")
             {
@@ -97,12 +98,18 @@ namespace Tests
             {
                 Assert.StartsWith("listening on 127.0.0.1:" + port, server.StandardOutput.ReadLine());
 
-                var result = Programs.Run("ElviRex.exe", "-HOST=127.0.0.1 -PORT=" + port + " -CID=12 -GID=3 -OUTPUT=" + output,
+                var result = Programs.Run("ElviRex.exe", "-HOST=127.0.0.1 -PORT=" + port + " -CID=12 -GID=3 -OUTPUT=" + output + " -DEBUG -LOG=" + log,
                     Environment(Programs.MachineFile(Machine)));
 
                 Assert.Equal(0, result.ExitCode);
                 string received = File.ReadAllText(Path.Combine(folder, "received", "request-1.json"));
                 Assert.Equal(File.ReadAllText(output), received);
+
+                // The updates script reports its two steps through $Log.tracking.
+                string tracking = "DEB: WindowsSystemUpdates Script Logging on " + System.Environment.MachineName.ToUpper() + ", dbgPos=";
+                string[] lines = File.ReadAllLines(log);
+                Assert.Contains(lines, line => line.EndsWith(tracking + "ScanForUpdates,"));
+                Assert.Contains(lines, line => line.EndsWith(tracking + "ReliabilityRecords,"));
 
                 JObject properties = (JObject)Parse(received)["properties"];
                 Assert.Equal("12", (string)properties["compID"]);

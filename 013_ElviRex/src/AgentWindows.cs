@@ -86,9 +86,9 @@ namespace ElviRex
         /// </summary>
         public void tracking(string requestedComp, string dbgPos)
         {
-            // The logging flag and log location are passed by ref from RunScripts, so
+            // The debug flag and log location are passed by ref from RunScripts, so
             // Constants.Logging works on those shared fields and not on copies.
-            Constants.Logging("DEB:", null, String.Format("WindowsSystemUpdates Script Logging on {0}, dbgPos={1},", requestedComp.ToUpper(), dbgPos), ref RunScripts.logging, ref RunScripts.logLocation);
+            Constants.Logging("DEB:", null, String.Format("WindowsSystemUpdates Script Logging on {0}, dbgPos={1},", requestedComp.ToUpper(), dbgPos), ref RunScripts.bDebugLogging, ref RunScripts.logLocation);
         }
     }
 }

@@ -2,7 +2,8 @@
 // The scripts run as one pipeline in a runspace of their own inside a pwsh process (PowerShell 7,
 // found on PATH or as the .NET global tool in ~/.dotnet/tools). Variables set with SetVariable cross
 // over when they are plain values (text, numbers, booleans, null); any other object becomes an object
-// whose methods (those the object's class declares) do nothing, so that a script may still call them.
+// with the methods its class declares: each call the script makes is recorded with its plain
+// arguments, and once the script has run the calls are made on the .NET object, in the same order.
 // Each output object comes back as a PSObject whose BaseObject is what the script wrote: arrays as
 // object[], numbers, text, booleans, dates; any other object as its JSON text. Non-terminating errors
 // come back as ErrorRecords; a terminating error throws a RuntimeException from Invoke.
@@ -72,13 +73,17 @@ namespace System.Management.Automation
                 if (!File.Exists(results))
                     throw new RuntimeException("pwsh did not run the script: " + hostErrors.Trim());
 
-                foreach (string line in File.ReadAllLines(results, Encoding.UTF8))
+                // The script's calls were made while it ran, before its output came back: they go first.
+                foreach (string line in File.ReadAllLines(results, Encoding.UTF8).OrderBy(l => !l.StartsWith("C ")))
                 {
                     if (line.Length < 2)
                         continue;
                     JToken token = JToken.Parse(line.Substring(2));
                     switch (line[0])
                     {
+                        case 'C':
+                            Call(variables[(string)token["Variable"]], (string)token["Method"], (object[])ToValue(token["Arguments"]));
+                            break;
                         case 'O':
                             object value = ToValue(token);
                             output.Add(value == null ? null : new PSObject(value));
@@ -101,7 +106,8 @@ namespace System.Management.Automation
         // The host script runs the scripts the way a hosting program does: in a runspace of their own
         // (so a runtime error ends only its statement, and only throw ends the run), the variables set
         // there first, then the scripts as one pipeline; it writes each output object, error record or
-        // terminating error as a line "O|E|T <json>" to the results file.
+        // terminating error as a line "O|E|T <json>" to the results file, then each call made on a
+        // variable's object as a line "C <json>".
         static string HostScript(IList<string> scripts, IDictionary<string, object> variables, string results)
         {
             var text = new StringBuilder();
@@ -115,6 +121,7 @@ namespace System.Management.Automation
             text.AppendLine("$__variables = [powershell]::Create()");
             text.AppendLine("$__variables.Runspace = $__runspace");
             text.AppendLine("$null = $__variables.AddScript(@'");
+            text.AppendLine("$__calls = [System.Collections.Generic.List[object]]::new()");
             foreach (var pair in variables)
                 text.AppendLine(SetVariable(pair.Key, pair.Value));
             text.AppendLine("'@).Invoke()");
@@ -132,7 +139,8 @@ namespace System.Management.Automation
             text.AppendLine("    $__inner = $_.Exception.InnerException");
             text.AppendLine("    if ($__inner -and $__inner.ErrorRecord) { __Write 'T' (__Error $__inner.ErrorRecord) } else { __Write 'T' (__Error $_) }");
             text.AppendLine("}");
-            text.AppendLine("finally { $__results.Close(); $__shell.Dispose(); $__runspace.Dispose() }");
+            text.AppendLine("finally { foreach ($__call in $__runspace.SessionStateProxy.GetVariable('__calls')) { __Write 'C' $__call }");
+            text.AppendLine("    $__results.Close(); $__shell.Dispose(); $__runspace.Dispose() }");
             return text.ToString();
         }
 
@@ -149,13 +157,26 @@ namespace System.Management.Automation
                 || value is long || value is ulong || value is float || value is double || value is decimal)
                 return set + "([" + value.GetType().FullName + "]" + Quote(Convert.ToString(value, CultureInfo.InvariantCulture)) + ")";
 
-            // Not a plain value: an object with the same method names, each doing nothing.
+            // Not a plain value: an object with the same method names, each recording its call.
             var methods = value.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
                 .Where(m => !m.IsSpecialName).Select(m => m.Name).Distinct();
             var text = new StringBuilder(set + "([pscustomobject]@{})");
             foreach (string method in methods)
-                text.Append("; Add-Member -InputObject (Get-Variable -Name " + Quote(name) + " -ValueOnly) -MemberType ScriptMethod -Name " + Quote(method) + " -Value { }");
+                text.Append("; Add-Member -InputObject (Get-Variable -Name " + Quote(name) + " -ValueOnly) -MemberType ScriptMethod -Name " + Quote(method)
+                    + " -Value { $__calls.Add(@{ Variable = " + Quote(name) + "; Method = " + Quote(method) + "; Arguments = @($args) }) }");
             return text.ToString();
+        }
+
+        /// <summary>Makes a call that the script made on a variable's object: the public method of that name and argument count.</summary>
+        static void Call(object target, string name, object[] arguments)
+        {
+            MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .First(m => m.Name == name && m.GetParameters().Length == arguments.Length);
+            ParameterInfo[] parameters = method.GetParameters();
+            for (int i = 0; i < arguments.Length; i++)
+                if (arguments[i] != null)
+                    arguments[i] = Convert.ChangeType(arguments[i], parameters[i].ParameterType, CultureInfo.InvariantCulture);
+            method.Invoke(target, arguments);
         }
 
         static string Quote(string text)
