@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -74,7 +75,11 @@ namespace Tests
                 Assert.Equal(0, Programs.Run("html2Pdf.exe", "\"" + a4 + "\" A4 0").ExitCode);
                 Assert.Equal(0, Programs.Run("html2Pdf.exe", "\"" + letter + "\" letter 0").ExitCode);
 
-                Assert.Contains(Sentence, Poppler("pdftotext", "\"" + a4 + "\" -"));
+                string text = Poppler("pdftotext", "\"" + a4 + "\" -");
+                Assert.Contains(Sentence, text);
+                // The converter is unlicensed: each page says so at its top.
+                Assert.All(text.Split('\f').Where(page => page.Trim().Length > 0),
+                    page => Assert.StartsWith("Produced by an unlicensed evaluation copy", page));
                 Assert.Contains("595 x 842 pts (A4)", Poppler("pdfinfo", "\"" + a4 + "\""));
                 Assert.Contains("612 x 792 pts (letter)", Poppler("pdfinfo", "\"" + letter + "\""));
             }

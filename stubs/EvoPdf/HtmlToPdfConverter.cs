@@ -1,6 +1,7 @@
 // Stand-in for EvoPdf's HtmlToPdfConverter (an HTML renderer): only the members html2Pdf calls.
 // ConvertUrl fetches the page and writes its visible text, wrapped onto as many pages as it needs,
-// to a PDF through PdfSharpCore. The licence key is kept as given and used for nothing.
+// to a PDF through PdfSharpCore. The stand-in holds no valid licence key and accepts none, so the
+// converter is always unlicensed: each page carries a line at its top that says so.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,12 +18,14 @@ namespace EvoPdf
         const double Margin = 50;
         const string FontFamily = "DejaVu Sans";
         const double FontSize = 11;
+        const string EvaluationNotice = "Produced by an unlicensed evaluation copy of the HTML to PDF converter.";
 
         public HtmlToPdfConverter()
         {
             PdfDocumentOptions = new PdfDocumentOptions();
         }
 
+        /// <summary>Kept as given; no key makes the converter licensed.</summary>
         public string LicenseKey { get; set; }
 
         /// <summary>Seconds to wait before the page is fetched and converted.</summary>
@@ -62,6 +65,7 @@ namespace EvoPdf
                     page.Width = XUnit.FromPoint(width);
                     page.Height = XUnit.FromPoint(height);
                     graphics = XGraphics.FromPdfPage(page);
+                    graphics.DrawString(EvaluationNotice, font, XBrushes.Black, Margin, Margin / 2, XStringFormats.TopLeft);
                     y = Margin;
                 };
                 newPage();
