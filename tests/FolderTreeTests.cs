@@ -227,8 +227,9 @@ namespace Tests
                 Action<string> rename = text =>
                 {
                     tree.BeginEditNode(root.Nodes[1]);
-                    tree.TreeList.ActiveEditor.Text = text;
-                    Key(tree.TreeList.ActiveEditor, "OnKeyDown", Keys.Enter);
+                    Control editor = tree.TreeList.Controls.Cast<Control>().Single();
+                    editor.Text = text;
+                    Key(editor, "OnKeyDown", Keys.Enter);
                 };
 
                 rename("gamma");
@@ -241,7 +242,7 @@ namespace Tests
 
                 Assert.Equal(new[] { "gamma", "delta" }, edits);
                 Assert.Equal(new[] { "alpha", "delta" }, Texts(root));
-                Assert.Null(tree.TreeList.ActiveEditor);
+                Assert.Empty(tree.TreeList.Controls);
                 Assert.False(tree.TreeList.OptionsBehavior.Editable);
             }
         }

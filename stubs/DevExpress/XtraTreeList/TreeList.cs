@@ -21,7 +21,6 @@ namespace DevExpress.XtraTreeList
     public class TreeList : TreeView, ISupportInitialize
     {
         private readonly Dictionary<int, TreeListNode> _nodesById = new Dictionary<int, TreeListNode>();
-        private readonly List<TreeListColumn> _pendingBestFit = new List<TreeListColumn>();
         private int _nextId;
         private int _updateCount;
         private object _selectImageList;
@@ -133,12 +132,6 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>The in-place editor while it is open, else null.</summary>
-        public Control ActiveEditor
-        {
-            get { return _editor; }
-        }
-
         // --- Nodes ---
 
         /// <summary>
@@ -163,12 +156,6 @@ namespace DevExpress.XtraTreeList
             _ApplyImages(node);
             (parentNode == null ? Nodes : parentNode.Nodes).AddNode(node);
             return node;
-        }
-
-        public TreeListNode FindNodeByID(int id)
-        {
-            TreeListNode node;
-            return _nodesById.TryGetValue(id, out node) ? node : null;
         }
 
         /// <summary>Deletes a node with its descendants; the focus moves to a neighbour or the parent.</summary>
@@ -350,7 +337,7 @@ namespace DevExpress.XtraTreeList
         {
             TreeListNode old = FocusedNode;
             _focused = node;
-            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
             if (!OptionsSelection.MultiSelect)
             {
                 Selection.Set(node);
@@ -438,12 +425,12 @@ namespace DevExpress.XtraTreeList
             {
                 type = HitInfoType.Empty;
             }
-            return new TreeListHitInfo(point, node, type);
+            return new TreeListHitInfo(node, type);
         }
 
         // --- Update and layout ---
 
-        /// <summary>Stops redrawing until the matching EndUpdate; calls nest. Column best fits wait for the last EndUpdate.</summary>
+        /// <summary>Stops redrawing until the matching EndUpdate; calls nest.</summary>
         public new void BeginUpdate()
         {
             if (_updateCount++ == 0)
@@ -462,12 +449,6 @@ namespace DevExpress.XtraTreeList
             if (--_updateCount == 0)
             {
                 base.EndUpdate();
-                List<TreeListColumn> columns = new List<TreeListColumn>(_pendingBestFit);
-                _pendingBestFit.Clear();
-                foreach (TreeListColumn column in columns)
-                {
-                    column.CalcBestFit();
-                }
             }
         }
 
@@ -485,21 +466,6 @@ namespace DevExpress.XtraTreeList
             foreach (TreeListColumn column in Columns)
             {
                 column.BestFit();
-            }
-        }
-
-        internal void RequestBestFit(TreeListColumn column)
-        {
-            if (_updateCount > 0)
-            {
-                if (!_pendingBestFit.Contains(column))
-                {
-                    _pendingBestFit.Add(column);
-                }
-            }
-            else
-            {
-                column.CalcBestFit();
             }
         }
 
@@ -552,15 +518,6 @@ namespace DevExpress.XtraTreeList
         }
 
         // --- Images ---
-
-        internal Size SelectImageSize
-        {
-            get
-            {
-                ImageCollection images = _selectImageList as ImageCollection;
-                return images == null ? Size.Empty : images.ImageSize;
-            }
-        }
 
         /// <summary>
         /// The tree view shows images from its own ImageList: index 0 is blank (for nodes without
@@ -778,7 +735,7 @@ namespace DevExpress.XtraTreeList
                 FocusedNode = _IsLive(newFocus) ? newFocus : null;
                 if (FocusedNode == null && _focused == null)
                 {
-                    FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(null, null));
+                    FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(null));
                 }
             }
         }

@@ -31,16 +31,13 @@ namespace DevExpress.XtraTreeList
 
     public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
 
-    /// <summary>Raised when the focus moves from OldNode to Node (either may be null).</summary>
+    /// <summary>Raised when the focus moves to Node (null: no node).</summary>
     public class FocusedNodeChangedEventArgs : NodeEventArgs
     {
-        public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node)
+        public FocusedNodeChangedEventArgs(TreeListNode node)
             : base(node)
         {
-            OldNode = oldNode;
         }
-
-        public TreeListNode OldNode { get; }
     }
 
     public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);

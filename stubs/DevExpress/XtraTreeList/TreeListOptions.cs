@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress.XtraTreeList option sets (DevExpress WinForms) that the folder trees
-// set. The tree reads Editable, MultiSelect and BestFitNodes; the purely visual switches of a
+// set. The tree reads Editable and MultiSelect; BestFitNodes and the purely visual switches of a
 // column grid (lines, indicator, column headers) have no counterpart in the plain tree view and
 // are kept as set.
 namespace DevExpress.XtraTreeList
@@ -7,8 +7,7 @@ namespace DevExpress.XtraTreeList
     public enum TreeListBestFitNodes
     {
         Visible,
-        All,
-        Display
+        All
     }
 
     public class TreeListOptionsBehavior
@@ -41,7 +40,6 @@ namespace DevExpress.XtraTreeList
             ShowIndicator = true;
             ShowVertLines = true;
             AutoWidth = true;
-            BestFitNodes = TreeListBestFitNodes.Visible;
         }
 
         public bool ShowColumns { get; set; }
@@ -54,7 +52,6 @@ namespace DevExpress.XtraTreeList
 
         public bool AutoWidth { get; set; }
 
-        /// <summary>Which nodes BestFit measures: all of them, or those shown (parents expanded).</summary>
         public TreeListBestFitNodes BestFitNodes { get; set; }
     }
 

@@ -1,13 +1,9 @@
 // Stand-in for DevExpress.XtraTreeList.Columns (DevExpress WinForms): the tree's columns. The tree
 // shows the value of its first column as the node's text and edits it with the column's
 // ColumnEdit.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraTreeList.Nodes;
 
 namespace DevExpress.XtraTreeList.Columns
 {
@@ -29,7 +25,6 @@ namespace DevExpress.XtraTreeList.Columns
         public TreeListColumn()
         {
             OptionsColumn = new OptionsColumn();
-            Width = 75;
             VisibleIndex = -1;
         }
 
@@ -48,8 +43,6 @@ namespace DevExpress.XtraTreeList.Columns
 
         public int VisibleIndex { get; set; }
 
-        public int Width { get; set; }
-
         public TreeList TreeList { get; internal set; }
 
         /// <summary>Position of the column in the tree's Columns, which is its index in each node's values.</summary>
@@ -58,32 +51,9 @@ namespace DevExpress.XtraTreeList.Columns
             get { return TreeList == null ? -1 : TreeList.Columns.IndexOf(this); }
         }
 
-        /// <summary>
-        /// Sets Width to the widest cell of the column (indent, image and text) over the nodes that
-        /// OptionsView.BestFitNodes names. Inside BeginUpdate/EndUpdate it runs at EndUpdate.
-        /// </summary>
+        /// <summary>Sizes the column to its content: the tree view sizes its rows itself, so this does nothing.</summary>
         public void BestFit()
         {
-            if (TreeList != null)
-            {
-                TreeList.RequestBestFit(this);
-            }
-        }
-
-        internal void CalcBestFit()
-        {
-            int index = AbsoluteIndex;
-            int width = 0;
-            bool all = TreeList.OptionsView.BestFitNodes == TreeListBestFitNodes.All;
-            int imageWidth = TreeList.SelectImageSize.Width;
-            Font font = TreeList.Font;
-            foreach (TreeListNode node in TreeList.EnumerateNodes(all))
-            {
-                string text = Convert.ToString(node.GetValue(index));
-                int cell = (node.Level + 1) * TreeList.Indent + imageWidth + TextRenderer.MeasureText(text, font).Width + 4;
-                width = Math.Max(width, cell);
-            }
-            Width = Math.Max(width, 20);
         }
     }
 
@@ -110,13 +80,6 @@ namespace DevExpress.XtraTreeList.Columns
         public TreeListColumn this[string fieldName]
         {
             get { return _columns.Find(c => c.FieldName == fieldName); }
-        }
-
-        public TreeListColumn Add()
-        {
-            TreeListColumn column = new TreeListColumn();
-            Add(column);
-            return column;
         }
 
         public void Add(TreeListColumn column)

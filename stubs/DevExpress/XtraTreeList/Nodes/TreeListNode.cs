@@ -53,11 +53,6 @@ namespace DevExpress.XtraTreeList.Nodes
             get { return TreeNode.PrevNode == null ? null : (TreeListNode)TreeNode.PrevNode.Tag; }
         }
 
-        public int Level
-        {
-            get { return ParentNode == null ? 0 : ParentNode.Level + 1; }
-        }
-
         public bool HasChildren
         {
             get { return TreeNode.Nodes.Count > 0; }
@@ -88,11 +83,6 @@ namespace DevExpress.XtraTreeList.Nodes
                     TreeList.Selection.Remove(this);
                 }
             }
-        }
-
-        public bool Focused
-        {
-            get { return TreeList.FocusedNode == this; }
         }
 
         /// <summary>Index in the tree's SelectImageList of the image shown while the node is not focused.</summary>
@@ -197,21 +187,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNode this[int index]
         {
             get { return (TreeListNode)Items[index].Tag; }
-        }
-
-        public TreeListNode FirstNode
-        {
-            get { return Count > 0 ? this[0] : null; }
-        }
-
-        public TreeListNode LastNode
-        {
-            get { return Count > 0 ? this[Count - 1] : null; }
-        }
-
-        public int IndexOf(TreeListNode node)
-        {
-            return Items.IndexOf(node.TreeNode);
         }
 
         /// <summary>Deletes every node of the collection with its descendants.</summary>
