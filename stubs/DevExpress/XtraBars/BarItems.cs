@@ -11,15 +11,6 @@ namespace DevExpress.XtraBars
 {
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link)
-        {
-            Item = item;
-            Link = link;
-        }
-
-        public BarItem Item { get; }
-
-        public BarItemLink Link { get; }
     }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
@@ -78,16 +69,11 @@ namespace DevExpress.XtraBars
         }
 
         /// <summary>Raises ItemClick as a click on the item does (sender: the item's manager, else the item).</summary>
-        public void PerformClick()
-        {
-            PerformClick(null);
-        }
-
-        internal void PerformClick(BarItemLink link)
+        internal void PerformClick()
         {
             if (_enabled)
             {
-                ItemClick?.Invoke((object)Manager ?? this, new ItemClickEventArgs(this, link));
+                ItemClick?.Invoke((object)Manager ?? this, new ItemClickEventArgs());
             }
         }
     }
@@ -108,11 +94,6 @@ namespace DevExpress.XtraBars
         public BarItem Item { get; }
 
         public bool BeginGroup { get; set; }
-
-        public string Caption
-        {
-            get { return Item.Caption; }
-        }
     }
 
     public class BarItemLinkCollection : IEnumerable<BarItemLink>
@@ -120,21 +101,6 @@ namespace DevExpress.XtraBars
         private readonly List<BarItemLink> _links = new List<BarItemLink>();
 
         internal event EventHandler Changed;
-
-        public int Count
-        {
-            get { return _links.Count; }
-        }
-
-        public BarItemLink this[int index]
-        {
-            get { return _links[index]; }
-        }
-
-        public BarItemLink Add(BarItem item)
-        {
-            return Insert(_links.Count, item);
-        }
 
         /// <summary>Inserts a link at index; an index past the end appends.</summary>
         public BarItemLink Insert(int index, BarItem item)
@@ -148,20 +114,6 @@ namespace DevExpress.XtraBars
         internal void Add(BarItemLink link)
         {
             _links.Add(link);
-            Changed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void Remove(BarItemLink link)
-        {
-            if (_links.Remove(link))
-            {
-                Changed?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        public void Clear()
-        {
-            _links.Clear();
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
@@ -196,9 +148,8 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Links written by the designer; each one added becomes a link of the owner's ItemLinks.</summary>
-    public class LinksInfo : IEnumerable<LinkPersistInfo>
+    public class LinksInfo
     {
-        private readonly List<LinkPersistInfo> _infos = new List<LinkPersistInfo>();
         private readonly BarItemLinkCollection _links;
 
         internal LinksInfo(BarItemLinkCollection links)
@@ -206,28 +157,12 @@ namespace DevExpress.XtraBars
             _links = links;
         }
 
-        public void Add(LinkPersistInfo info)
-        {
-            _infos.Add(info);
-            _links.Add(new BarItemLink(info.Item, info.BeginGroup));
-        }
-
         public void AddRange(LinkPersistInfo[] infos)
         {
             foreach (LinkPersistInfo info in infos)
             {
-                Add(info);
+                _links.Add(new BarItemLink(info.Item, info.BeginGroup));
             }
-        }
-
-        public IEnumerator<LinkPersistInfo> GetEnumerator()
-        {
-            return _infos.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

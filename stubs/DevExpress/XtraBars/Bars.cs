@@ -166,7 +166,7 @@ namespace DevExpress.XtraBars
             protected override void OnClick(EventArgs e)
             {
                 base.OnClick(e);
-                _link.Item.PerformClick(_link);
+                _link.Item.PerformClick();
             }
 
             protected override void Dispose(bool disposing)

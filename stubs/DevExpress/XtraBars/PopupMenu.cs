@@ -35,12 +35,6 @@ namespace DevExpress.XtraBars
 
         public string Name { get; set; }
 
-        /// <summary>Whether the menu is open.</summary>
-        public bool Visible
-        {
-            get { return _strip != null && _strip.Visible; }
-        }
-
         /// <summary>Opens the menu with its top-left corner at a point in screen coordinates.</summary>
         public void ShowPopup(Point point)
         {
@@ -55,21 +49,13 @@ namespace DevExpress.XtraBars
                 {
                     _strip.Items.Add(new ToolStripSeparator());
                 }
-                BarItemLink current = link;
-                ToolStripMenuItem entry = new ToolStripMenuItem(link.Item.Caption, link.Item.Glyph);
-                entry.Enabled = link.Item.Enabled;
-                entry.Click += delegate { current.Item.PerformClick(current); };
+                BarItem item = link.Item;
+                ToolStripMenuItem entry = new ToolStripMenuItem(item.Caption, item.Glyph);
+                entry.Enabled = item.Enabled;
+                entry.Click += delegate { item.PerformClick(); };
                 _strip.Items.Add(entry);
             }
             _strip.Show(point);
-        }
-
-        public void HidePopup()
-        {
-            if (_strip != null)
-            {
-                _strip.Close();
-            }
         }
 
         public void BeginInit()

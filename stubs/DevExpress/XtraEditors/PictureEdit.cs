@@ -1,6 +1,5 @@
 // Stand-in for DevExpress.XtraEditors.PictureEdit (DevExpress WinForms): shows the image given as
-// EditValue (an Image or the bytes of one), with the border, colours, focus and menu of its
-// Properties.
+// EditValue (an Image or the bytes of one), with the border, colours and focus of its Properties.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -64,24 +63,6 @@ namespace DevExpress.XtraEditors
             }
             SetStyle(ControlStyles.Selectable, Properties.AllowFocused);
             TabStop = Properties.AllowFocused;
-            if (Properties.ShowMenu)
-            {
-                if (ContextMenuStrip == null)
-                {
-                    ContextMenuStrip = new ContextMenuStrip();
-                    ContextMenuStrip.Items.Add("Copy", null, (sender, e) =>
-                    {
-                        if (Image != null)
-                        {
-                            Clipboard.SetImage(Image);
-                        }
-                    });
-                }
-            }
-            else
-            {
-                ContextMenuStrip = null;
-            }
         }
     }
 }

@@ -235,14 +235,13 @@ namespace DevExpress.XtraVerticalGrid
             {
                 return;
             }
-            BaseRow old = _focusedRow;
             _focusedRow = row;
             foreach (KeyValuePair<BaseRow, Label> caption in _captions)
             {
                 caption.Value.BackColor = caption.Key == row ? SystemColors.Highlight : SystemColors.Control;
                 caption.Value.ForeColor = caption.Key == row ? SystemColors.HighlightText : SystemColors.ControlText;
             }
-            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(row, old));
+            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(row));
         }
 
         private static void FocusEditor(Control editor)

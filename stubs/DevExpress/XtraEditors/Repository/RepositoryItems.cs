@@ -124,13 +124,11 @@ namespace DevExpress.XtraEditors.Repository
     {
         private bool _allowFocused = true;
         private BorderStyles _borderStyle;
-        private bool _showMenu;
 
         public RepositoryItemPictureEdit()
         {
             Appearance = new AppearanceObject();
             Appearance.Changed += (sender, e) => OnPropertiesChanged();
-            ShowMenu = true;
         }
 
         public bool AllowFocused
@@ -150,12 +148,8 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>The picture cannot be replaced by the user (the editor never lets it be).</summary>
         public bool ReadOnly { get; set; }
 
-        /// <summary>Whether a right click offers the picture's menu (copy); off, no menu opens.</summary>
-        public bool ShowMenu
-        {
-            get { return _showMenu; }
-            set { _showMenu = value; OnPropertiesChanged(); }
-        }
+        /// <summary>Whether a right click offers the picture's menu; the project turns it off, and the stand-in has none.</summary>
+        public bool ShowMenu { get; set; }
 
         public override Control CreateEditor()
         {

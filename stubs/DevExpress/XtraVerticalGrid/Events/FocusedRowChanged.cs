@@ -7,16 +7,13 @@ namespace DevExpress.XtraVerticalGrid.Events
 {
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(BaseRow row, BaseRow oldRow)
+        public FocusedRowChangedEventArgs(BaseRow row)
         {
             Row = row;
-            OldRow = oldRow;
         }
 
         /// <summary>The row that has the focus now; null when no row has it.</summary>
         public BaseRow Row { get; }
-
-        public BaseRow OldRow { get; }
     }
 
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
