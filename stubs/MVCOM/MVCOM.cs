@@ -47,13 +47,11 @@ namespace MVCOM
     /// <summary>A list of recipients; ToString gives them as one line.</summary>
     public interface IRecipients
     {
-        int Count { get; }
     }
 
     /// <summary>The attachments of a message, each an AttachmentItem.</summary>
     public interface Attachments : IEnumerable
     {
-        int Count { get; }
     }
 
     public interface AttachmentItem
@@ -68,10 +66,7 @@ namespace MVCOM
 
     public enum AttachmentType
     {
-        AttachByValue = 1,
-        AttachByReference = 2,
-        AttachEmbeddedMsg = 5,
-        AttachOle = 6
+        AttachEmbeddedMsg = 5
     }
 
     /// <summary>The viewer ActiveX control's interface (AxMVCOM.AxMessageViewerCtl wraps it).</summary>

@@ -16,12 +16,6 @@ public class PreviewHandlerHost : Control
         BackColor = SystemColors.Window;
     }
 
-    /// <summary>The file shown; null when none is.</summary>
-    public string FilePath
-    {
-        get { return _path; }
-    }
-
     /// <summary>Shows the file's preview; false when the file does not exist.</summary>
     public bool Open(string path)
     {

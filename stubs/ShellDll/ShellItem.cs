@@ -45,15 +45,14 @@ namespace ShellDll
 
         /// <summary>A folder item for a directory, under parent.</summary>
         public ShellItem(ShellBrowser browser, ShellItem parent, DirectoryInfo directory, LogCallback log)
-            : this(browser, parent, Kind.Folder, directory, _FolderText(directory))
+            : this(browser, Kind.Folder, directory, _FolderText(directory))
         {
             log?.Invoke(string.Format("ShellItem '{0}'", Path));
         }
 
-        private ShellItem(ShellBrowser browser, ShellItem parent, Kind kind, FileSystemInfo info, string text)
+        private ShellItem(ShellBrowser browser, Kind kind, FileSystemInfo info, string text)
         {
             Browser = browser;
-            ParentItem = parent;
             _kind = kind;
             _info = info;
             _text = text;
@@ -61,12 +60,10 @@ namespace ShellDll
 
         internal static ShellItem CreateDesktop(ShellBrowser browser, DirectoryInfo desktop)
         {
-            return new ShellItem(browser, null, Kind.Desktop, desktop, "Desktop");
+            return new ShellItem(browser, Kind.Desktop, desktop, "Desktop");
         }
 
         public ShellBrowser Browser { get; }
-
-        public ShellItem ParentItem { get; }
 
         /// <summary>The name shown for the item.</summary>
         public string Text
@@ -247,7 +244,7 @@ namespace ShellDll
                         }
                         if (!_IsHidden(sub))
                         {
-                            read.Add(new ShellItem(item.Browser, item, Kind.Folder, sub, _FolderText(sub)));
+                            read.Add(new ShellItem(item.Browser, Kind.Folder, sub, _FolderText(sub)));
                         }
                     }
                     read.Sort(_CompareText);
@@ -268,7 +265,7 @@ namespace ShellDll
                         }
                         if (!_IsHidden(file))
                         {
-                            files.Add(new ShellItem(item.Browser, item, Kind.File, file, file.Name));
+                            files.Add(new ShellItem(item.Browser, Kind.File, file, file.Name));
                         }
                     }
                     files.Sort(_CompareText);

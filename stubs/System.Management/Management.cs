@@ -33,14 +33,12 @@ namespace System.Management
         }
     }
 
+    /// <summary>A namespace on a computer; the machine file answers in any scope.</summary>
     public class ManagementScope
     {
         public ManagementScope(string path)
         {
-            Path = path;
         }
-
-        public string Path { get; }
     }
 
     public class ObjectQuery
@@ -60,11 +58,6 @@ namespace System.Management
         internal ManagementObjectCollection(List<ManagementObject> objects)
         {
             this.objects = objects;
-        }
-
-        public int Count
-        {
-            get { return objects.Count; }
         }
 
         public IEnumerator GetEnumerator()
@@ -110,20 +103,17 @@ namespace System.Management
             {
                 if (!properties.TryGetValue(propertyName, out object value))
                     throw new ManagementException("Not found: " + propertyName);
-                return new PropertyData(propertyName, value);
+                return new PropertyData(value);
             }
         }
     }
 
     public class PropertyData
     {
-        internal PropertyData(string name, object value)
+        internal PropertyData(object value)
         {
-            Name = name;
             Value = value;
         }
-
-        public string Name { get; }
 
         public object Value { get; }
     }
