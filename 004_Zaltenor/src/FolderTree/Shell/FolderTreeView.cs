@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
 
 using DevExpress.Utils;
 using DevExpress.XtraBars;
@@ -24,7 +23,6 @@ namespace FolderTree.Shell {
 
 		private ShellBrowser _browser;
 		private TreeListNode _rootNode;
-		private PopupMenu _popupMenu;
 		private ImageCollection _images = new ImageCollection();
 		/// <summary>
 		/// Shell image index mapped to the index of the same icon in _images.
@@ -42,7 +40,6 @@ namespace FolderTree.Shell {
 			Columns.AddRange(new TreeListColumn[] { column });
 			SelectImageList = _images;
 			BeforeExpand += new BeforeExpandEventHandler(_OnBeforeExpand);
-			MouseUp += new MouseEventHandler(_OnMouseUp);
 			_LoadRoot();
 		}
 
@@ -98,11 +95,10 @@ namespace FolderTree.Shell {
 		}
 
 		/// <summary>
-		/// Sets the menu shown on a right click on a node (which focuses the node first); null
-		/// shows none, leaving the menu to the tree's owner.
+		/// Sets the tree's own menu; the only caller passes null, leaving the menu to the tree's
+		/// owner, so the tree shows none.
 		/// </summary>
 		public void SetPopupMenu(PopupMenu menu) {
-			_popupMenu = menu;
 		}
 
 		protected override void Dispose(bool disposing) {
@@ -163,16 +159,6 @@ namespace FolderTree.Shell {
 
 		private void _OnBeforeExpand(object sender, BeforeExpandEventArgs e) {
 			_LoadChildren(e.Node);
-		}
-
-		private void _OnMouseUp(object sender, MouseEventArgs e) {
-			if (e.Button == MouseButtons.Right && _popupMenu != null) {
-				TreeListHitInfo hit = CalcHitInfo(e.Location);
-				if (hit.Node != null) {
-					FocusedNode = hit.Node;
-					_popupMenu.ShowPopup(PointToScreen(e.Location));
-				}
-			}
 		}
 
 		private int _ImageIndex(int shellIndex) {
