@@ -79,32 +79,6 @@ namespace ControlsExample
             _tabs.TabPages.Add(page);
         }
 
-        public void SelectTab(string title)
-        {
-            _tabs.SelectedTab = _tabs.TabPages[title];
-        }
-
-        /// <summary>Saves a picture of the window with each tab in turn, then closes it.</summary>
-        public void SaveShots(string folder)
-        {
-            Directory.CreateDirectory(folder);
-            foreach (TabPage page in _tabs.TabPages)
-            {
-                _tabs.SelectedTab = page;
-                Context.Yield();
-                // A copy of the screen: Mono's DrawToBitmap leaves out the child controls.
-                using (Bitmap bitmap = new Bitmap(Width, Height))
-                {
-                    using (Graphics graphics = Graphics.FromImage(bitmap))
-                    {
-                        graphics.CopyFromScreen(Location, Point.Empty, Size);
-                    }
-                    bitmap.Save(Path.Combine(folder, page.Name + ".png"));
-                }
-            }
-            Close();
-        }
-
         private static Button Command(string text, Action action)
         {
             Button button = new Button();
