@@ -79,7 +79,8 @@ namespace ControlsExample
             _tabs.TabPages.Add(page);
         }
 
-        private static Button Command(string text, Action action)
+        /// <summary>A button that runs the action when clicked.</summary>
+        internal static Button Command(string text, Action action)
         {
             Button button = new Button();
             button.Text = text;

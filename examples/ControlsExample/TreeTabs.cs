@@ -19,18 +19,18 @@ namespace ControlsExample
             FolderTreeControlAsync folderTree = new FolderTreeControlAsync();
             folderTree.PathSelected += (sender, e) => Console.WriteLine("FolderTreeControlAsync: PathSelected {0}", e.Path);
             form.AddTab("FolderTreeControlAsync", folderTree,
-                Command("Refresh (F5)", folderTree.RefreshFocusedTree),
-                Command("Print selected", () => Console.WriteLine("FolderTreeControlAsync: SelectedPath {0}", folderTree.SelectedPath)));
+                MainForm.Command("Refresh (F5)", folderTree.RefreshFocusedTree),
+                MainForm.Command("Print selected", () => Console.WriteLine("FolderTreeControlAsync: SelectedPath {0}", folderTree.SelectedPath)));
 
             ExplorerFolderTreeControl explorerTree = new ExplorerFolderTreeControl();
             explorerTree.SelectTimeout = 300;
             explorerTree.PathSelected += (sender, e) => Console.WriteLine("ExplorerFolderTreeControl: PathSelected {0}", explorerTree.SelectedFolder);
             form.AddTab("ExplorerFolderTreeControl", explorerTree,
-                Command("Print selected", () => Console.WriteLine("ExplorerFolderTreeControl: SelectedFolder {0}", explorerTree.SelectedFolder)));
+                MainForm.Command("Print selected", () => Console.WriteLine("ExplorerFolderTreeControl: SelectedFolder {0}", explorerTree.SelectedFolder)));
 
             TreeControl tree = FolderTree();
             form.AddTab("TreeControl", tree,
-                Command("Rename (F2)", tree.BeginEditNode));
+                MainForm.Command("Rename (F2)", tree.BeginEditNode));
         }
 
         /// <summary>
@@ -95,15 +95,6 @@ namespace ControlsExample
                 paths.Add(PathOf(node));
             }
             return paths.Count == 0 ? "(nothing selected)" : string.Join(", ", paths);
-        }
-
-        private static Button Command(string text, Action action)
-        {
-            Button button = new Button();
-            button.Text = text;
-            button.AutoSize = true;
-            button.Click += (sender, e) => action();
-            return button;
         }
     }
 }
