@@ -27,7 +27,7 @@ namespace Tests
         }
 
         /// <summary>Shows the control in a form, so it loads, and hands the form back to be disposed.</summary>
-        static Form Show(Control control)
+        internal static Form Show(Control control)
         {
             var form = new Form { ShowInTaskbar = false, Width = 640, Height = 480 };
             control.Dock = DockStyle.Fill;

@@ -42,16 +42,6 @@ namespace Tests
             Directory.Delete(_folder, true);
         }
 
-        static Form Show(Control control)
-        {
-            var form = new Form { ShowInTaskbar = false, Width = 480, Height = 480 };
-            control.Dock = DockStyle.Fill;
-            form.Controls.Add(control);
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
         /// <summary>Handles window messages until the condition holds; false after the time limit.</summary>
         static bool PumpUntil(Func<bool> condition, int milliseconds = 5000)
         {
@@ -113,7 +103,7 @@ namespace Tests
             var tree = new FolderTreeControlAsync();
             var selected = new List<string>();
             tree.PathSelected += (sender, e) => selected.Add(e.Path);
-            using (Show(tree))
+            using (ControlLibraryTests.Show(tree))
             {
                 TreeListNode root = tree.Tree.TreeList.Nodes.Single();
                 TreeListNode folder = null;
@@ -154,7 +144,7 @@ namespace Tests
                 reported.Add(explorer.SelectedFolder);
                 reportedAt = watch.ElapsedMilliseconds;
             };
-            using (Show(explorer))
+            using (ControlLibraryTests.Show(explorer))
             {
                 // The tree view may focus its first node when it is shown; that report passes first.
                 Pump(timeout + 200);
@@ -186,7 +176,7 @@ namespace Tests
         {
             var prepared = new List<string>();
             var tree = FolderTree(prepared);
-            using (Show(tree))
+            using (ControlLibraryTests.Show(tree))
             {
                 TreeListNode root = AppendRoot(tree);
                 TreeListNode alpha = root.Nodes[0];
@@ -221,7 +211,7 @@ namespace Tests
                 if (accept)
                     Directory.Move(Path.Combine(_folder, "beta"), Path.Combine(_folder, e.Value));
             };
-            using (Show(tree))
+            using (ControlLibraryTests.Show(tree))
             {
                 TreeListNode root = AppendRoot(tree);
                 Action<string> rename = text =>
@@ -253,7 +243,7 @@ namespace Tests
             var tree = FolderTree(new List<string>());
             var deletes = new List<TreeListNode[]>();
             tree.ItemDelete += (sender, e) => deletes.Add(e.Selection);
-            using (Show(tree))
+            using (ControlLibraryTests.Show(tree))
             {
                 TreeListNode root = AppendRoot(tree);
                 TreeListNode alpha = root.Nodes[0];
