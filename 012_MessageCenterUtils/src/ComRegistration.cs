@@ -78,6 +78,7 @@ namespace MessageCenter.Utils
                 regsrv32.StartInfo.Arguments = "/s \"" + filename + "\" /silent";
                 regsrv32.Start();
                 regsrv32.WaitForExit();
+                regsrv32.Dispose();
 
                 l.Info("matches!");
                 return isFileMatchesGUID(ref filename, guid);

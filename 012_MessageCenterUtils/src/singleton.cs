@@ -9,6 +9,7 @@ namespace MessageCenter.Utils
         private static volatile Creator getInstance;
         private static Setter setInstance;
         private static T instance;
+        private static readonly object creating = new object();
 
         private delegate T Creator();
         private delegate void Setter(T t);
@@ -31,16 +32,23 @@ namespace MessageCenter.Utils
 
         private static T createInstance()
         {
-            ConstructorInfo _ctor = null;
-            _ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[0], null);
-
-            if (_ctor == null || _ctor.IsAssembly)
+            // Threads that read Instance first at the same moment wait here, and only the first
+            // one runs the constructor.
+            lock (creating)
             {
-                throw new Exception(String.Format(Strings.SingletonNonpublic, typeof(T).Name));
-            }
+                if (instance != null) return instance;
 
-            setInstanceMethod((T)_ctor.Invoke(null));
-            return instance;
+                ConstructorInfo _ctor = null;
+                _ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[0], null);
+
+                if (_ctor == null || _ctor.IsAssembly)
+                {
+                    throw new Exception(String.Format(Strings.SingletonNonpublic, typeof(T).Name));
+                }
+
+                setInstanceMethod((T)_ctor.Invoke(null));
+                return instance;
+            }
         }
 
         private static T getExisting()
