@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -173,6 +174,30 @@ namespace Tests
                 Assert.Equal("127.0.0.1", dialog.server);
                 Assert.Equal("alice", dialog.login);
                 Assert.Equal("s3cret", dialog.password);
+            }
+        }
+
+        [Fact]
+        public void TempFolder_CleanUp_deletes_the_folders_of_ended_processes_and_leaves_other_numbered_temp_folders()
+        {
+            // 999999999 is no process id here.
+            string other = Path.Combine(Path.GetTempPath(), "999999999");
+            string ended = Path.Combine(Path.GetDirectoryName(TempFolder.ProcessFolder), "999999999");
+            Directory.CreateDirectory(other);
+            File.WriteAllText(Path.Combine(other, "data.txt"), "another program's data");
+            Directory.CreateDirectory(ended);
+            string own = TempFolder.CreateFolder();
+            try
+            {
+                TempFolder.CleanUp();
+
+                Assert.True(File.Exists(Path.Combine(other, "data.txt")));
+                Assert.False(Directory.Exists(ended));
+                Assert.False(Directory.Exists(own));
+            }
+            finally
+            {
+                Directory.Delete(other, true);
             }
         }
     }

@@ -58,8 +58,9 @@ namespace Zaltenor.SmartFormats
         {
             CheckLicense();
             // get format and converter type
-            string type_in = Path.GetExtension(pathin).Remove(0, 1);
-            string type_out = Path.GetExtension(pathout).Remove(0, 1);
+            // A path without an extension gives an empty type, for which no converter is found.
+            string type_in = Path.GetExtension(pathin).TrimStart('.');
+            string type_out = Path.GetExtension(pathout).TrimStart('.');
 
             type_in = ExtAlias.GetExt(type_in);
             // The raw type_out is kept only for the error message, so it names the extension the
@@ -450,6 +451,7 @@ namespace Zaltenor.SmartFormats
                 }
                 catch
                 { }
+                reg.Close();
             }
         }
 

@@ -11,9 +11,10 @@ namespace Zaltenor.SmartFormats.Converters
 		{
 			Stream ms_input = data.Stream;
 			MemoryStream ms_output = new MemoryStream();
-			GZipStream cs = new GZipStream(ms_input, CompressionMode.Decompress);
-			// Input must be gzip data; the fully decompressed content is held in memory.
-			cs.CopyTo(ms_output);
+			// Input must be gzip data; the fully decompressed content is held in memory. The
+			// decompressor is released and the input stream left open.
+			using (GZipStream cs = new GZipStream(ms_input, CompressionMode.Decompress, true))
+				cs.CopyTo(ms_output);
 			return ConvData.CreateFromStream(ms_output);
 		}
 	}

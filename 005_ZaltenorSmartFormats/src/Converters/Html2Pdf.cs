@@ -31,11 +31,10 @@ namespace Zaltenor.SmartFormats.Converters
                 try
                 {
                     Type type = typeof(PdfPageSize);
-                    // GetField returns null for an unknown name, and field.GetValue then throws
-                    // NullReferenceException, which this catch does not handle. That exception
-                    // reaches the outer catch in Convert and triggers the legacy path.
+                    // GetField returns null for an unknown name, which keeps Letter.
                     FieldInfo field = type.GetField(tmp);
-                    pageSize = (PdfPageSize)field.GetValue(null);
+                    if (field != null)
+                        pageSize = (PdfPageSize)field.GetValue(null);
                 }
                 catch (ArgumentException)
                 {

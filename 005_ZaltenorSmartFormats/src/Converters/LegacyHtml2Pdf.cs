@@ -16,41 +16,35 @@ namespace Zaltenor.SmartFormats.Converters
     {
         /// <summary>
         /// Rewrites the HTML with VML stripped, into a new file in the same folder as the source.
-        /// Staying in that folder keeps relative links resolving. Any failure is swallowed and the
-        /// method returns null or a partly written path.
+        /// Staying in that folder keeps relative links resolving. A failure, such as a folder that
+        /// cannot be written, reaches the caller.
         /// </summary>
         private string htmlFileFromFile(string filePath)
         {
             string tempFile = null;
 
-            try
+            string htmlString = MergerHtml.LoadToString(filePath);
+            htmlString = MergerHtml.HtmlStripVml(htmlString);
+            Encoding enc = MergerHtml.DetectHtmlStringEncoding(htmlString);
+            // UTF-16 content is rewritten as UTF-8. The original comment notes that Chinese
+            // text did not render otherwise.
+            if (enc == Encoding.Unicode)
             {
-                string htmlString = MergerHtml.LoadToString(filePath);
-                htmlString = MergerHtml.HtmlStripVml(htmlString);
-                Encoding enc = MergerHtml.DetectHtmlStringEncoding(htmlString);
-                // UTF-16 content is rewritten as UTF-8. The original comment notes that Chinese
-                // text did not render otherwise.
-                if (enc == Encoding.Unicode)
-                {
-                    //si no no salen los Chinos
-                    enc = Encoding.UTF8;
-                }
-
-                tempFile = GetTmpFileName("html");
-                string directory = Path.GetDirectoryName(filePath);
-                if (!string.IsNullOrEmpty(directory))
-                {
-                    tempFile = Path.Combine(directory, Path.GetFileName(tempFile));
-                }
-
-                using (StreamWriter sw = new StreamWriter(tempFile, false, enc))
-                {
-                    sw.Write(htmlString);
-                    sw.Flush();
-                }
+                //si no no salen los Chinos
+                enc = Encoding.UTF8;
             }
-            catch
+
+            tempFile = GetTmpFileName("html");
+            string directory = Path.GetDirectoryName(filePath);
+            if (!string.IsNullOrEmpty(directory))
             {
+                tempFile = Path.Combine(directory, Path.GetFileName(tempFile));
+            }
+
+            using (StreamWriter sw = new StreamWriter(tempFile, false, enc))
+            {
+                sw.Write(htmlString);
+                sw.Flush();
             }
 
             return tempFile;

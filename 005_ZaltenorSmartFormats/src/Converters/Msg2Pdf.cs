@@ -23,11 +23,10 @@ namespace Zaltenor.SmartFormats.Converters
 
             if (data.FileName.ToLower().EndsWith("eml"))
             {
-                // An .eml file is imported into a new message whose file name swaps ".eml" for
-                // ".msg". Because the whole path is lowered first, that name is also all
-                // lowercase.
+                // An .eml file is imported into a new .msg file of the same name in a temporary
+                // folder, so nothing is written beside the source file.
                 msg = RdoSession.CreateMessageFromMsgFile(
-                    data.FileName.ToLower().Replace(".eml", ".msg"), 
+                    Path.Combine(TempFolder.CreateFolder(), Path.GetFileNameWithoutExtension(data.FileName) + ".msg"), 
                     System.Reflection.Missing.Value,  System.Reflection.Missing.Value
                     );
                 // Redemption import format used for .eml files
@@ -68,6 +67,9 @@ namespace Zaltenor.SmartFormats.Converters
 
             pdfconvdata = IncludeAttachments.Invoke(pdfconvdata, PdfFileName, files, msg);
 #endregion
+
+            // Releases the message, so its .msg file is no longer held open.
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(msg);
 
             return pdfconvdata;
         }

@@ -75,9 +75,9 @@ namespace Zaltenor.SmartFormats.Converters
 				float scale;
 				if (!Single.TryParse(Properties["Scale"].Value, out scale))
 					scale = 100.0f;
-				// Zero or above 1000 percent falls back to 100, and 100 means no resize; 50 gives
-				// Resize(0.5).
-				if (0 == scale || scale > 1000)
+				// Zero, negative or above 1000 percent falls back to 100, and 100 means no resize;
+				// 50 gives Resize(0.5).
+				if (0 >= scale || scale > 1000)
 					scale = 100.0f;
 				if (100.0f != scale)
 					ImageProcessor.Resize(scale / 100.0f);
@@ -85,18 +85,18 @@ namespace Zaltenor.SmartFormats.Converters
 			else
 			{
 				String lar = Properties["LockAspectRatio"].Value;
-				if (!String.IsNullOrEmpty(lar) && lar.ToLower() == "true" && Properties["LockAspectRatio"].Dirty)
+				if (!String.IsNullOrEmpty(lar) && lar.ToLower() == "true")
 				{
 					float ar = 1.0f;
 					Int32 height = 0;
-					if (Int32.TryParse(Properties["Height"].Value, out height))
+					if (Int32.TryParse(Properties["Height"].Value, out height) && height > 0)
 					{
 						// Ratio of target to current size: a height of 300 on a 600 pixel image
 						// gives 0.5.
 						ar = ((float)height) / (float)ImageProcessor.Image.Height;
 					}
 					height = 0;
-					if (Int32.TryParse(Properties["Width"].Value, out height))
+					if (Int32.TryParse(Properties["Width"].Value, out height) && height > 0)
 					{
 						float awidth = ((float)height) / (float)ImageProcessor.Image.Width;
 						// The smaller ratio is used, so the image fits inside both limits; 0.5 and

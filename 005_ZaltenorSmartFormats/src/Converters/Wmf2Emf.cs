@@ -28,23 +28,23 @@ namespace Zaltenor.SmartFormats.Converters
                 try
                 {
                     // Figure out the memory required to store this this EMF file.
-                    uint memNeeded = Win32NativeMethods.GetMetaFileBitsEx(metHand, 0, null);
+                    uint memNeeded = Win32NativeMethods.GetEnhMetaFileBits(metHand, 0, null);
 
                     // Reserve the memory and create a stream that will be used to fetch the EMF bits
                     Byte[] emfArray = new byte[memNeeded];
 
-                    uint storedNow = Win32NativeMethods.GetMetaFileBitsEx(metHand, memNeeded, emfArray);
+                    uint storedNow = Win32NativeMethods.GetEnhMetaFileBits(metHand, memNeeded, emfArray);
 
                     // Okay the EMF data is available, 
                     // Create a MemoryStream from this EMF data image stream
                     if (storedNow > 0)
                     {
-                        // Generate a wmf file from emf data
-                        IntPtr wMfh = Win32NativeMethods.SetWinMetaFileBits(memNeeded, emfArray, IntPtr.Zero, IntPtr.Zero);
-                        // The returned handle only serves as a success check and is not released
-                        // here.
+                        // Generate a metafile from the emf data
+                        IntPtr wMfh = Win32NativeMethods.SetEnhMetaFileBits(memNeeded, emfArray);
+                        // The returned handle only serves as a success check and is deleted again.
                         if (wMfh != IntPtr.Zero)
                         {
+                            Win32NativeMethods.DeleteEnhMetaFile(wMfh);
                             // The stream is built over the array and then overwritten with the
                             // same bytes, so its content equals the array.
                             MemoryStream memoryStream = new MemoryStream(emfArray);

@@ -60,6 +60,9 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 num5 = this.CalcPosition(imageProcessor.Image.Width, imageProcessor2.Image.Width);
             }
+            // The previous merge's canvas is released before the new one replaces it.
+            if (this._imgprc.Image != null)
+                this._imgprc.Image.Dispose();
             this._imgprc.Image = new Bitmap(num, num2);
             Graphics graphics = Graphics.FromImage(this._imgprc.Image);
             // The margin strip and the space beside the narrower picture show this background.
@@ -67,6 +70,8 @@ namespace Zaltenor.SmartFormats.Mergers
             graphics.DrawImage(imageProcessor.Image, num3, num4);
             graphics.DrawImage(imageProcessor2.Image, num5, num6);
             graphics.Dispose();
+            imageProcessor.Image.Dispose();
+            imageProcessor2.Image.Dispose();
             MemoryStream memoryStream = new MemoryStream();
             this._imgprc.Save(memoryStream);
             return ConvData.CreateFromStream(memoryStream);

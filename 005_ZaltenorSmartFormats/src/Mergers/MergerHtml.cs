@@ -129,21 +129,24 @@ namespace Zaltenor.SmartFormats.Mergers
 
         /// <summary>
         /// The first chunk decides the encoding: an FF FE mark means UTF-16, EF BB BF means UTF-8,
-        /// and anything else uses the system code page. The mark bytes are skipped. Any error
+        /// and anything else uses the system code page. The mark bytes are skipped. One decoder
+        /// reads all chunks, so a character split between two chunks stays whole. Any error
         /// returns null.
         /// </summary>
         public static string HtmlStringFromFile(string filename)
         {
+            WebResponse response = null;
             try
             {
                 StringBuilder stringBuilder = new StringBuilder();
                 byte[] array = new byte[8192];
                 string validURLForFile = MergerHtml.GetValidURLForFile(filename);
                 WebRequest webRequest = WebRequest.Create(validURLForFile);
-                WebResponse response = webRequest.GetResponse();
+                response = webRequest.GetResponse();
                 Stream responseStream = response.GetResponseStream();
                 int num = 0;
                 Encoding encoding = null;
+                Decoder decoder = null;
                 do
                 {
                     num = responseStream.Read(array, 0, array.Length);
@@ -166,8 +169,10 @@ namespace Zaltenor.SmartFormats.Mergers
                             {
                                 encoding = Encoding.Default;
                             }
+                            decoder = encoding.GetDecoder();
                         }
-                        stringBuilder.Append(encoding.GetString(array, num2, num - num2));
+                        char[] chars = new char[decoder.GetCharCount(array, num2, num - num2)];
+                        stringBuilder.Append(chars, 0, decoder.GetChars(array, num2, num - num2, chars, 0));
                     }
                 }
                 while (num > 0);
@@ -175,6 +180,13 @@ namespace Zaltenor.SmartFormats.Mergers
             }
             catch
             {
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
             return null;
         }
@@ -239,9 +251,12 @@ namespace Zaltenor.SmartFormats.Mergers
                             {
                                 html = html.Remove(num, num2 - num + value.Length);
                             }
-                            // Moving past this match keeps the loop from finding the same begin
-                            // again.
-                            num++;
+                            // Moving past a match that was not removed keeps the loop from finding
+                            // the same begin again.
+                            else
+                            {
+                                num++;
+                            }
                         }
                     }
                     hangGuardTime.HangAssert();
@@ -321,7 +336,8 @@ namespace Zaltenor.SmartFormats.Mergers
         }
 
         /// <summary>
-        /// Walks the whole subtree and replaces the class on every element with the given tag.
+        /// Walks the whole subtree and adds the class to every element with the given tag, after
+        /// any class it already has.
         /// </summary>
         private void AddClassToTree(IHTMLElement target, string tag, string className)
         {
@@ -331,7 +347,7 @@ namespace Zaltenor.SmartFormats.Mergers
             }
             if (target.tagName.Equals(tag, StringComparison.InvariantCultureIgnoreCase))
             {
-                target.className = className;
+                target.className = string.IsNullOrEmpty(target.className) ? className : target.className + " " + className;
             }
             IHTMLDOMNode ihtmldomnode = target as IHTMLDOMNode;
             for (IHTMLDOMNode ihtmldomnode2 = ihtmldomnode.firstChild; ihtmldomnode2 != null; ihtmldomnode2 = ihtmldomnode2.nextSibling)
@@ -412,8 +428,9 @@ namespace Zaltenor.SmartFormats.Mergers
                         ihtmlstyleSheet.addRule(selector, style.cssText, -1);
                     }
                     // When doc0 already has this selector, the rule is copied under a renamed
-                    // selector and the matching elements get the renamed class.
-                    if (this.IsSelectorExists(selectorText, doc0))
+                    // selector and the matching elements get the renamed class. A plain tag rule
+                    // scoped above is not copied again.
+                    else if (this.IsSelectorExists(selectorText, doc0))
                     {
                         if (!string.IsNullOrEmpty(text2) && !string.IsNullOrEmpty(style.cssText) && text2 != "*")
                         {

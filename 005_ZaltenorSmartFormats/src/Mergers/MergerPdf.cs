@@ -34,8 +34,8 @@ namespace Zaltenor.SmartFormats.Mergers
                 doc1.Save(text);
                 string text2 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
                 doc2.Save(text2);
-                // The shared library instance keeps its loaded documents; the ids returned by
-                // SelectedDocument tell them apart.
+                // The shared library instance keeps its loaded documents until they are removed
+                // after saving; the ids returned by SelectedDocument tell them apart.
                 PDFLibrary quickPDF = PdfHelper.QuickPDF;
                 quickPDF.LoadFromFile(text, null);
                 int num = quickPDF.SelectedDocument();
@@ -46,6 +46,8 @@ namespace Zaltenor.SmartFormats.Mergers
                 quickPDF.MergeDocument(sourceDoc);
                 string text3 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
                 quickPDF.SaveToFile(text3);
+                quickPDF.RemoveDocument(sourceDoc);
+                quickPDF.RemoveDocument(num);
                 // Only the temporary inputs are deleted; the merged file stays in TmpFolder
                 // because the result points to it.
                 File.Delete(text);
@@ -65,6 +67,8 @@ namespace Zaltenor.SmartFormats.Mergers
                 quickPDF2.MergeDocument(sourceDoc2);
                 string text5 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
                 quickPDF2.SaveToFile(text5);
+                quickPDF2.RemoveDocument(sourceDoc2);
+                quickPDF2.RemoveDocument(num2);
                 File.Delete(text4);
                 return ConvData.CreateFromFile(text5);
             }
@@ -81,6 +85,8 @@ namespace Zaltenor.SmartFormats.Mergers
                 quickPDF3.MergeDocument(sourceDoc3);
                 string text7 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
                 quickPDF3.SaveToFile(text7);
+                quickPDF3.RemoveDocument(sourceDoc3);
+                quickPDF3.RemoveDocument(num3);
                 File.Delete(text6);
                 return ConvData.CreateFromFile(text7);
             }
@@ -97,6 +103,8 @@ namespace Zaltenor.SmartFormats.Mergers
             quickPDF4.MergeDocument(sourceDoc4);
             string text8 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
             quickPDF4.SaveToFile(text8);
+            quickPDF4.RemoveDocument(sourceDoc4);
+            quickPDF4.RemoveDocument(num4);
             return ConvData.CreateFromFile(text8);
         }
 

@@ -49,6 +49,9 @@ namespace Zaltenor.SmartFormats.Mergers
                 // empty line.
                 streamWriter.WriteLine();
             }
+            // The merged text is flushed into the stream, which is then read from its start.
+            streamWriter.Flush();
+            memoryStream.Position = 0;
             return ConvData.CreateFromStream(memoryStream);
         }
     }

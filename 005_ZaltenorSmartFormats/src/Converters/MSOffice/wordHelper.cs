@@ -285,9 +285,8 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                     ref yes, ref missing);
             doc.Activate();
 
-            // A document with tracked changes is reopened writable, all revisions are accepted and
-            // the file is saved, so the output has no revision marks; this changes the file on
-            // disk.
+            // A document with tracked changes is reopened writable and all revisions are accepted
+            // in memory, so the output has no revision marks; the file on disk is not changed.
             if (doc.Revisions.Count > 0)
             {
                 object saveChanges = Word.WdSaveOptions.wdDoNotSaveChanges;
@@ -303,7 +302,6 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                 doc.Activate();
                 doc.Saved = true;
                 doc.AcceptAllRevisions();
-                doc.Save();
             }
 
             return doc;
@@ -426,12 +424,21 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                         object fn = fileOut;
                         object ff = StrToFormat(this._format_to);
                         object fptvf = false;
-                        // Sets the SaveAs argument that follows the fptvf flag to true.
-                        object prioritize = true;
+                        // ReadOnlyRecommended, the seventh SaveAs argument, stays off, so the output
+                        // opens without a read-only prompt.
+                        object prioritize = false;
                         object standardsubset = Type.Missing;
-                        ((Word._Document)doc).SaveAs(ref fn, ref ff, ref missing, ref missing, ref fptvf, ref missing, ref prioritize,
-                            ref missing, ref missing, ref missing, ref missing, ref standardsubset,
-                            ref missing, ref missing, ref missing, ref missing);
+                        // SaveAs has no PDF/A option, so a PDF/A request is exported instead.
+                        if (this.genPdfA && this._format_to == "pdf")
+                        {
+                            doc.ExportAsFixedFormat(fileOut, Word.WdExportFormat.wdExportFormatPDF, UseISO19005_1: true);
+                        }
+                        else
+                        {
+                            ((Word._Document)doc).SaveAs(ref fn, ref ff, ref missing, ref missing, ref fptvf, ref missing, ref prioritize,
+                                ref missing, ref missing, ref missing, ref missing, ref standardsubset,
+                                ref missing, ref missing, ref missing, ref missing);
+                        }
                     }
                     finally
                     {
@@ -487,9 +494,9 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
 
         private void HandleProperties(Word.Document doc)
         {
-            // An enum name such as LETTER is tried first; if that fails, the value is read as two
-            // numbers in points, "width height". Example: "612 792" gives 8.5 × 11 inches. Zero,
-            // negative or unparsable sizes are ignored.
+            // An enum name such as LETTER is tried first; if that fails (CUSTOM), the Custom
+            // pagesize value is read as two numbers in points, "width height". Example: "612 792"
+            // gives 8.5 × 11 inches. Zero, negative or unparsable sizes are ignored.
             string pagesize = this.Properties["Pagesize"].Value;
             if (!string.IsNullOrEmpty(pagesize))
             {
@@ -503,7 +510,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                     NumberFormatInfo ni = new NumberFormatInfo();
                     ni.NumberDecimalSeparator = ".";
 
-                    string[] custom_size_str = pagesize.Split(' ');
+                    string[] custom_size_str = this.Properties["Custom pagesize"].Value.Split(' ');
                     if (custom_size_str.Length == 2)
                     {
                         float width = 0f;
@@ -590,7 +597,8 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
         {
             using (Stream stream = data_out.Stream)
             {
-                StreamReader sr = new StreamReader(stream, Encoding.Default);
+                // The reader leaves the stream open, so the writer below can use it.
+                StreamReader sr = new StreamReader(stream, Encoding.Default, true, 1024, true);
                 string htmlContent = sr.ReadToEnd();
                 sr.Dispose();
 
@@ -625,8 +633,8 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                     }
                 }
 
-                // Writes from the stream's position after ReadToEnd, so the text is appended after
-                // the original content, not replacing it.
+                // The original content is cut off first, so the rewritten text replaces it.
+                stream.SetLength(0);
                 StreamWriter sw = new StreamWriter(stream, Encoding.Default);
                 sw.Write(htmlContent);
                 sw.Flush();

@@ -271,9 +271,10 @@ namespace Zaltenor.Toys
         public object Clone()
         {
             Property p = new Property();
-            // Throws NullReferenceException when the value or description is null.
-            p._value = (string)_value.Clone();
-            p._desc = (string)_desc.Clone();
+            // Strings cannot change, so the copy shares them; a null value or description stays
+            // null.
+            p._value = _value;
+            p._desc = _desc;
             p._dirty = _dirty;
             p._type = _type;
             if (_enum != null) {
@@ -323,7 +324,8 @@ namespace Zaltenor.Toys
             {
                 string innerVal = this.Value;
                 string[] res;
-                if (innerVal.StartsWith("[array]:", true, CultureInfo.InvariantCulture))
+                // "[array]:" alone is the empty array.
+                if (innerVal.Length > 8 && innerVal.StartsWith("[array]:", true, CultureInfo.InvariantCulture))
                 {
                     res = innerVal.Substring(8).Split(new char[] { '>' });
                     for (int i = 0; i < res.Length; i++)
@@ -334,7 +336,7 @@ namespace Zaltenor.Toys
                 }
                 else
                 {
-                    // An array value without the prefix yields an empty array.
+                    // An empty array, or an array value without the prefix, yields an empty array.
                     res = new string[0];
                 }
 
@@ -357,7 +359,7 @@ namespace Zaltenor.Toys
         /// <summary>
         /// Escapes '&amp;' first and then '&gt;', so an item can contain '&gt;' without being
         /// split. For example, {"a&gt;b", "c"} gives "[array]:a&amp;gt;b&gt;c". An empty array
-        /// gives "[array]:", which decodes back to {""}.
+        /// gives "[array]:", which decodes back to an empty array.
         /// </summary>
         public static string ArrayToValueString(string[] array)
         {
@@ -385,6 +387,8 @@ namespace Zaltenor.Toys
             {
                 this._type = new_p._type;
                 this.Value = new_p.Value;
+                // A Bool property takes TRUE/FALSE as its allowed values.
+                Initialize();
             }
 
             // -- Update the info -- //

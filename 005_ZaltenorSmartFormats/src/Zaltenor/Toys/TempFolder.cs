@@ -7,8 +7,8 @@ namespace Zaltenor.Toys {
 	/// </summary>
 	public static class TempFolder {
 		/// <summary>
-		/// Folder named after the current process id under the system temp path; it is not created
-		/// here.
+		/// Folder named after the current process id in a Zaltenor folder under the system temp path;
+		/// it is not created here.
 		/// </summary>
 		public static string ProcessFolder {
 			get {
@@ -34,14 +34,15 @@ namespace Zaltenor.Toys {
 		}
 
 		/// <summary>
-		/// Deletes this process's folder, then any temp folder named by a number whose process id
-		/// no longer exists, clearing leftovers from processes that ended.
+		/// Deletes this process's folder, then any folder beside it named by a number whose process
+		/// id no longer exists, clearing leftovers from processes that ended. Other programs'
+		/// folders in the system temp path are not looked at.
 		/// </summary>
 		public static void CleanUp() {
 			CleanUp(ProcessFolder);
 			string[] dirs;
 			try {
-				dirs = Directory.GetDirectories(Path.GetTempPath());
+				dirs = Directory.GetDirectories(Path.GetDirectoryName(ProcessFolder));
 			} catch {
 				return;
 			}
@@ -73,6 +74,6 @@ namespace Zaltenor.Toys {
 		}
 
 		private static int _pid = Process.GetCurrentProcess().Id;
-		private static string _app = Path.Combine(Path.GetTempPath(), _pid.ToString());
+		private static string _app = Path.Combine(Path.GetTempPath(), "Zaltenor", _pid.ToString());
 	}
 }
