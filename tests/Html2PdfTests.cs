@@ -86,11 +86,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Html2Pdf_gives_2_for_a_wrong_argument_count_and_1_when_the_page_cannot_be_fetched()
+        public void Html2Pdf_gives_2_for_a_wrong_argument_count_or_delay_and_1_when_the_page_cannot_be_fetched()
         {
             string pdf = TempPdf();
 
             Assert.Equal(2, Programs.Run("html2Pdf.exe", "\"" + pdf + "\" A4").ExitCode);
+            Assert.Equal(2, Programs.Run("html2Pdf.exe", "\"" + pdf + "\" A4 soon").ExitCode);
             // nothing listens on port 8080 here
             Assert.Equal(1, Programs.Run("html2Pdf.exe", "\"" + pdf + "\" A4 0").ExitCode);
             Assert.False(File.Exists(pdf));

@@ -31,8 +31,11 @@ namespace html2Pdf
             // assign arguments to the local variables
             string filePath = args[0];
             string mediaSize = args[1];
-            // convert the converstion delay to int
-            int conversionDelay = int.Parse(args[2]);
+            // convert the converstion delay to int; a delay that is not a whole number is a
+            // parameter error
+            int conversionDelay;
+            if (!int.TryParse(args[2], out conversionDelay))
+                return (int) ExitVal.paramError;
             try
             {
                 // Create an HTML to PDF converter object with default settings
