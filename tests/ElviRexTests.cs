@@ -39,7 +39,7 @@ namespace Tests
                 { ""Title"": ""U7"", ""MsrcSeverity"": ""Critical"", ""IsInstalled"": true } ],
             ""Win32_ReliabilityRecords"": [],
             ""Win32_ComputerSystem"": [
-                { ""CurrentTimeZone"": 60, ""DaylightInEffect"": false, ""Domain"": ""test.example"", ""Manufacturer"": ""Maker"", ""Model"": ""Model 7"",
+                { ""CurrentTimeZone"": 60, ""DaylightInEffect"": false, ""Domain"": ""test.example"", ""Manufacturer"": ""Maker"", ""Model"": ""Model 7\\Rev B\r\nBoard 2"",
                   ""NumberOfProcessors"": 2, ""SystemType"": ""x64-based PC"", ""TotalPhysicalMemory"": 17179869184 } ],
             ""Win32_OperatingSystem"": [
                 { ""Caption"": ""Test Windows"", ""OSArchitecture"": ""64-bit"", ""Version"": ""10.0.1"", ""CurrentTimeZone"": 60,
@@ -137,7 +137,8 @@ namespace Tests
 
                 JToken system = properties["system_information"];
                 Assert.Equal("Maker", (string)system["manufacturer"]);
-                Assert.Equal("Model 7", (string)system["model"]);
+                // A backslash and a line break arrive as they were collected.
+                Assert.Equal("Model 7\\Rev B\r\nBoard 2", (string)system["model"]);
                 Assert.Equal(60, (int)system["current_time_zone"]);
                 Assert.Equal("64-bit", (string)system["os_architecture"]);
                 Assert.Equal("2024-06-02T05:45:12", (string)system["last_boot_up_time"]);

@@ -493,7 +493,7 @@ namespace ElviRex
 
                     // log the aggregated errors
                     Constants.Logging("DEB:", null, string.Format("PipeLine Error - [Time:{0}] [Mesage:{1}]", GetTimerValue(), errorBuilder.ToString()), ref bDebugLogging, ref logLocation);
-                    Constants.Logging("NORMAL:", null, string.Format("PipeLine Error - [Time:{0}] [Mesage:{1}]", GetTimerValue(), errorBuilder.ToString()), ref bDebugLogging, ref logLocation);
+                    Constants.Logging("NORMAL:", null, string.Format("PipeLine Error - [Time:{0}] [Mesage:{1}]", GetTimerValue(), errorBuilder.ToString()), ref logging, ref logLocation);
                 }
 
                 ClosePipeLine();
@@ -505,8 +505,9 @@ namespace ElviRex
             catch (Exception e)
             {
                 // On any exception the result is null, which every caller checks for. The runspace
-                // is not closed on this path.
+                // is closed on this path too.
                 Constants.Logging("ERROR:", e, "Exception LoadRunScript", ref logging, ref logLocation);
+                ClosePipeLine();
             }
 
             // The value is null on failure, or the script's output otherwise, possibly empty.
@@ -2232,15 +2233,7 @@ namespace ElviRex
                     text = sb.ToString();
                 }
 
-                // Backslashes must be doubled before the line breaks are escaped. If the order
-                // were swapped, the backslashes added for \r and \n would be doubled too and reach
-                // the JSON as literal backslashes. Example: a\b becomes a\\b.
-                text = text.Replace("\\", "\\\\");
-
-                // \r\n is replaced first so that a Windows line break becomes one \r\n escape, not
-                // \r followed by a separate \n pass. The result is a value with no raw line
-                // breaks, which JSON strings do not allow.
-                text = text.Replace("\r\n", "\\r\\n").Replace("\r", "\\r").Replace("\n", "\\n");
+                // Backslashes and line breaks stay as they are: the JSON serializer escapes them.
             }
             catch (Exception e)
             {
