@@ -100,11 +100,17 @@ namespace Tests
         [Fact]
         public void FolderTreeControlAsync_shows_sub_folders_after_the_placeholder_and_reports_the_selected_path()
         {
-            var tree = new FolderTreeControlAsync();
+            // Mono raises Load while it is still making the control's window, before the window
+            // knows its thread, so a folder read finished then is not handed back to that thread.
+            // The window is made first, hidden, and the control then shown.
+            var tree = new FolderTreeControlAsync { Visible = false };
             var selected = new List<string>();
             tree.PathSelected += (sender, e) => selected.Add(e.Path);
             using (ControlLibraryTests.Show(tree))
             {
+                tree.Handle.ToString();
+                tree.Visible = true;
+                Application.DoEvents();
                 TreeListNode root = tree.Tree.TreeList.Nodes.Single();
                 TreeListNode folder = null;
                 Assert.True(PumpUntil(() => (folder = root.Nodes.FirstOrDefault(n => tree.GetNodePath(n) == _folder)) != null),
