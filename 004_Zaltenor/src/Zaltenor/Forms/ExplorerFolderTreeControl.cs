@@ -65,6 +65,11 @@ namespace Zaltenor.Forms
             {
                 components.Dispose();
             }
+            // A pending selection timeout ends with the control.
+            if (disposing)
+            {
+                m_Timer.Dispose();
+            }
             base.Dispose(disposing);
         }
 

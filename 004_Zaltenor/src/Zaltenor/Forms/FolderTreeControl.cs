@@ -206,7 +206,7 @@ namespace Zaltenor.Forms
         /// <summary>
         /// The bottom panel holds exactly one viewer at a time. Clearing it first keeps the mail
         /// viewer and the preview host from stacking. Removed controls are not disposed, so they
-        /// can be shown again later.
+        /// can be shown again later; Dispose releases both.
         /// </summary>
         private void _SetMailPreview(bool isMail)
         {
@@ -286,13 +286,14 @@ namespace Zaltenor.Forms
                 if (path.Length > 3 && path.LastIndexOf(StringTable.GetString11()) == path.Length - 1) 
                     path = path.Substring(0, path.Length - 1);
 
-                // Both sides are upper-cased, so the match ignores case.
-                result = this.SelectNodeByPath(this._rootNode.Nodes, path.ToUpper());
+                // Both sides are upper-cased, so the match ignores case. The bookmark tree is
+                // searched from its own top nodes.
+                result = this.SelectNodeByPath(this.Bookmarks ? this.TreeBookMarks.TreeList.Nodes : this._rootNode.Nodes, path.ToUpper());
                 if (result != null)
                 {
-                    // Every ancestor up to, but not including, the root is expanded, so the
-                    // focused node is visible.
-                    for (TreeListNode node = result; node != this._rootNode; node = node.ParentNode)
+                    // Every ancestor up to, but not including, the root (or a top bookmark's
+                    // missing parent) is expanded, so the focused node is visible.
+                    for (TreeListNode node = result; node != null && node != this._rootNode; node = node.ParentNode)
                         node.Expanded = true;
 
                     this.CurrentTreeControl.TreeList.FocusedNode = result;
@@ -300,7 +301,7 @@ namespace Zaltenor.Forms
                 if (!isUpdateLocked)
                     this.CurrentTreeControl.EndUpdate();
             }
-            if (result == null)
+            if (result == null && !this.Bookmarks)
             {
                 this.CurrentTreeControl.TreeList.FocusedNode = this._rootNode;
             }
@@ -611,6 +612,11 @@ namespace Zaltenor.Forms
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // The mail viewer is not disposed with the panel while the preview host shows.
+            if (disposing && mailPreview != null)
+            {
+                mailPreview.Dispose();
             }
             base.Dispose(disposing);
         }

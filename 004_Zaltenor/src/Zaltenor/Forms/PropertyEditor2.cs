@@ -374,6 +374,7 @@ namespace Zaltenor.Forms
 					ctrl.ShowEditor();
 					buttonEdit.Text = sfd.SelectedPath;
 				}
+				sfd.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -399,6 +400,7 @@ namespace Zaltenor.Forms
 				ctrl.ShowEditor();
 				buttonEdit.Text = sfd.FileName;
 			}
+			sfd.Dispose();
 		}
 	}
 }

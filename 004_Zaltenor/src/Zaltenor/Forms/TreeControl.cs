@@ -471,12 +471,17 @@ namespace Zaltenor.Forms
                     }
 
                     // The host may change the value it accepts; only an actual change reloads, and
-                    // the reload rebuilds nodes, so focus is set again afterwards.
+                    // the reload rebuilds the parent's nodes, so focus goes to the rebuilt node of
+                    // that name afterwards.
                     if (args.Value != name)
                     {
+                        TreeListNode parent = node.ParentNode;
                         SetNodeText(node, args.Value);
                         ReloadNode(node);
 
+                        if (parent != null)
+                            foreach (TreeListNode child in parent.Nodes)
+                                if (GetNodeText(child) == args.Value) node = child;
                         treeNodes.FocusedNode = node;
                     }
                 }
