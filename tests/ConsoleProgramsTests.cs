@@ -29,7 +29,7 @@ namespace Tests
             Assert.Equal(0, result.ExitCode);
             Assert.Equal(new[] {
                 "0483 A28C HG9 COM3", "0483 A28B HG5 COM4", "0403 6001 USP COM5",
-                "0403 E690 QSP COM6", "0403 E691 QRF COM8", "1234 E691   COM9" },
+                "0403 E690 QSP COM6", "0403 E691 QRF COM8" },
                 result.Output.TrimEnd('\n').Split('\n'));
         }
 

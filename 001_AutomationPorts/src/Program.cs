@@ -17,7 +17,7 @@ namespace AutomationPorts
                 // must appear after some prefix.
                 if ((DeviceId.IndexOf("VID_0483") > 0 && DeviceId.IndexOf("PID_A28C") > 0) ||
                    (DeviceId.IndexOf("VID_0483") > 0 && DeviceId.IndexOf("PID_A28B") > 0) ||
-                   (DeviceId.IndexOf("VID_0403") > 0 && (DeviceId.IndexOf("PID_6001") > 0 || DeviceId.IndexOf("PID_E690") > 0) || DeviceId.IndexOf("PID_E691") > 0))
+                   (DeviceId.IndexOf("VID_0403") > 0 && (DeviceId.IndexOf("PID_6001") > 0 || DeviceId.IndexOf("PID_E690") > 0 || DeviceId.IndexOf("PID_E691") > 0)))
                 {
                     //VID_0483&PID_A28C   HG9 3001000  ACM
                     //vid_0483&pid_a28b   HG5 4001000  ACM
