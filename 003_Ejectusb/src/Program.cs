@@ -65,7 +65,7 @@ namespace Eject_usb
             {
                 return (int)call_as_admin();
             }
-            return 0;
+            return (int)ResultState.ERROR;
         }
     }
 }
