@@ -312,13 +312,16 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "None";
                 }
+                key.Close();
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("EVServerDomain") == null)
+                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    return "None";
+                    if (originalRegistryKey.GetValue("EVServerDomain") == null)
+                    {
+                        return "None";
+                    }
+                    return originalRegistryKey.GetValue("EVServerDomain") as string;
                 }
-                return originalRegistryKey.GetValue("EVServerDomain") as string;
             }
         }
 
@@ -344,15 +347,18 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "None";
                 }
+                key.Close();
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("EVServerLogin") == null)
+                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    return "None";
+                    if (originalRegistryKey.GetValue("EVServerLogin") == null)
+                    {
+                        return "None";
+                    }
+                    // Stored as encrypted binary; reading the value as byte[] returns null if it was
+                    // written with another kind.
+                    return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerLogin") as byte[]);
                 }
-                // Stored as encrypted binary; reading the value as byte[] returns null if it was
-                // written with another kind.
-                return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerLogin") as byte[]);
             }
         }
 
@@ -378,13 +384,16 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "None";
                 }
+                key.Close();
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("EVServerPassword") == null)
+                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    return "None";
+                    if (originalRegistryKey.GetValue("EVServerPassword") == null)
+                    {
+                        return "None";
+                    }
+                    return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerPassword") as byte[]);
                 }
-                return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerPassword") as byte[]);
             }
         }
 
@@ -410,15 +419,18 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return true;
                 }
+                key.Close();
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("UseWinLogon") == null)
+                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    return true;
+                    if (originalRegistryKey.GetValue("UseWinLogon") == null)
+                    {
+                        return true;
+                    }
+                    // Any stored value other than 1 means stored credentials are used; missing means
+                    // Windows logon.
+                    return Convert.ToInt32(originalRegistryKey.GetValue("UseWinLogon", 1)) == 1;
                 }
-                // Any stored value other than 1 means stored credentials are used; missing means
-                // Windows logon.
-                return Convert.ToInt32(originalRegistryKey.GetValue("UseWinLogon", 1)) == 1;
             }
         }
         #endregion
