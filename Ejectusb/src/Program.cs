@@ -7,7 +7,7 @@ namespace Eject_usb
 {
     class Program
     {
-        private const string HW_identifier = @"remove USB\VID_0483*A28C*";
+        private const string RemoveDeviceArguments = @"remove USB\VID_0483*A28C*";
         static bool check_privileges()
         {
             bool privileged;
@@ -36,7 +36,7 @@ namespace Eject_usb
             PSI.UseShellExecute = true;
             PSI.Verb = "runas";
 
-            PSI.Arguments = HW_identifier;
+            PSI.Arguments = RemoveDeviceArguments;
             try
             {
                 // Start does not wait for the utility to finish, so OK means it was launched, not
@@ -47,12 +47,12 @@ namespace Eject_usb
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
-                System.Console.Error.WriteLine("Error: " + ex.Message);
+                Console.Error.WriteLine("Error: " + ex.Message);
                 return ResultState.ERROR;
             }
-            catch (System.InvalidOperationException ex)
+            catch (InvalidOperationException ex)
             {
-                System.Console.Error.WriteLine("Error: " + ex.Message);
+                Console.Error.WriteLine("Error: " + ex.Message);
                 return ResultState.ERROR;
             }
         }
