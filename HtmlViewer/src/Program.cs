@@ -19,7 +19,7 @@ namespace HtmlViewer
             {
                 // On .NET Framework, Process.Start with a path uses the shell, so the file opens
                 // in whatever application the system associates with its type.
-                System.Diagnostics.Process.Start(htmlFilePath);
+                Process.Start(htmlFilePath);
             }
             catch (Exception ex)
             {
