@@ -16,50 +16,50 @@ namespace MessageCenter.Utils
 		/// </summary>
 		public static string GetCommonFolder()
 		{
-			string p = null;
-			string cf = null;
-			string ecf = null;
+			string programFiles = null;
+			string commonFiles = null;
+			string companyFolder = null;
 
-			string fecf = null;
+			string foundFolder = null;
 
 			if( Zaltenor.Utils.WOWDetect.Is64BitProcess )
 			{
-				cf = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
-				ecf = Path.Combine(cf, "Zaltenor, LLC");
-				if( Directory.Exists(ecf) )
+				commonFiles = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
+				companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+				if( Directory.Exists(companyFolder) )
 				{
-					fecf = ecf;
+					foundFolder = companyFolder;
 				}
 
-				if( String.IsNullOrEmpty(fecf) )
+				if( String.IsNullOrEmpty(foundFolder) )
 				{
-					p = Environment.GetEnvironmentVariable("ProgramW6432");
-					if( !String.IsNullOrEmpty(p) && Directory.Exists(p) )
+					programFiles = Environment.GetEnvironmentVariable("ProgramW6432");
+					if( !String.IsNullOrEmpty(programFiles) && Directory.Exists(programFiles) )
 					{
-						cf = Path.Combine(p, "Common Files");
-						if( Directory.Exists(cf) )
+						commonFiles = Path.Combine(programFiles, "Common Files");
+						if( Directory.Exists(commonFiles) )
 						{
-							ecf = Path.Combine(cf, "Zaltenor, LLC");
-							if( Directory.Exists(ecf) )
+							companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+							if( Directory.Exists(companyFolder) )
 							{
-								fecf = ecf;
+								foundFolder = companyFolder;
 							}
 						}
 					}
 				}
 
-				if( String.IsNullOrEmpty(fecf) )
+				if( String.IsNullOrEmpty(foundFolder) )
 				{
-					p = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-					if( Directory.Exists(p) )
+					programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+					if( Directory.Exists(programFiles) )
 					{
-						cf = Path.Combine(p, "Common Files");
-						if( Directory.Exists(cf) )
+						commonFiles = Path.Combine(programFiles, "Common Files");
+						if( Directory.Exists(commonFiles) )
 						{
-							ecf = Path.Combine(cf, "Zaltenor, LLC");
-							if( Directory.Exists(ecf) )
+							companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+							if( Directory.Exists(companyFolder) )
 							{
-								fecf = ecf;
+								foundFolder = companyFolder;
 							}
 						}
 					}
@@ -69,42 +69,42 @@ namespace MessageCenter.Utils
 			{
 				// ProgramFiles(x86) exists only on 64-bit Windows, so on 32-bit Windows the later
 				// fallbacks apply.
-				p = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-				if( !String.IsNullOrEmpty(p) && Directory.Exists(p) )
+				programFiles = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+				if( !String.IsNullOrEmpty(programFiles) && Directory.Exists(programFiles) )
 				{
-					cf = Path.Combine(p, "Common Files");
-					if( Directory.Exists(cf) )
+					commonFiles = Path.Combine(programFiles, "Common Files");
+					if( Directory.Exists(commonFiles) )
 					{
-						ecf = Path.Combine(cf, "Zaltenor, LLC");
-						if( Directory.Exists(ecf) )
+						companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+						if( Directory.Exists(companyFolder) )
 						{
-							fecf = ecf;
+							foundFolder = companyFolder;
 						}
 					}
 				}
 
-				if( String.IsNullOrEmpty(fecf) )
+				if( String.IsNullOrEmpty(foundFolder) )
 				{
-					cf = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
-					ecf = Path.Combine(cf, "Zaltenor, LLC");
-					if( Directory.Exists(ecf) )
+					commonFiles = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
+					companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+					if( Directory.Exists(companyFolder) )
 					{
-						fecf = ecf;
+						foundFolder = companyFolder;
 					}
 				}
 
-				if( String.IsNullOrEmpty(fecf) )
+				if( String.IsNullOrEmpty(foundFolder) )
 				{
-					p = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-					if( Directory.Exists(p) )
+					programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+					if( Directory.Exists(programFiles) )
 					{
-						cf = Path.Combine(p, "Common Files");
-						if( Directory.Exists(cf) )
+						commonFiles = Path.Combine(programFiles, "Common Files");
+						if( Directory.Exists(commonFiles) )
 						{
-							ecf = Path.Combine(cf, "Zaltenor, LLC");
-							if( Directory.Exists(ecf) )
+							companyFolder = Path.Combine(commonFiles, "Zaltenor, LLC");
+							if( Directory.Exists(companyFolder) )
 							{
-								fecf = ecf;
+								foundFolder = companyFolder;
 							}
 						}
 					}
@@ -112,7 +112,7 @@ namespace MessageCenter.Utils
 
 			}
 
-			return fecf;
+			return foundFolder;
 		}
 
 		/// <summary>
@@ -121,11 +121,11 @@ namespace MessageCenter.Utils
 		/// </summary>
 		public static void Do()
 		{
-			string ecf = GetCommonFolder();
-			if( !String.IsNullOrEmpty(ecf) && Directory.Exists(ecf) )
+			string commonFolder = GetCommonFolder();
+			if( !String.IsNullOrEmpty(commonFolder) && Directory.Exists(commonFolder) )
 			{
 				string path = Environment.GetEnvironmentVariable("PATH");
-				path = path + ";" + ecf;
+				path = path + ";" + commonFolder;
 				Environment.SetEnvironmentVariable("PATH", path);
 			}
 		}
