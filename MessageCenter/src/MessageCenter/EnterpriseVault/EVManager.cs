@@ -188,7 +188,7 @@ namespace MessageCenter.EnterpriseVault
             }
         }
 
-        public RDOMail ExtractMessage(RDOMail _mail, Redemption.RDOSession rdosession, out bool vaulted)
+        public RDOMail ExtractMessage(RDOMail _mail, RDOSession rdosession, out bool vaulted)
         {
             using (Log Logger = new Log("ExtractMessage"))
             {

@@ -6,6 +6,6 @@ namespace MessageCenter.EnterpriseVault
         /// <summary>
         /// Saves the given mail to the file path passed as tempfile, for later processing.
         /// </summary>
-        void DownloadMessage(Redemption.RDOMail mail, string tempfile);
+        void DownloadMessage(RDOMail mail, string tempfile);
     }
 }

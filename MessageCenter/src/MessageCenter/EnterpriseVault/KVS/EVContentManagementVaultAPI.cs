@@ -1,6 +1,5 @@
 using Redemption;
 using System;
-using log = MessageCenter.Utils.Log;
 using System.IO;
 using MessageCenter.Utils;
 using KVS.EnterpriseVault.Interop;
@@ -22,7 +21,7 @@ namespace MessageCenter.EnterpriseVault.KVS
 		/// </summary>
 		public void DownloadMessage(RDOMail _mail, string tempfile)
 		{
-			using (new log(StringTable.LogCategory()))
+			using (new Log(StringTable.LogCategory()))
 			{
 				// Any existing file at the path is removed first, so the retrieval writes to a
 				// path with no earlier content.
