@@ -24,8 +24,8 @@ namespace MessageCenter.EnterpriseVault
 
         public EVContentManagementVault()
         {
-            Assembly loadFrom = Assembly.LoadFrom(Path.Combine(Folders.AddinPath, @"MessageCenter.Add-in.OutlookAddin.dll"));
-            Type type = loadFrom.GetType("MessageCenter.Connector.Extensions");
+            Assembly addinAssembly = Assembly.LoadFrom(Path.Combine(Folders.AddinPath, @"MessageCenter.Add-in.OutlookAddin.dll"));
+            Type type = addinAssembly.GetType("MessageCenter.Connector.Extensions");
             object obj = Activator.CreateInstance(type);
             // Null if the created type does not implement IVault; DownloadMessage then throws
             // NullReferenceException, which the caller treats as an add-in failure.
@@ -82,7 +82,7 @@ namespace MessageCenter.EnterpriseVault
         }
 
         private bool _needContentManagement = true;
-        private int count = 0;
+        private int failureCount = 0;
         private string tempDirectoryPath;
         private string tempFilePath;
         private IVault _ecVault;
@@ -164,7 +164,7 @@ namespace MessageCenter.EnterpriseVault
                         // the instance is created lazily on first use; that failure counts toward
                         // the fallback threshold like any other.
                         cmVault.DownloadMessage(_mail, tempFilePath);
-                        count = 0;
+                        failureCount = 0;
                     }
                     catch (Exception exception)
                     {
@@ -175,7 +175,7 @@ namespace MessageCenter.EnterpriseVault
                         // Post-increment: the add-in is dropped only after twelve consecutive
                         // failures, since the check sees the old value; any add-in success resets
                         // the counter to zero.
-                        if (count++ > 10)
+                        if (failureCount++ > 10)
                         {
                             _needContentManagement = false;
                         }

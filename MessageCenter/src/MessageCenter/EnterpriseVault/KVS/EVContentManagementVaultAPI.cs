@@ -31,8 +31,8 @@ namespace MessageCenter.EnterpriseVault.KVS
 
 				for (int i = 1; i < l_proplist.Count; i++)
 				{
-					var l_mname2 = _mail.GetNamesFromIDs(_mail, l_proplist[i]);
-					object l_id = l_mname2.ID;
+					var l_mname = _mail.GetNamesFromIDs(_mail, l_proplist[i]);
+					object l_id = l_mname.ID;
 
 					if (Equals(l_id.GetType().GetMethod(StringTable.BindingMemberName(), Type.EmptyTypes).Invoke(l_id, null), typeof(string)))
 						if (_mail[l_proplist[i]].GetType() == typeof(string)) { }
