@@ -229,14 +229,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("EVServer", value, RegistryValueKind.String);
+                    settingsKey.SetValue("EVServer", value, RegistryValueKind.String);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -249,12 +249,12 @@ namespace MessageCenter.EnterpriseVault
                     return "None";
                 }
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("EVServer") == null)
+                var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                if (settingsKey.GetValue("EVServer") == null)
                 {
                     return "None";
                 }
-                return originalRegistryKey.GetValue("EVServer") as string;
+                return settingsKey.GetValue("EVServer") as string;
             }
         }
 
@@ -263,14 +263,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("EVServerApp", value, RegistryValueKind.String);
+                    settingsKey.SetValue("EVServerApp", value, RegistryValueKind.String);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -281,12 +281,12 @@ namespace MessageCenter.EnterpriseVault
                     return "Vault";
                 }
 
-                var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-                if (originalRegistryKey.GetValue("EVServerApp") == null)
+                var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                if (settingsKey.GetValue("EVServerApp") == null)
                 {
                     return "Vault";
                 }
-                return originalRegistryKey.GetValue("EVServerApp") as string;
+                return settingsKey.GetValue("EVServerApp") as string;
             }
         }
 
@@ -295,14 +295,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("EVServerDomain", value, RegistryValueKind.String);
+                    settingsKey.SetValue("EVServerDomain", value, RegistryValueKind.String);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -314,13 +314,13 @@ namespace MessageCenter.EnterpriseVault
                 }
                 key.Close();
 
-                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    if (originalRegistryKey.GetValue("EVServerDomain") == null)
+                    if (settingsKey.GetValue("EVServerDomain") == null)
                     {
                         return "None";
                     }
-                    return originalRegistryKey.GetValue("EVServerDomain") as string;
+                    return settingsKey.GetValue("EVServerDomain") as string;
                 }
             }
         }
@@ -330,14 +330,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("EVServerLogin", Encryption.Encrypt(value), RegistryValueKind.Binary);
+                    settingsKey.SetValue("EVServerLogin", Encryption.Encrypt(value), RegistryValueKind.Binary);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -349,15 +349,15 @@ namespace MessageCenter.EnterpriseVault
                 }
                 key.Close();
 
-                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    if (originalRegistryKey.GetValue("EVServerLogin") == null)
+                    if (settingsKey.GetValue("EVServerLogin") == null)
                     {
                         return "None";
                     }
                     // Stored as encrypted binary; reading the value as byte[] returns null if it was
                     // written with another kind.
-                    return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerLogin") as byte[]);
+                    return Encryption.Decrypt(settingsKey.GetValue("EVServerLogin") as byte[]);
                 }
             }
         }
@@ -367,14 +367,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("EVServerPassword", Encryption.Encrypt(value), RegistryValueKind.Binary);
+                    settingsKey.SetValue("EVServerPassword", Encryption.Encrypt(value), RegistryValueKind.Binary);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -386,13 +386,13 @@ namespace MessageCenter.EnterpriseVault
                 }
                 key.Close();
 
-                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    if (originalRegistryKey.GetValue("EVServerPassword") == null)
+                    if (settingsKey.GetValue("EVServerPassword") == null)
                     {
                         return "None";
                     }
-                    return Encryption.Decrypt(originalRegistryKey.GetValue("EVServerPassword") as byte[]);
+                    return Encryption.Decrypt(settingsKey.GetValue("EVServerPassword") as byte[]);
                 }
             }
         }
@@ -402,14 +402,14 @@ namespace MessageCenter.EnterpriseVault
         {
             set
             {
-                RegistryKey originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
                 try
                 {
-                    originalRegistryKey.SetValue("UseWinLogon", value ? 1 : 0, RegistryValueKind.DWord);
+                    settingsKey.SetValue("UseWinLogon", value ? 1 : 0, RegistryValueKind.DWord);
                 }
                 finally
                 {
-                    originalRegistryKey.Close();
+                    settingsKey.Close();
                 }
             }
             get
@@ -421,15 +421,15 @@ namespace MessageCenter.EnterpriseVault
                 }
                 key.Close();
 
-                using (var originalRegistryKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (var settingsKey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    if (originalRegistryKey.GetValue("UseWinLogon") == null)
+                    if (settingsKey.GetValue("UseWinLogon") == null)
                     {
                         return true;
                     }
                     // Any stored value other than 1 means stored credentials are used; missing means
                     // Windows logon.
-                    return Convert.ToInt32(originalRegistryKey.GetValue("UseWinLogon", 1)) == 1;
+                    return Convert.ToInt32(settingsKey.GetValue("UseWinLogon", 1)) == 1;
                 }
             }
         }
