@@ -26,10 +26,9 @@ namespace MessageCenter.EnterpriseVault
         {
             Assembly addinAssembly = Assembly.LoadFrom(Path.Combine(Folders.AddinPath, @"MessageCenter.Add-in.OutlookAddin.dll"));
             Type type = addinAssembly.GetType("MessageCenter.Connector.Extensions");
-            object obj = Activator.CreateInstance(type);
             // Null if the created type does not implement IVault; DownloadMessage then throws
             // NullReferenceException, which the caller treats as an add-in failure.
-            vault = obj as IVault;
+            vault = Activator.CreateInstance(type) as IVault;
         }
 
         #region EVContentManagementVault Members
