@@ -37,7 +37,7 @@ namespace MessageCenter.Utils
         {
             CRC temp = new CRC();
 
-            using (FileStream fs = System.IO.File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 Byte[] buffer = new Byte[fs.Length];
                 fs.Read(buffer, 0, (Int32)fs.Length);

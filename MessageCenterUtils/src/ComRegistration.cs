@@ -45,7 +45,7 @@ namespace MessageCenter.Utils
                 try
                 {
                     l.Info("checking file \"" + filename + "\" against GUID " + guid.ToString());
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Activator.CreateInstance(Type.GetTypeFromCLSID(guid)));
+                    Marshal.ReleaseComObject(Activator.CreateInstance(Type.GetTypeFromCLSID(guid)));
                     result = findPath(ref filename);
                 }
                 catch

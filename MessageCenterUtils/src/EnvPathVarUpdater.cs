@@ -104,7 +104,7 @@ namespace MessageCenter.Utils
         public static void Do()
         {
             string cFolder = GetCommonFolder();
-            if (!String.IsNullOrEmpty(cFolder) && System.IO.Directory.Exists(cFolder))
+            if (!String.IsNullOrEmpty(cFolder) && Directory.Exists(cFolder))
             {
                 string envPath = Environment.GetEnvironmentVariable("PATH");
                 envPath = envPath + ';' + cFolder;

@@ -89,7 +89,7 @@ namespace MessageCenter.Utils
         public static long FileSize(string file_name)
         {
             FileInfo fi = new FileInfo(file_name);
-            System.IO.FileStream fs = fi.OpenRead();
+            FileStream fs = fi.OpenRead();
             long fileLength = fi.Length;
             fs.Close();
             return fileLength;
@@ -115,18 +115,18 @@ namespace MessageCenter.Utils
         {
             try
             {
-                String[] allFiles = System.IO.Directory.GetFiles(folder);
+                String[] allFiles = Directory.GetFiles(folder);
                 foreach (String file in allFiles)
                 {
                     try
                     {
-                        System.IO.File.SetAttributes(file, FileAttributes.Normal);
-                        System.IO.File.Delete(file);
+                        File.SetAttributes(file, FileAttributes.Normal);
+                        File.Delete(file);
                     }
-                    catch (System.Exception) { }
+                    catch (Exception) { }
                 }
             }
-            catch (System.Exception) { }
+            catch (Exception) { }
         }
 
         public static void Delete(String folder, Boolean recursive)
@@ -138,10 +138,10 @@ namespace MessageCenter.Utils
                     if (!String.IsNullOrEmpty(folder))
                     {
                         DeleteFilesInFolder(folder);
-                        System.IO.Directory.Delete(folder, recursive);
+                        Directory.Delete(folder, recursive);
                     }
                 }
-                catch (System.Exception e)
+                catch (Exception e)
                 {
                     l.Warning("Unable to delete folder: \"" + folder + "\"", e);
                 }
@@ -156,11 +156,11 @@ namespace MessageCenter.Utils
                     if (!String.IsNullOrEmpty(m_tempDirName))
                     {
                         DeleteFilesInFolder(m_tempDirName);
-                        System.IO.Directory.Delete(m_tempDirName, true);
-                        System.IO.Directory.CreateDirectory(m_tempDirName);
+                        Directory.Delete(m_tempDirName, true);
+                        Directory.CreateDirectory(m_tempDirName);
                     }
                 }
-                catch (System.Exception) { }
+                catch (Exception) { }
             }
         }
 
