@@ -35,16 +35,16 @@ namespace MessageCenter.Utils
 
         public static CRC CreateFromFile(String path)
         {
-            CRC temp = new CRC();
+            CRC crc = new CRC();
 
             using (FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 Byte[] buffer = new Byte[fs.Length];
                 fs.Read(buffer, 0, (Int32)fs.Length);
-                temp.Source = buffer;
+                crc.Source = buffer;
             }
 
-            return temp;
+            return crc;
         }
 
         public static String ArrayToString(byte[] array)

@@ -73,12 +73,12 @@ namespace MessageCenter.Utils
                     return false;
                 }
 
-                System.Diagnostics.Process regsrv32 = new System.Diagnostics.Process();
-                regsrv32.StartInfo.FileName = "regsvr32";
-                regsrv32.StartInfo.Arguments = "/s \"" + filename + "\" /silent";
-                regsrv32.Start();
-                regsrv32.WaitForExit();
-                regsrv32.Dispose();
+                System.Diagnostics.Process regsvr32 = new System.Diagnostics.Process();
+                regsvr32.StartInfo.FileName = "regsvr32";
+                regsvr32.StartInfo.Arguments = "/s \"" + filename + "\" /silent";
+                regsvr32.Start();
+                regsvr32.WaitForExit();
+                regsvr32.Dispose();
 
                 l.Info("matches!");
                 return isFileMatchesGUID(ref filename, guid);

@@ -25,20 +25,20 @@ namespace MessageCenter.Utils
 
         private static String m_tempDirName = Path.Combine(Path.GetTempPath(), AppConstants.Data);
 
-        private static String m_CurrentPath = null;
+        private static String m_addinPath = null;
         public static String AddinPath { get{
-            if (String.IsNullOrEmpty(m_CurrentPath))
+            if (String.IsNullOrEmpty(m_addinPath))
             {
                 if (Zaltenor.Toys.WOWDetect.Is64BitProcess)
                 {
-                    m_CurrentPath = GetModulePath(AppConstants.Info64);
+                    m_addinPath = GetModulePath(AppConstants.Info64);
                 }
                 else
                 {
-                    m_CurrentPath = GetModulePath(AppConstants.Info);
+                    m_addinPath = GetModulePath(AppConstants.Info);
                 }
             }
-            return m_CurrentPath;
+            return m_addinPath;
         } }
 
         public static string GetModulePath(string module)
