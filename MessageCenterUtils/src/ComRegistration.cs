@@ -11,7 +11,7 @@ namespace MessageCenter.Utils
             using (Log l = new Log("FindPath"))
             {
                 Boolean result = false;
-                String folder, newPath;
+                String newPath;
 
                 String[] folders = { String.Empty,
                                      Folders.GetCommonFolder(),
@@ -19,9 +19,8 @@ namespace MessageCenter.Utils
                                      Environment.GetFolderPath(Environment.SpecialFolder.System)
                 };
 
-                foreach (String tmp in folders)
+                foreach (String folder in folders)
                 {
-                    folder = tmp;
                     newPath = Path.Combine(folder, filename);
 
                     l.Info("Checking for file: " + newPath);
@@ -53,8 +52,7 @@ namespace MessageCenter.Utils
                 }
                 finally
                 {
-                    String strI = (result) ? "matches!" : "doesn't match.";
-                    l.Info(strI);
+                    l.Info(result ? "matches!" : "doesn't match.");
                 }
 
                 return result;

@@ -15,8 +15,7 @@ namespace MessageCenter.Utils
 
         public static RegistryKey GetRegistryKey(RegistryKeyPermissionCheck permission)
         {
-            RegistryKey result = null;
-            result = Registry.CurrentUser.OpenSubKey(AppPath, permission);
+            RegistryKey result = Registry.CurrentUser.OpenSubKey(AppPath, permission);
             if (result == null)
             {
                 try

@@ -38,8 +38,7 @@ namespace MessageCenter.Utils
             {
                 if (instance != null) return instance;
 
-                ConstructorInfo _ctor = null;
-                _ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[0], null);
+                ConstructorInfo _ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[0], null);
 
                 if (_ctor == null || _ctor.IsAssembly)
                 {
