@@ -63,11 +63,11 @@ namespace Zaltenor.SmartFormats.Converters
             {
                 if (tmp.ToLower() == "pdf/a")
                 {
-                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = EvoPdf.PdfStandardSubset.PdfA;
+                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = PdfStandardSubset.PdfA;
                 }
                 else
                 {
-                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = EvoPdf.PdfStandardSubset.None;
+                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = PdfStandardSubset.None;
                 }
             }
 
@@ -77,11 +77,11 @@ namespace Zaltenor.SmartFormats.Converters
             {
                 if (tmp.ToLower() == "true")
                 {
-                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = EvoPdf.PdfStandardSubset.PdfA;
+                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = PdfStandardSubset.PdfA;
                 }
                 else
                 {
-                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = EvoPdf.PdfStandardSubset.None;
+                    pdfConverter.PdfDocumentOptions.PdfStandardSubset = PdfStandardSubset.None;
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace Zaltenor.SmartFormats.Converters
                     Factory.PdfProxyPort <= 65535
                     )
                 {
-                    pdfConverter.ProxyOptions.Type = EvoPdf.NetworkProxyType.Http;
+                    pdfConverter.ProxyOptions.Type = NetworkProxyType.Http;
                     pdfConverter.ProxyOptions.HostName = Factory.PdfProxyHost;
                     pdfConverter.ProxyOptions.PortNumber = Factory.PdfProxyPort;
 

@@ -13,7 +13,7 @@ namespace Zaltenor.SmartFormats.Converters
 		/// Stream input is read from the stream and file input from its path; an image with more
 		/// than one page frame is rendered as a multi-frame element.
 		/// </summary>
-		protected override void AddContent(IConvData data, ref EvoPdf.Document document) {
+		protected override void AddContent(IConvData data, ref Document document) {
 			Image image = null;
 			if((data.Status & ConvDataState.Stream) != 0)
 				image = Image.FromStream(data.Stream);
@@ -27,20 +27,20 @@ namespace Zaltenor.SmartFormats.Converters
 				AddImage(image, ref document);
 		}
 
-		private void AddMultipageContent(Image image, ref EvoPdf.Document document) {
+		private void AddMultipageContent(Image image, ref Document document) {
 			// 57.600002 points = 0.8 inch (57.6 / 72).
 			float imgWidth = 57.600002f;
 
-			EvoPdf.ImageElement mfElement = new EvoPdf.ImageElement(imgWidth, 0, image);
+			ImageElement mfElement = new ImageElement(imgWidth, 0, image);
 			mfElement.RenderMultiFrame = true;
 			// The image is always added to the last page of the document.
 			document.Pages[document.Pages.Count - 1].AddElement(mfElement);
 		}
 
-		private void AddImage(Image image, ref EvoPdf.Document document) {
+		private void AddImage(Image image, ref Document document) {
 			float imgWidth = 57.600002f;
 
-			EvoPdf.ImageElement imgElement = new EvoPdf.ImageElement(imgWidth, 0, image);
+			ImageElement imgElement = new ImageElement(imgWidth, 0, image);
 			document.Pages[document.Pages.Count - 1].AddElement(imgElement);
 		}
 	}

@@ -171,7 +171,7 @@ namespace Zaltenor.SmartFormats.Converters
         /// </summary>
         public static void AddHTMLHeader(HtmlToPdfConverter pdfConverter, string attachment_name) 
         {
-            Font fnt = new System.Drawing.Font("Times Roman", 8, GraphicsUnit.Point);
+            Font fnt = new Font("Times Roman", 8, GraphicsUnit.Point);
             try 
             {
                 float width = pdfConverter.PdfDocumentOptions.PdfPageSize.Width - 
@@ -204,7 +204,7 @@ namespace Zaltenor.SmartFormats.Converters
         /// </summary>
         public static void AddHTMLHeader(Document document, string attachment_name)
         {
-            Font fnt = new System.Drawing.Font("Times Roman", 8, GraphicsUnit.Point);
+            Font fnt = new Font("Times Roman", 8, GraphicsUnit.Point);
             try
             {
                 //add header template to document
@@ -291,7 +291,7 @@ namespace Zaltenor.SmartFormats.Converters
             IConvData dataResult;
             Factory f = new Factory(false);
 
-            string attachExt = System.IO.Path.GetExtension(attachment.FileName);
+            string attachExt = Path.GetExtension(attachment.FileName);
 
             // Removes the leading dot, then maps any alias to its real extension.
             if (!string.IsNullOrEmpty(attachExt))

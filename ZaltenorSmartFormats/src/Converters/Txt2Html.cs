@@ -19,15 +19,15 @@ namespace Zaltenor.SmartFormats.Converters
                 //temporary stream for storing related Html content  
                 MemoryStream tmStream = new MemoryStream();
 
-                StreamWriter rw = new StreamWriter(tmStream, System.Text.Encoding.UTF8);
+                StreamWriter rw = new StreamWriter(tmStream, Encoding.UTF8);
 
                 WriteProlog(rw);
 
                 StreamReader sr = null;
                 if ((data.Status & ConvDataState.Stream) != 0)
-                    sr = new StreamReader(data.Stream, System.Text.Encoding.Default, true);
+                    sr = new StreamReader(data.Stream, Encoding.Default, true);
                 else
-                    sr = new StreamReader(data.FileName, System.Text.Encoding.Default, true);
+                    sr = new StreamReader(data.FileName, Encoding.Default, true);
 
                 using (sr)
                 {
@@ -93,7 +93,7 @@ namespace Zaltenor.SmartFormats.Converters
         {
             rw.WriteLine("<html><head>");
             rw.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=" +
-                                        System.Text.Encoding.UTF8.WebName + "\">");
+                                        Encoding.UTF8.WebName + "\">");
             rw.WriteLine("<meta name=\"Generator\" content=\"Zaltenor SmartFormats Lib\">");
             rw.WriteLine("<title>SmartFormats TXT to HTML</title>");
 

@@ -29,7 +29,7 @@ namespace Zaltenor.SmartFormats.Converters
 
             using (srdata)
             {  
-                Font fnt = new System.Drawing.Font(FontFamily.GenericMonospace, 10f, GraphicsUnit.Point);
+                Font fnt = new Font(FontFamily.GenericMonospace, 10f, GraphicsUnit.Point);
 
                 PdfFont font = document.AddFont(fnt);
                 float curPos = 10f;

@@ -15,7 +15,7 @@ namespace Zaltenor.SmartFormats.Mergers
     {
         private int _margin;
 
-        private MergerBitmap.Align _align;
+        private Align _align;
 
         private ImageProcessor _imgprc = new ImageProcessor();
 

@@ -9,7 +9,7 @@ namespace Zaltenor.SmartFormats.Mergers
     /// Stacks two vector drawings vertically with no margin, on a white background, into an
     /// EMF-only stream.
     /// </summary>
-    internal class MergerEmf : Zaltenor.SmartFormats.Mergers.MergerBase
+    internal class MergerEmf : MergerBase
     {
         public override IConvData Merge(IConvData doc1, IConvData doc2)
         {
@@ -34,7 +34,7 @@ namespace Zaltenor.SmartFormats.Mergers
             }
             int num = Math.Max(array2[0].Width, array2[1].Width);
             int num2 = array2[0].Height + array2[1].Height;
-            RectangleF rect = new RectangleF(0f, 0f, (float)num, (float)num2);
+            RectangleF rect = new RectangleF(0f, 0f, num, num2);
             // A screen device context gives the reference resolution for the new metafile; it and
             // its Graphics are released once the metafile exists.
             Graphics graphics = Graphics.FromHwndInternal(IntPtr.Zero);

@@ -13,7 +13,7 @@ namespace Zaltenor.SmartFormats.Mergers
     /// Joins two web pages into one UTF-8 page, each body wrapped in its own div with its styles
     /// copied, and a line break between them.
     /// </summary>
-    public class MergerHtml : Zaltenor.SmartFormats.Mergers.MergerBase
+    public class MergerHtml : MergerBase
     {
         [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
         public static extern int GetShortPathName([MarshalAs(UnmanagedType.LPTStr)] string path, [MarshalAs(UnmanagedType.LPTStr)] StringBuilder shortPath, int shortPathLength);

@@ -9,7 +9,7 @@ namespace Zaltenor.SmartFormats.Mergers
     /// Appends the second PDF to the first. Documents held as streams are first saved to random
     /// files in TmpFolder.
     /// </summary>
-    internal class MergerPdf : Zaltenor.SmartFormats.Mergers.MergerBase
+    internal class MergerPdf : MergerBase
     {
         private string tmpFolder;
 

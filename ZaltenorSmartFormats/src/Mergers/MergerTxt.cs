@@ -7,7 +7,7 @@ namespace Zaltenor.SmartFormats.Mergers
     /// Concatenates two text files in the system code page, dropping empty lines and ending each
     /// input with one empty line.
     /// </summary>
-    internal class MergerTxt : Zaltenor.SmartFormats.Mergers.MergerBase
+    internal class MergerTxt : MergerBase
     {
         public override IConvData Merge(IConvData doc1, IConvData doc2)
         {

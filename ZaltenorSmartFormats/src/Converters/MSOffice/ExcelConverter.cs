@@ -56,7 +56,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice
                 // HandleProperties adds the prefix back before parsing, with case ignored. The
                 // default is LETTER, or the first name if LETTER is absent.
                 Type type = typeof(Excel.XlPaperSize);
-                string[] names = System.Enum.GetNames(type);
+                string[] names = Enum.GetNames(type);
                 List<string> listNames = new List<string>(names.Length);
                 foreach (string name in names)
                 {

@@ -50,7 +50,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                 {
                     if (word != null)
                     {
-                        object missing = System.Reflection.Missing.Value;
+                        object missing = Missing.Value;
                         object saveChanges = Word.WdSaveOptions.wdDoNotSaveChanges;
                         ((Word._Application)word).Quit(ref saveChanges, ref missing, ref missing);
                         word = null;
@@ -207,7 +207,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
         {
             if (_format_to == "html")
             {
-                this.Properties.Add("ImagesOutPath", new Property("", Property.ValueType.Folder, Localizer.Desc_ImagesOutPath.Replace("\n",System.Environment.NewLine)));
+                this.Properties.Add("ImagesOutPath", new Property("", Property.ValueType.Folder, Localizer.Desc_ImagesOutPath.Replace("\n",Environment.NewLine)));
             }
             else if (_format_to == "pdf")
             {
@@ -254,7 +254,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                 {
                     if (word != null)
                     {
-                        object missing = System.Reflection.Missing.Value;
+                        object missing = Missing.Value;
                         object saveChanges = Word.WdSaveOptions.wdDoNotSaveChanges;
                         ((Word._Application)word).Quit(ref saveChanges, ref missing, ref missing);
                         word = null;
@@ -271,7 +271,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
         /// </summary>
         private Word.Document OpenDocument(string filename)
         {
-            object missing = System.Reflection.Missing.Value;
+            object missing = Missing.Value;
             object yes = true;
             object no = false;
             object file = filename;
@@ -316,7 +316,7 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
         public override IConvData Convert(IConvData data)
         {
             Word.Document doc = null;
-            object missing = System.Reflection.Missing.Value;
+            object missing = Missing.Value;
             object saveChanges = Word.WdSaveOptions.wdDoNotSaveChanges;
 
             string fileIn = GetTmpFileName(this._format_from);
