@@ -30,65 +30,65 @@ namespace Zaltenor.SmartFormats.Mergers
             // The status must equal exactly Stream or File; any other combination returns null.
             if (doc1.Status == ConvDataState.Stream && doc2.Status == ConvDataState.Stream)
             {
-                string text = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                doc1.Save(text);
-                string text2 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                doc2.Save(text2);
+                string tempFile1 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                doc1.Save(tempFile1);
+                string tempFile2 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                doc2.Save(tempFile2);
                 // The shared library instance keeps its loaded documents until they are removed
                 // after saving; the ids returned by SelectedDocument tell them apart.
                 PDFLibrary quickPDF = PdfHelper.QuickPDF;
-                quickPDF.LoadFromFile(text, null);
-                int num = quickPDF.SelectedDocument();
-                quickPDF.LoadFromFile(text2, null);
+                quickPDF.LoadFromFile(tempFile1, null);
+                int targetDoc = quickPDF.SelectedDocument();
+                quickPDF.LoadFromFile(tempFile2, null);
                 int sourceDoc = quickPDF.SelectedDocument();
                 // The first document is selected again so it receives the pages of the second.
-                quickPDF.SelectDocument(num);
+                quickPDF.SelectDocument(targetDoc);
                 quickPDF.MergeDocument(sourceDoc);
-                string text3 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                quickPDF.SaveToFile(text3);
+                string mergedFile = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                quickPDF.SaveToFile(mergedFile);
                 quickPDF.RemoveDocument(sourceDoc);
-                quickPDF.RemoveDocument(num);
+                quickPDF.RemoveDocument(targetDoc);
                 // Only the temporary inputs are deleted; the merged file stays in TmpFolder
                 // because the result points to it.
-                File.Delete(text);
-                File.Delete(text2);
-                return ConvData.CreateFromFile(text3);
+                File.Delete(tempFile1);
+                File.Delete(tempFile2);
+                return ConvData.CreateFromFile(mergedFile);
             }
             if (doc1.Status == ConvDataState.Stream && doc2.Status == ConvDataState.File)
             {
-                string text4 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                doc1.Save(text4);
+                string tempFile1 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                doc1.Save(tempFile1);
                 PDFLibrary quickPDF2 = PdfHelper.QuickPDF;
-                quickPDF2.LoadFromFile(text4, null);
-                int num2 = quickPDF2.SelectedDocument();
+                quickPDF2.LoadFromFile(tempFile1, null);
+                int targetDoc2 = quickPDF2.SelectedDocument();
                 quickPDF2.LoadFromFile(doc2.FileName, null);
                 int sourceDoc2 = quickPDF2.SelectedDocument();
-                quickPDF2.SelectDocument(num2);
+                quickPDF2.SelectDocument(targetDoc2);
                 quickPDF2.MergeDocument(sourceDoc2);
-                string text5 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                quickPDF2.SaveToFile(text5);
+                string mergedFile2 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                quickPDF2.SaveToFile(mergedFile2);
                 quickPDF2.RemoveDocument(sourceDoc2);
-                quickPDF2.RemoveDocument(num2);
-                File.Delete(text4);
-                return ConvData.CreateFromFile(text5);
+                quickPDF2.RemoveDocument(targetDoc2);
+                File.Delete(tempFile1);
+                return ConvData.CreateFromFile(mergedFile2);
             }
             if (doc1.Status == ConvDataState.File && doc2.Status == ConvDataState.Stream)
             {
-                string text6 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                doc2.Save(text6);
+                string tempFile2 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                doc2.Save(tempFile2);
                 PDFLibrary quickPDF3 = PdfHelper.QuickPDF;
                 quickPDF3.LoadFromFile(doc1.FileName, null);
-                int num3 = quickPDF3.SelectedDocument();
-                quickPDF3.LoadFromFile(text6, null);
+                int targetDoc3 = quickPDF3.SelectedDocument();
+                quickPDF3.LoadFromFile(tempFile2, null);
                 int sourceDoc3 = quickPDF3.SelectedDocument();
-                quickPDF3.SelectDocument(num3);
+                quickPDF3.SelectDocument(targetDoc3);
                 quickPDF3.MergeDocument(sourceDoc3);
-                string text7 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-                quickPDF3.SaveToFile(text7);
+                string mergedFile3 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+                quickPDF3.SaveToFile(mergedFile3);
                 quickPDF3.RemoveDocument(sourceDoc3);
-                quickPDF3.RemoveDocument(num3);
-                File.Delete(text6);
-                return ConvData.CreateFromFile(text7);
+                quickPDF3.RemoveDocument(targetDoc3);
+                File.Delete(tempFile2);
+                return ConvData.CreateFromFile(mergedFile3);
             }
             if (doc1.Status != ConvDataState.File || doc2.Status != ConvDataState.File)
             {
@@ -96,16 +96,16 @@ namespace Zaltenor.SmartFormats.Mergers
             }
             PDFLibrary quickPDF4 = PdfHelper.QuickPDF;
             quickPDF4.LoadFromFile(doc1.FileName, null);
-            int num4 = quickPDF4.SelectedDocument();
+            int targetDoc4 = quickPDF4.SelectedDocument();
             quickPDF4.LoadFromFile(doc2.FileName, null);
             int sourceDoc4 = quickPDF4.SelectedDocument();
-            quickPDF4.SelectDocument(num4);
+            quickPDF4.SelectDocument(targetDoc4);
             quickPDF4.MergeDocument(sourceDoc4);
-            string text8 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
-            quickPDF4.SaveToFile(text8);
+            string mergedFile4 = Path.Combine(this.TmpFolder, Path.GetRandomFileName() + ".pdf");
+            quickPDF4.SaveToFile(mergedFile4);
             quickPDF4.RemoveDocument(sourceDoc4);
-            quickPDF4.RemoveDocument(num4);
-            return ConvData.CreateFromFile(text8);
+            quickPDF4.RemoveDocument(targetDoc4);
+            return ConvData.CreateFromFile(mergedFile4);
         }
 
         private Stream CreateStreamFromData(IConvData data)
