@@ -10,7 +10,7 @@ namespace Zaltenor.SmartFormats.Mergers
         public HangGuardTime(float seconds)
         {
             this.timeout = seconds;
-            this.dt = DateTime.Now;
+            this.startTime = DateTime.Now;
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace Zaltenor.SmartFormats.Mergers
         /// </summary>
         public bool HangCheck()
         {
-            TimeSpan timeSpan = DateTime.Now - this.dt;
+            TimeSpan timeSpan = DateTime.Now - this.startTime;
             bool result;
             // Elapsed milliseconds are converted to seconds, so the timeout is compared in
             // seconds.
@@ -46,6 +46,6 @@ namespace Zaltenor.SmartFormats.Mergers
         }
 
         private float timeout;
-        private DateTime dt;
+        private DateTime startTime;
     }
 }

@@ -40,35 +40,35 @@ namespace Zaltenor.SmartFormats.Mergers
             ImageProcessor imageProcessor2 = ImageProcessor.LoadFromImage(doc2);
             // Properties are read on every merge, so changes between calls take effect.
             this.HandleProperties();
-            int num = Math.Max(imageProcessor.Image.Width, imageProcessor2.Image.Width);
+            int width = Math.Max(imageProcessor.Image.Width, imageProcessor2.Image.Width);
             // Canvas height is both heights plus the margin; 100 and 50 high with margin 10 give
             // 160.
-            int num2 = imageProcessor.Image.Height + imageProcessor2.Image.Height + this._margin;
-            int num3 = 0;
-            int num4 = 0;
-            int num5 = 0;
+            int height = imageProcessor.Image.Height + imageProcessor2.Image.Height + this._margin;
+            int x1 = 0;
+            int y1 = 0;
+            int x2 = 0;
             // The second picture starts below the first one plus the margin, so a margin of zero
             // makes them touch.
-            int num6 = imageProcessor.Image.Height + this._margin;
+            int y2 = imageProcessor.Image.Height + this._margin;
             // Only the narrower picture is shifted sideways; the wider one always sits at x 0.
             // With equal widths the offset is 0.
             if (imageProcessor.Image.Width < imageProcessor2.Image.Width)
             {
-                num3 = this.CalcPosition(imageProcessor2.Image.Width, imageProcessor.Image.Width);
+                x1 = this.CalcPosition(imageProcessor2.Image.Width, imageProcessor.Image.Width);
             }
             else
             {
-                num5 = this.CalcPosition(imageProcessor.Image.Width, imageProcessor2.Image.Width);
+                x2 = this.CalcPosition(imageProcessor.Image.Width, imageProcessor2.Image.Width);
             }
             // The previous merge's canvas is released before the new one replaces it.
             if (this._imgprc.Image != null)
                 this._imgprc.Image.Dispose();
-            this._imgprc.Image = new Bitmap(num, num2);
+            this._imgprc.Image = new Bitmap(width, height);
             Graphics graphics = Graphics.FromImage(this._imgprc.Image);
             // The margin strip and the space beside the narrower picture show this background.
             graphics.Clear(this._color);
-            graphics.DrawImage(imageProcessor.Image, num3, num4);
-            graphics.DrawImage(imageProcessor2.Image, num5, num6);
+            graphics.DrawImage(imageProcessor.Image, x1, y1);
+            graphics.DrawImage(imageProcessor2.Image, x2, y2);
             graphics.Dispose();
             imageProcessor.Image.Dispose();
             imageProcessor2.Image.Dispose();
@@ -126,10 +126,10 @@ namespace Zaltenor.SmartFormats.Mergers
             // A Margin that is not a number keeps the last value, which starts at 0.
             if (!string.IsNullOrEmpty(this.Properties["Margin"].Value))
             {
-                int num = 0;
-                if (int.TryParse(this.Properties["Margin"].Value, out num))
+                int margin = 0;
+                if (int.TryParse(this.Properties["Margin"].Value, out margin))
                 {
-                    this._margin = num;
+                    this._margin = margin;
                 }
             }
             string value = this.Properties["Align"].Value;
@@ -158,32 +158,32 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 this._imgprc.JpegQuality = quality;
             }
-            string value2 = this.Properties["Background"].Value;
-            if (!string.IsNullOrEmpty(value2))
+            string background = this.Properties["Background"].Value;
+            if (!string.IsNullOrEmpty(background))
             {
                 // A colour name such as "Red" is tried first; anything else is read as hex with an
                 // optional leading '#'.
-                Color c = Color.FromName(value2);
-                if (!c.IsKnownColor)
+                Color color = Color.FromName(background);
+                if (!color.IsKnownColor)
                 {
-                    if (value2[0] == '#')
+                    if (background[0] == '#')
                     {
-                        value2 = value2.Remove(0, 1);
+                        background = background.Remove(0, 1);
                     }
                     int colorHex;
-                    if (int.TryParse(value2, NumberStyles.HexNumber, null, out colorHex))
+                    if (int.TryParse(background, NumberStyles.HexNumber, null, out colorHex))
                     {
                         // Alpha is forced to 255, so "#00FF00" becomes opaque green, and hex
                         // without alpha never comes out transparent.
-                        c = Color.FromArgb(255, Color.FromArgb(colorHex));
+                        color = Color.FromArgb(255, Color.FromArgb(colorHex));
                     }
                     else
                     {
                         // Hex that cannot be parsed falls back to white.
-                        c = Color.White;
+                        color = Color.White;
                     }
                 }
-                this._color = c;
+                this._color = color;
             }
         }
     }

@@ -14,33 +14,33 @@ namespace Zaltenor.SmartFormats.Mergers
             IConvData convData = null;
             MemoryStream memoryStream = new MemoryStream();
             StreamWriter streamWriter = new StreamWriter(memoryStream, Encoding.Default);
-            IConvData[] array = new IConvData[]
+            IConvData[] docs = new IConvData[]
             {
                 doc1,
                 doc2
             };
             for (int i = 0; i < 2; i++)
             {
-                IConvData convData2 = array[i];
+                IConvData doc = docs[i];
                 StreamReader streamReader = null;
-                if ((convData2.Status & ConvDataState.Stream) != 0)
+                if ((doc.Status & ConvDataState.Stream) != 0)
                 {
-                    streamReader = new StreamReader(convData2.Stream, Encoding.Default);
+                    streamReader = new StreamReader(doc.Stream, Encoding.Default);
                 }
                 else
                 {
-                    streamReader = new StreamReader(convData2.FileName, Encoding.Default);
+                    streamReader = new StreamReader(doc.FileName, Encoding.Default);
                 }
                 using (streamReader)
                 {
-                    string value;
-                    while ((value = streamReader.ReadLine()) != null)
+                    string line;
+                    while ((line = streamReader.ReadLine()) != null)
                     {
                         // Blank lines inside the inputs are dropped, so the only blank lines in
                         // the output are the separators.
-                        if (!string.IsNullOrEmpty(value))
+                        if (!string.IsNullOrEmpty(line))
                         {
-                            streamWriter.WriteLine(value);
+                            streamWriter.WriteLine(line);
                         }
                     }
                     streamReader.Close();
