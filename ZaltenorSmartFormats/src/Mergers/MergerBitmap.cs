@@ -35,7 +35,6 @@ namespace Zaltenor.SmartFormats.Mergers
 
         public override IConvData Merge(IConvData doc1, IConvData doc2)
         {
-            IConvData convData = null;
             ImageProcessor imageProcessor = ImageProcessor.LoadFromImage(doc1);
             ImageProcessor imageProcessor2 = ImageProcessor.LoadFromImage(doc2);
             // Properties are read on every merge, so changes between calls take effect.

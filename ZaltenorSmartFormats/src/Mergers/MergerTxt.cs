@@ -11,7 +11,6 @@ namespace Zaltenor.SmartFormats.Mergers
     {
         public override IConvData Merge(IConvData doc1, IConvData doc2)
         {
-            IConvData convData = null;
             MemoryStream memoryStream = new MemoryStream();
             StreamWriter streamWriter = new StreamWriter(memoryStream, Encoding.Default);
             IConvData[] docs = new IConvData[]
