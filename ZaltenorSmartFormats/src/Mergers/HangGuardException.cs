@@ -3,7 +3,7 @@ using System;
 namespace Zaltenor.SmartFormats.Mergers
 {
     /// <summary>
-    /// Thrown by HangGuardTime.HangAssert once its time budget is spent; SaveMarkup catches it to
+    /// Thrown by HangGuardTime.HangAssert once its time budget is spent; RemoveMarkup catches it to
     /// stop scanning.
     /// </summary>
     internal class HangGuardException : Exception

@@ -32,15 +32,15 @@ namespace Zaltenor.SmartFormats.Mergers
         public override IConvData Merge(IConvData doc1, IConvData doc2)
         {
             IConvData convData = null;
-            IHTMLDocument2 doc = MergerHtml.Load(doc1);
+            IHTMLDocument2 htmlDoc1 = MergerHtml.Load(doc1);
             IHTMLDocument2 htmlDoc2 = MergerHtml.Load(doc2);
             MemoryStream memoryStream = new MemoryStream();
             StreamWriter writer = new StreamWriter(memoryStream, Encoding.UTF8);
-            this.DoWork(doc, htmlDoc2, writer);
+            this.DoWork(htmlDoc1, htmlDoc2, writer);
             htmlDoc2.close();
-            doc.close();
+            htmlDoc1.close();
             htmlDoc2 = null;
-            doc = null;
+            htmlDoc1 = null;
             return ConvData.CreateFromStream(memoryStream);
         }
 
@@ -139,31 +139,31 @@ namespace Zaltenor.SmartFormats.Mergers
             try
             {
                 StringBuilder stringBuilder = new StringBuilder();
-                byte[] array = new byte[8192];
+                byte[] buffer = new byte[8192];
                 string validURLForFile = MergerHtml.GetValidURLForFile(filename);
                 WebRequest webRequest = WebRequest.Create(validURLForFile);
                 response = webRequest.GetResponse();
                 Stream responseStream = response.GetResponseStream();
-                int num = 0;
+                int count = 0;
                 Encoding encoding = null;
                 Decoder decoder = null;
                 do
                 {
-                    num = responseStream.Read(array, 0, array.Length);
-                    int num2 = 0;
-                    if (num != 0)
+                    count = responseStream.Read(buffer, 0, buffer.Length);
+                    int bomLength = 0;
+                    if (count != 0)
                     {
                         if (encoding == null)
                         {
-                            if (num >= 2 && array[0] == 255 && array[1] == 254)
+                            if (count >= 2 && buffer[0] == 255 && buffer[1] == 254)
                             {
                                 encoding = Encoding.Unicode;
-                                num2 = 2;
+                                bomLength = 2;
                             }
-                            else if (num >= 3 && array[0] == 239 && array[1] == 187 && array[2] == 191)
+                            else if (count >= 3 && buffer[0] == 239 && buffer[1] == 187 && buffer[2] == 191)
                             {
                                 encoding = Encoding.UTF8;
-                                num2 = 3;
+                                bomLength = 3;
                             }
                             else
                             {
@@ -171,11 +171,11 @@ namespace Zaltenor.SmartFormats.Mergers
                             }
                             decoder = encoding.GetDecoder();
                         }
-                        char[] chars = new char[decoder.GetCharCount(array, num2, num - num2)];
-                        stringBuilder.Append(chars, 0, decoder.GetChars(array, num2, num - num2, chars, 0));
+                        char[] chars = new char[decoder.GetCharCount(buffer, bomLength, count - bomLength)];
+                        stringBuilder.Append(chars, 0, decoder.GetChars(buffer, bomLength, count - bomLength, chars, 0));
                     }
                 }
-                while (num > 0);
+                while (count > 0);
                 return stringBuilder.ToString();
             }
             catch
@@ -197,8 +197,8 @@ namespace Zaltenor.SmartFormats.Mergers
         /// </summary>
         public static string HtmlStripVml(string html)
         {
-            html = MergerHtml.SaveMarkup(html, "<!--[", "]-->");
-            html = MergerHtml.SaveMarkup(html, "<![", "]>");
+            html = MergerHtml.RemoveMarkup(html, "<!--[", "]-->");
+            html = MergerHtml.RemoveMarkup(html, "<![", "]>");
             return html;
         }
 
@@ -207,12 +207,12 @@ namespace Zaltenor.SmartFormats.Mergers
         /// </summary>
         internal static IHTMLDocument2 HtmlFromString(string html)
         {
-            string begin = MergerHtml.HtmlStripVml(html);
-            begin = MergerHtml.SaveMarkup(begin, "<OBJECT", "</OBJECT>");
+            string stripped = MergerHtml.HtmlStripVml(html);
+            stripped = MergerHtml.RemoveMarkup(stripped, "<OBJECT", "</OBJECT>");
             IHTMLDocument2 ihtmldocument = new HTMLDocumentClass();
             ihtmldocument.write(new object[]
             {
-                begin
+                stripped
             });
             return ihtmldocument;
         }
@@ -221,47 +221,47 @@ namespace Zaltenor.SmartFormats.Mergers
         /// Deletes every span from begin to end, matching case-insensitively. Scanning stops after
         /// 4 seconds and returns whatever has been removed so far.
         /// </summary>
-        private static string SaveMarkup(string html, string begin, string end)
+        private static string RemoveMarkup(string html, string begin, string end)
         {
             HangGuardTime hangGuardTime = new HangGuardTime(4f);
             try
             {
-                int num = 0;
+                int beginIndex = 0;
                 do
                 {
-                    num = html.IndexOf(begin, num, StringComparison.InvariantCultureIgnoreCase);
-                    if (num != -1)
+                    beginIndex = html.IndexOf(begin, beginIndex, StringComparison.InvariantCultureIgnoreCase);
+                    if (beginIndex != -1)
                     {
-                        int num2 = num;
+                        int endIndex = beginIndex;
                         // The search for end starts at the match itself, so for a begin like "<!["
                         // an end of "]>" found later removes the whole block.
-                        num2 = html.IndexOf(end, num2, StringComparison.InvariantCultureIgnoreCase);
-                        if (num2 != -1)
+                        endIndex = html.IndexOf(end, endIndex, StringComparison.InvariantCultureIgnoreCase);
+                        if (endIndex != -1)
                         {
-                            html = html.Remove(num, num2 - num + end.Length);
+                            html = html.Remove(beginIndex, endIndex - beginIndex + end.Length);
                         }
                         else
                         {
-                            num2 = num;
+                            endIndex = beginIndex;
                             // Without a full end marker, the end minus its last character is
                             // tried, so "]>" becomes "]".
-                            string value = end.Remove(end.Length - 1);
-                            num2 = html.IndexOf(value, num2, StringComparison.InvariantCultureIgnoreCase);
-                            if (num2 != -1)
+                            string shortEnd = end.Remove(end.Length - 1);
+                            endIndex = html.IndexOf(shortEnd, endIndex, StringComparison.InvariantCultureIgnoreCase);
+                            if (endIndex != -1)
                             {
-                                html = html.Remove(num, num2 - num + value.Length);
+                                html = html.Remove(beginIndex, endIndex - beginIndex + shortEnd.Length);
                             }
                             // Moving past a match that was not removed keeps the loop from finding
                             // the same begin again.
                             else
                             {
-                                num++;
+                                beginIndex++;
                             }
                         }
                     }
                     hangGuardTime.HangAssert();
                 }
-                while (num != -1);
+                while (beginIndex != -1);
             }
             catch (HangGuardException)
             {
@@ -284,16 +284,16 @@ namespace Zaltenor.SmartFormats.Mergers
         protected void DoWork(IHTMLDocument2 doc1, IHTMLDocument2 doc2, StreamWriter writer)
         {
             IHTMLDocument2 ihtmldocument = new HTMLDocumentClass();
-            string str = string.Format("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"><meta name=\"Generator\" content=\"Zaltenor SmartFormats Lib\"><title>{0}</title></head><body></body></html>", this.Properties.GetPropertyValue("Title"));
+            string shell = string.Format("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"><meta name=\"Generator\" content=\"Zaltenor SmartFormats Lib\"><title>{0}</title></head><body></body></html>", this.Properties.GetPropertyValue("Title"));
             ihtmldocument.write(new object[]
             {
-                str
+                shell
             });
             this.ProcessPage(ihtmldocument, doc1);
             ((IHTMLDOMNode)ihtmldocument.body).appendChild((IHTMLDOMNode)ihtmldocument.createElement("BR"));
             this.ProcessPage(ihtmldocument, doc2);
-            string value = ((HTMLDocumentClass)ihtmldocument).documentElement.outerHTML;
-            writer.Write(value);
+            string merged = ((HTMLDocumentClass)ihtmldocument).documentElement.outerHTML;
+            writer.Write(merged);
             writer.Flush();
             ihtmldocument.close();
             ihtmldocument = null;
@@ -320,10 +320,10 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 if (ihtmlstyleSheet.href == null)
                 {
-                    int num = 0;
-                    for (num = 0; num < ihtmlstyleSheet.rules.length; num++)
+                    int i = 0;
+                    for (i = 0; i < ihtmlstyleSheet.rules.length; i++)
                     {
-                        HTMLStyleSheetRule htmlstyleSheetRule = ihtmlstyleSheet.rules.item(num);
+                        HTMLStyleSheetRule htmlstyleSheetRule = ihtmlstyleSheet.rules.item(i);
                         if (htmlstyleSheetRule.selectorText.Equals(selector))
                         {
                             result = true;
@@ -349,11 +349,11 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 target.className = string.IsNullOrEmpty(target.className) ? className : target.className + " " + className;
             }
-            IHTMLDOMNode ihtmldomnode = target as IHTMLDOMNode;
-            for (IHTMLDOMNode ihtmldomnode2 = ihtmldomnode.firstChild; ihtmldomnode2 != null; ihtmldomnode2 = ihtmldomnode2.nextSibling)
+            IHTMLDOMNode node = target as IHTMLDOMNode;
+            for (IHTMLDOMNode child = node.firstChild; child != null; child = child.nextSibling)
             {
-                IHTMLElement target2 = ihtmldomnode2 as IHTMLElement;
-                this.AddClassToTree(target2, tag, className);
+                IHTMLElement childElement = child as IHTMLElement;
+                this.AddClassToTree(childElement, tag, className);
             }
         }
 
@@ -367,11 +367,11 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 target.className = newClassName;
             }
-            IHTMLDOMNode ihtmldomnode = target as IHTMLDOMNode;
-            for (IHTMLDOMNode ihtmldomnode2 = ihtmldomnode.firstChild; ihtmldomnode2 != null; ihtmldomnode2 = ihtmldomnode2.nextSibling)
+            IHTMLDOMNode node = target as IHTMLDOMNode;
+            for (IHTMLDOMNode child = node.firstChild; child != null; child = child.nextSibling)
             {
-                IHTMLElement target2 = ihtmldomnode2 as IHTMLElement;
-                this.RenameClassInTree(target2, tag, className, newClassName);
+                IHTMLElement childElement = child as IHTMLElement;
+                this.RenameClassInTree(childElement, tag, className, newClassName);
             }
         }
 
@@ -381,69 +381,69 @@ namespace Zaltenor.SmartFormats.Mergers
         /// </summary>
         private void ProcessCSS(IHTMLDocument2 doc0, IHTMLDocument2 doc1, IHTMLElement target)
         {
-            IHTMLStyleSheet ihtmlstyleSheet = doc0.createStyleSheet(string.Empty, -1);
-            foreach (IHTMLStyleSheet ihtmlstyleSheet2 in doc1.styleSheets)
+            IHTMLStyleSheet newSheet = doc0.createStyleSheet(string.Empty, -1);
+            foreach (IHTMLStyleSheet sheet in doc1.styleSheets)
             {
-                if (ihtmlstyleSheet2.href != null)
+                if (sheet.href != null)
                 {
-                    doc0.createStyleSheet(ihtmlstyleSheet2.href, -1);
+                    doc0.createStyleSheet(sheet.href, -1);
                 }
                 int j = 0;
-                for (j = 0; j < ihtmlstyleSheet2.imports.length; j++)
+                for (j = 0; j < sheet.imports.length; j++)
                 {
                     object index = j;
-                    ihtmlstyleSheet.addImport(ihtmlstyleSheet2.imports.item(ref index).ToString(), -1);
+                    newSheet.addImport(sheet.imports.item(ref index).ToString(), -1);
                 }
                 int i = 0;
-                for (i = 0; i < ihtmlstyleSheet2.rules.length; i++)
+                for (i = 0; i < sheet.rules.length; i++)
                 {
-                    HTMLStyleSheetRule htmlstyleSheetRule = ihtmlstyleSheet2.rules.item(i);
+                    HTMLStyleSheetRule htmlstyleSheetRule = sheet.rules.item(i);
                     string selectorText = htmlstyleSheetRule.selectorText;
                     IHTMLRuleStyle style = htmlstyleSheetRule.style;
-                    string text = null;
-                    string text2 = null;
+                    string tag = null;
+                    string selectorClass = null;
                     // "p.note" splits into "p" and "note"; "#x" gives an empty tag and "x".
-                    string[] array = selectorText.Split(new char[]
+                    string[] parts = selectorText.Split(new char[]
                     {
                         '.',
                         '#',
                         ':'
                     });
-                    if (array.Length > 1)
+                    if (parts.Length > 1)
                     {
-                        text = array[0];
-                        text2 = array[1];
+                        tag = parts[0];
+                        selectorClass = parts[1];
                     }
                     else
                     {
-                        text = array[0];
+                        tag = parts[0];
                     }
                     // A plain tag rule such as "p" would affect the other page too, so it is
                     // scoped to a fresh class added to this page's elements.
-                    if (array.Length == 1 && !selectorText.StartsWith(".") && style != null && !string.IsNullOrEmpty(style.cssText))
+                    if (parts.Length == 1 && !selectorText.StartsWith(".") && style != null && !string.IsNullOrEmpty(style.cssText))
                     {
-                        string text3 = this.GenNewClassName();
-                        this.AddClassToTree(target, text, text3);
-                        string selector = text + "." + text3;
-                        ihtmlstyleSheet.addRule(selector, style.cssText, -1);
+                        string newClass = this.GenNewClassName();
+                        this.AddClassToTree(target, tag, newClass);
+                        string selector = tag + "." + newClass;
+                        newSheet.addRule(selector, style.cssText, -1);
                     }
                     // When doc0 already has this selector, the rule is copied under a renamed
                     // selector and the matching elements get the renamed class. A plain tag rule
                     // scoped above is not copied again.
                     else if (this.IsSelectorExists(selectorText, doc0))
                     {
-                        if (!string.IsNullOrEmpty(text2) && !string.IsNullOrEmpty(style.cssText) && text2 != "*")
+                        if (!string.IsNullOrEmpty(selectorClass) && !string.IsNullOrEmpty(style.cssText) && selectorClass != "*")
                         {
-                            string text4 = this.GenNewClassName();
-                            string text5 = selectorText + "_" + text4;
-                            text4 = text2 + "_" + text4;
-                            ihtmlstyleSheet.addRule(text5, style.cssText, -1);
-                            this.RenameClassInTree(target, text, text2, text4);
+                            string newClassName = this.GenNewClassName();
+                            string newSelector = selectorText + "_" + newClassName;
+                            newClassName = selectorClass + "_" + newClassName;
+                            newSheet.addRule(newSelector, style.cssText, -1);
+                            this.RenameClassInTree(target, tag, selectorClass, newClassName);
                         }
                     }
                     else if (!string.IsNullOrEmpty(style.cssText))
                     {
-                        ihtmlstyleSheet.addRule(selectorText, style.cssText, -1);
+                        newSheet.addRule(selectorText, style.cssText, -1);
                     }
                 }
             }
@@ -458,53 +458,53 @@ namespace Zaltenor.SmartFormats.Mergers
             {
                 return;
             }
-            IHTMLElement ihtmlelement = (IHTMLElement)doc0.createElement("div");
-            ihtmlelement.id = this.GenNewClassName();
-            object obj = doc1.body.style.cssText;
-            obj = doc1.body.getAttribute("className", 0);
-            if (obj != null)
+            IHTMLElement div = (IHTMLElement)doc0.createElement("div");
+            div.id = this.GenNewClassName();
+            object value = doc1.body.style.cssText;
+            value = doc1.body.getAttribute("className", 0);
+            if (value != null)
             {
                 // The body's class and bgcolor move onto the wrapper div, since the page's own
                 // body element is not kept.
-                ihtmlelement.setAttribute("className", obj, 0);
+                div.setAttribute("className", value, 0);
             }
-            obj = doc1.body.getAttribute("bgcolor", 0);
-            if (obj != null)
+            value = doc1.body.getAttribute("bgcolor", 0);
+            if (value != null)
             {
-                ihtmlelement.style.backgroundColor = obj;
+                div.style.backgroundColor = value;
             }
-            ((IHTMLDOMNode)doc0.body).appendChild((IHTMLDOMNode)ihtmlelement);
-            ihtmlelement.innerHTML = doc1.body.innerHTML;
+            ((IHTMLDOMNode)doc0.body).appendChild((IHTMLDOMNode)div);
+            div.innerHTML = doc1.body.innerHTML;
             // Styles are processed after the content is inserted so class changes reach the new
             // elements.
-            this.ProcessCSS(doc0, doc1, ihtmlelement);
+            this.ProcessCSS(doc0, doc1, div);
             // Every element of the combined page is scanned each time, so the second call also
             // visits the first page again.
             for (int i = 0; i < doc0.all.length; i++)
             {
                 try
                 {
-                    IHTMLElement ihtmlelement2 = doc0.all.item(i, i) as IHTMLElement;
-                    if (ihtmlelement2.tagName.ToUpper() == "IMG")
+                    IHTMLElement element = doc0.all.item(i, i) as IHTMLElement;
+                    if (element.tagName.ToUpper() == "IMG")
                     {
-                        object attribute = ihtmlelement2.getAttribute("src", 0);
+                        object attribute = element.getAttribute("src", 0);
                         if (attribute is string)
                         {
-                            string text = attribute as string;
-                            if (text != null)
+                            string src = attribute as string;
+                            if (src != null)
                             {
                                 // Parsing from a string turns relative image paths into
                                 // "about:"-prefixed ones; removing the prefix gives back the
                                 // relative path.
-                                if (text.StartsWith("about:blank"))
+                                if (src.StartsWith("about:blank"))
                                 {
-                                    text = text.Replace("about:blank", string.Empty);
-                                    ihtmlelement2.setAttribute("src", text, 0);
+                                    src = src.Replace("about:blank", string.Empty);
+                                    element.setAttribute("src", src, 0);
                                 }
-                                else if (text.StartsWith("about:"))
+                                else if (src.StartsWith("about:"))
                                 {
-                                    text = text.Replace("about:", string.Empty);
-                                    ihtmlelement2.setAttribute("src", text, 0);
+                                    src = src.Replace("about:", string.Empty);
+                                    element.setAttribute("src", src, 0);
                                 }
                             }
                         }
