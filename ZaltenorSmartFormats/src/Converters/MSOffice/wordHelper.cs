@@ -421,13 +421,13 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
 
                     try
                     {
-                        object fn = fileOut;
-                        object ff = StrToFormat(this._format_to);
-                        object fptvf = false;
+                        object fileName = fileOut;
+                        object fileFormat = StrToFormat(this._format_to);
+                        object addToRecentFiles = false;
                         // ReadOnlyRecommended, the seventh SaveAs argument, stays off, so the output
                         // opens without a read-only prompt.
-                        object prioritize = false;
-                        object standardsubset = Type.Missing;
+                        object readOnlyRecommended = false;
+                        object encoding = Type.Missing;
                         // SaveAs has no PDF/A option, so a PDF/A request is exported instead.
                         if (this.genPdfA && this._format_to == "pdf")
                         {
@@ -435,8 +435,8 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
                         }
                         else
                         {
-                            ((Word._Document)doc).SaveAs(ref fn, ref ff, ref missing, ref missing, ref fptvf, ref missing, ref prioritize,
-                                ref missing, ref missing, ref missing, ref missing, ref standardsubset,
+                            ((Word._Document)doc).SaveAs(ref fileName, ref fileFormat, ref missing, ref missing, ref addToRecentFiles, ref missing, ref readOnlyRecommended,
+                                ref missing, ref missing, ref missing, ref missing, ref encoding,
                                 ref missing, ref missing, ref missing, ref missing);
                         }
                     }
@@ -497,13 +497,13 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
             // An enum name such as LETTER is tried first; if that fails (CUSTOM), the Custom
             // pagesize value is read as two numbers in points, "width height". Example: "612 792"
             // gives 8.5 × 11 inches. Zero, negative or unparsable sizes are ignored.
-            string pagesize = this.Properties["Pagesize"].Value;
-            if (!string.IsNullOrEmpty(pagesize))
+            string value = this.Properties["Pagesize"].Value;
+            if (!string.IsNullOrEmpty(value))
             {
                 Type en_wd_size = typeof(Word.WdPaperSize);
                 try
                 {
-                    doc.PageSetup.PaperSize = (Word.WdPaperSize)Enum.Parse(en_wd_size, "wdPaper" + pagesize, true);
+                    doc.PageSetup.PaperSize = (Word.WdPaperSize)Enum.Parse(en_wd_size, "wdPaper" + value, true);
                 }
                 catch 
                 {
@@ -531,19 +531,19 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
             // Orientation is reset to portrait each time; only the text "landscape", in any case,
             // switches it.
             doc.PageSetup.Orientation = Word.WdOrientation.wdOrientPortrait;
-            pagesize = this.Properties["Orientation"].Value;
-            if (!string.IsNullOrEmpty(pagesize))
+            value = this.Properties["Orientation"].Value;
+            if (!string.IsNullOrEmpty(value))
             {
-                if (pagesize.ToLower() == "landscape")
+                if (value.ToLower() == "landscape")
                 {
                     doc.PageSetup.Orientation = Word.WdOrientation.wdOrientLandscape;
                 }
             }
 
-            pagesize = this.Properties["StandardSubset"].Value;
-            if (!string.IsNullOrEmpty(pagesize))
+            value = this.Properties["StandardSubset"].Value;
+            if (!string.IsNullOrEmpty(value))
             {
-                if (pagesize.ToLower() == "pdf/a")
+                if (value.ToLower() == "pdf/a")
                 {
                     this.genPdfA = true;
                 }
@@ -554,10 +554,10 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
             }
 
             // This property is read after StandardSubset, so when both are set it decides genPdfA.
-            pagesize = this.Properties["ISO 19005-1 (PDF/A)"].Value;
-            if (!string.IsNullOrEmpty(pagesize))
+            value = this.Properties["ISO 19005-1 (PDF/A)"].Value;
+            if (!string.IsNullOrEmpty(value))
             {
-                if (pagesize.ToLower() == "true")
+                if (value.ToLower() == "true")
                 {
                     this.genPdfA = true;
                 }
@@ -569,10 +569,10 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice{
 
             // For single page, the height grows to page height × page count, capped at 1524 points
             // (about 21 inches). Example: 792 × 3 = 2376 is cut to 1524.
-            pagesize = this.Properties["SinglePage"].Value;
-            if (!string.IsNullOrEmpty(pagesize))
+            value = this.Properties["SinglePage"].Value;
+            if (!string.IsNullOrEmpty(value))
             {
-                if (pagesize.ToLower() == "true")
+                if (value.ToLower() == "true")
                 {
                     doc.ActiveWindow.View.Type = Word.WdViewType.wdPrintView;
 
