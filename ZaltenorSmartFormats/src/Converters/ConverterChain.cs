@@ -54,13 +54,13 @@ namespace Zaltenor.SmartFormats.Converters
 				return cnvlist[0].Convert(data);
 			foreach (IConverter c in cnvlist)
 			{
-				IConvData d2 = c.Convert(data);
-				if (null != d2)
+				IConvData output = c.Convert(data);
+				if (null != output)
 				{
 					// The breadcrumb element of the input is carried onto each intermediate
 					// result.
-					d2.BrCumbElem = data.BrCumbElem;
-					data = d2;
+					output.BrCumbElem = data.BrCumbElem;
+					data = output;
 				}
 				else
 					return null;
@@ -77,9 +77,9 @@ namespace Zaltenor.SmartFormats.Converters
 			}
 		}
 
-		internal void AddConverter(IConverter ic)
+		internal void AddConverter(IConverter converter)
 		{
-			cnvlist.Add(ic);
+			cnvlist.Add(converter);
 		}
 
 		internal ConverterChain()

@@ -8,7 +8,7 @@ namespace Zaltenor.SmartFormats.Converters
 	{
 		override public IConvData Convert(IConvData data)
 		{
-			IConvData d = null;
+			IConvData result = null;
 
 			Metafile emf = null;
 			// Stream input takes priority over the file name when both are present.
@@ -24,9 +24,9 @@ namespace Zaltenor.SmartFormats.Converters
 			using (emf)
 			{
 				Stream s = MetafileToWmfBits(emf);
-				d = ConvData.CreateFromStream(s);
+				result = ConvData.CreateFromStream(s);
 			}
-			return d;
+			return result;
 		}
 		
 		public static Stream MetafileToWmfBits(Metafile emf)

@@ -250,9 +250,9 @@ namespace Zaltenor.SmartFormats.Converters
             }
             catch (Exception e)
             {
-                LegacyHtml2Pdf h2p = new LegacyHtml2Pdf();
-                h2p.Properties = this.Properties;
-                return h2p.Convert(data);
+                LegacyHtml2Pdf legacy = new LegacyHtml2Pdf();
+                legacy.Properties = this.Properties;
+                return legacy.Convert(data);
             }
         }
     }

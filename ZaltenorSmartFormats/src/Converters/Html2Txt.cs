@@ -38,8 +38,8 @@ namespace Zaltenor.SmartFormats.Converters
         {
             try
             {
-                IHTMLDocument2 tmp = (IHTMLDocument2)doc;
-                return tmp.body.outerText;
+                IHTMLDocument2 document = (IHTMLDocument2)doc;
+                return document.body.outerText;
             }
             catch
             {

@@ -54,7 +54,7 @@ namespace Zaltenor.SmartFormats.Converters
         /// Reads the stream with a default reader, writes it out as UTF-16, then passes it through
         /// htmlFileFromFile, which re-encodes UTF-16 content as UTF-8.
         /// </summary>
-        private string htmlElementFromStream(Stream htmlStream)
+        private string htmlFileFromStream(Stream htmlStream)
         {
             string htmlString;
             using (StreamReader sr = new StreamReader(htmlStream))
@@ -108,7 +108,7 @@ namespace Zaltenor.SmartFormats.Converters
             }
             else
             {
-                html = new HtmlToPdfElement(margin * 4, 0, new Uri(htmlElementFromStream(data.Stream)).ToString());
+                html = new HtmlToPdfElement(margin * 4, 0, new Uri(htmlFileFromStream(data.Stream)).ToString());
             }
 
             if (html == null)

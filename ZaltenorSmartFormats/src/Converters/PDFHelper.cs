@@ -289,7 +289,7 @@ namespace Zaltenor.SmartFormats.Converters
                                              RDOMail mail)
         {
             IConvData dataResult;
-            Factory f = new Factory(false);
+            Factory factory = new Factory(false);
 
             string attachExt = Path.GetExtension(attachment.FileName);
 
@@ -309,39 +309,39 @@ namespace Zaltenor.SmartFormats.Converters
                 if (attachExt == "pdf") { dataToMerge = attachment; }
                 else
                 {
-                    IConverter c = f.GetConverter(attachExt, "pdf");
+                    IConverter converter = factory.GetConverter(attachExt, "pdf");
                     // When there is no direct converter to PDF, the attachment goes through EMF
                     // and is then converted from EMF to PDF.
-                    if (c == null)
+                    if (converter == null)
                     {
-                        c = f.GetConverter(attachExt, "emf");
-                        if (c == null)
+                        converter = factory.GetConverter(attachExt, "emf");
+                        if (converter == null)
                             throw new System.Exception();
 
-                        c.App = app;
-                        c.RdoSession = rdoSession;
+                        converter.App = app;
+                        converter.RdoSession = rdoSession;
 
-                        c.ExportToHTML = exportToHtml;
-                        c.SaveAttachments = saveAttachments;
+                        converter.ExportToHTML = exportToHtml;
+                        converter.SaveAttachments = saveAttachments;
 
-                        c.PdfFileName = pdfFileName;
-                        c.IncludeAttachments = includeAttachments;
+                        converter.PdfFileName = pdfFileName;
+                        converter.IncludeAttachments = includeAttachments;
 
-                        ConvData data = (ConvData)c.Convert(attachment);
-                        dataToMerge = f.GetConverter("emf", "pdf").Convert(data);
+                        ConvData data = (ConvData)converter.Convert(attachment);
+                        dataToMerge = factory.GetConverter("emf", "pdf").Convert(data);
                     }
                     else
                     {
-                        c.App = app;
-                        c.RdoSession = rdoSession;
+                        converter.App = app;
+                        converter.RdoSession = rdoSession;
 
-                        c.ExportToHTML = exportToHtml;
-                        c.SaveAttachments = saveAttachments;
+                        converter.ExportToHTML = exportToHtml;
+                        converter.SaveAttachments = saveAttachments;
 
-                        c.PdfFileName = pdfFileName;
-                        c.IncludeAttachments = includeAttachments;
+                        converter.PdfFileName = pdfFileName;
+                        converter.IncludeAttachments = includeAttachments;
 
-                        dataToMerge = c.Convert(attachment);
+                        dataToMerge = converter.Convert(attachment);
                     }
 
                     if (dataToMerge == null)

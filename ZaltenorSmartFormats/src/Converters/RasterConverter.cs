@@ -84,27 +84,27 @@ namespace Zaltenor.SmartFormats.Converters
 			}
 			else
 			{
-				String lar = Properties["LockAspectRatio"].Value;
-				if (!String.IsNullOrEmpty(lar) && lar.ToLower() == "true")
+				String lockAspectRatio = Properties["LockAspectRatio"].Value;
+				if (!String.IsNullOrEmpty(lockAspectRatio) && lockAspectRatio.ToLower() == "true")
 				{
-					float ar = 1.0f;
-					Int32 height = 0;
-					if (Int32.TryParse(Properties["Height"].Value, out height) && height > 0)
+					float ratio = 1.0f;
+					Int32 size = 0;
+					if (Int32.TryParse(Properties["Height"].Value, out size) && size > 0)
 					{
 						// Ratio of target to current size: a height of 300 on a 600 pixel image
 						// gives 0.5.
-						ar = ((float)height) / (float)ImageProcessor.Image.Height;
+						ratio = ((float)size) / (float)ImageProcessor.Image.Height;
 					}
-					height = 0;
-					if (Int32.TryParse(Properties["Width"].Value, out height) && height > 0)
+					size = 0;
+					if (Int32.TryParse(Properties["Width"].Value, out size) && size > 0)
 					{
-						float awidth = ((float)height) / (float)ImageProcessor.Image.Width;
+						float widthRatio = ((float)size) / (float)ImageProcessor.Image.Width;
 						// The smaller ratio is used, so the image fits inside both limits; 0.5 and
 						// 0.8 give 0.5.
-						ar = Math.Min(ar, awidth);
+						ratio = Math.Min(ratio, widthRatio);
 					}
-					if (1.0f != ar)
-						ImageProcessor.Resize(ar);
+					if (1.0f != ratio)
+						ImageProcessor.Resize(ratio);
 				}
 				else
 				{

@@ -40,11 +40,11 @@ namespace Zaltenor.SmartFormats.Converters
                     if (storedNow > 0)
                     {
                         // Generate a metafile from the emf data
-                        IntPtr wMfh = Win32NativeMethods.SetEnhMetaFileBits(memNeeded, emfArray);
+                        IntPtr emfHandle = Win32NativeMethods.SetEnhMetaFileBits(memNeeded, emfArray);
                         // The returned handle only serves as a success check and is deleted again.
-                        if (wMfh != IntPtr.Zero)
+                        if (emfHandle != IntPtr.Zero)
                         {
-                            Win32NativeMethods.DeleteEnhMetaFile(wMfh);
+                            Win32NativeMethods.DeleteEnhMetaFile(emfHandle);
                             // The stream is built over the array and then overwritten with the
                             // same bytes, so its content equals the array.
                             MemoryStream memoryStream = new MemoryStream(emfArray);
