@@ -137,10 +137,10 @@ namespace Zaltenor.SmartFormats
             {
                 // Only the whole pair is trimmed, so "Width =800" yields the key "Width " with a
                 // trailing space.
-                string[] prop_pair2 = prop_pair.Trim().Split("=".ToCharArray());
-                if (prop_pair2.Length == 2)
+                string[] nameValue = prop_pair.Trim().Split("=".ToCharArray());
+                if (nameValue.Length == 2)
                 {
-                    dic_prop[prop_pair2[0]] = prop_pair2[1];
+                    dic_prop[nameValue[0]] = nameValue[1];
                 }
             }
             return Convert(pathin, pathout, dic_prop);
@@ -411,7 +411,7 @@ namespace Zaltenor.SmartFormats
         public static void BrowserPrintCommand(object activeX, bool dialog)
         {
             Microsoft.Win32.RegistryKey reg = null;
-            string reg_p_h = null, reg_f_t = null;
+            string oldHeader = null, oldFooter = null;
 
             try
             {
@@ -421,8 +421,8 @@ namespace Zaltenor.SmartFormats
                 // swallowed and printing goes ahead with the current header and footer.
                 reg = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(k_pagesetup, true);
 
-                reg_p_h = reg.GetValue("header", "") as string;
-                reg_f_t = reg.GetValue("footer", "") as string;
+                oldHeader = reg.GetValue("header", "") as string;
+                oldFooter = reg.GetValue("footer", "") as string;
                 reg.SetValue("header", "");
                 reg.SetValue("footer", "");
                 #endregion
@@ -443,10 +443,10 @@ namespace Zaltenor.SmartFormats
                     #region restoring header & footer
                     // An empty original value is not written back, so a header or footer that was
                     // empty before stays set to the blank value.
-                    if (!string.IsNullOrEmpty(reg_p_h))
-                        reg.SetValue("header", reg_p_h);
-                    if (!string.IsNullOrEmpty(reg_f_t))
-                        reg.SetValue("footer", reg_f_t);
+                    if (!string.IsNullOrEmpty(oldHeader))
+                        reg.SetValue("header", oldHeader);
+                    if (!string.IsNullOrEmpty(oldFooter))
+                        reg.SetValue("footer", oldFooter);
                     #endregion
                 }
                 catch
@@ -508,26 +508,26 @@ namespace Zaltenor.SmartFormats
             int minWeight = Int32.MaxValue;
             int minLength = Int32.MaxValue;
 
-            List<string> Result = null;
+            List<string> bestChain = null;
             foreach (List<string> item in chains)
             {
-                int Wt = CalcChainWeight(item);
+                int chainWeight = CalcChainWeight(item);
                 // Example: png-emf-pdf with weights 1+2 beats png-tif-bmp-pdf with 1+1+1 only if
                 // shorter at equal weight; here both weigh 3, so the three-step chain wins.
-                if ((Wt < minWeight) || (Wt == minWeight && item.Count < minLength))
+                if ((chainWeight < minWeight) || (chainWeight == minWeight && item.Count < minLength))
                 {
-                    Result = item;
-                    minWeight = Wt;
+                    bestChain = item;
+                    minWeight = chainWeight;
                     minLength = item.Count;
                 }
             }
 
             weight = minWeight;
-            if (Result == null)
+            if (bestChain == null)
             {
                 return new string[0];
             }
-            return Result.ToArray();
+            return bestChain.ToArray();
         }
 
         /// <summary>
@@ -618,7 +618,7 @@ namespace Zaltenor.SmartFormats
         /// </summary>
         private bool HandleEnumConverterEx(string from, ref List<string> list)
         {
-            bool flagitm = false;
+            bool added = false;
             List<string> elist = new List<string>(EnumerateConvertersFrom(from));
             foreach (string item in elist)
             {
@@ -626,11 +626,11 @@ namespace Zaltenor.SmartFormats
                 {
                     list.Add(item);
                     HandleEnumConverterEx(item, ref list);
-                    flagitm = true;
+                    added = true;
                 }
             }
 
-            return flagitm;
+            return added;
         }
         private void RegisterAgents()
         {
