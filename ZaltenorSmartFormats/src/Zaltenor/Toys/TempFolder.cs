@@ -12,7 +12,7 @@ namespace Zaltenor.Toys {
 		/// </summary>
 		public static string ProcessFolder {
 			get {
-				return _app;
+				return _processFolder;
 			}
 		}
 
@@ -74,6 +74,6 @@ namespace Zaltenor.Toys {
 		}
 
 		private static int _pid = Process.GetCurrentProcess().Id;
-		private static string _app = Path.Combine(Path.GetTempPath(), "Zaltenor", _pid.ToString());
+		private static string _processFolder = Path.Combine(Path.GetTempPath(), "Zaltenor", _pid.ToString());
 	}
 }
