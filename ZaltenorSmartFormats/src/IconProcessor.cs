@@ -25,7 +25,7 @@ namespace Zaltenor.SmartFormats
 
             using (icon)
             {
-                System.Drawing.Bitmap bitmap = icon.ToBitmap();
+                Bitmap bitmap = icon.ToBitmap();
 
                 this.Image = bitmap;
             }

@@ -93,12 +93,12 @@ namespace Zaltenor.SmartFormats.Converters
 					{
 						// Ratio of target to current size: a height of 300 on a 600 pixel image
 						// gives 0.5.
-						ratio = ((float)size) / (float)ImageProcessor.Image.Height;
+						ratio = ((float)size) / ImageProcessor.Image.Height;
 					}
 					size = 0;
 					if (Int32.TryParse(Properties["Width"].Value, out size) && size > 0)
 					{
-						float widthRatio = ((float)size) / (float)ImageProcessor.Image.Width;
+						float widthRatio = ((float)size) / ImageProcessor.Image.Width;
 						// The smaller ratio is used, so the image fits inside both limits; 0.5 and
 						// 0.8 give 0.5.
 						ratio = Math.Min(ratio, widthRatio);
