@@ -213,12 +213,12 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice
                 try
                 {
                     // Parse the string into a Enum
-                    Excel.XlPaperSize pPSize = (Excel.XlPaperSize)Enum.Parse(
+                    Excel.XlPaperSize paperSize = (Excel.XlPaperSize)Enum.Parse(
                         type, "xlPaper" + tmp, true);
 
                     foreach (Excel.Worksheet sheet in workBook.Worksheets)
                     {
-                        sheet.PageSetup.PaperSize = pPSize;
+                        sheet.PageSetup.PaperSize = paperSize;
                     }
                 }
                 catch
@@ -230,19 +230,19 @@ namespace Zaltenor.SmartFormats.Converters.MSOffice
             {
                 // Orientation is applied to every sheet, and anything other than "landscape" means
                 // portrait.
-                Excel.XlPageOrientation pPOrient = Excel.XlPageOrientation.xlPortrait;
+                Excel.XlPageOrientation orientation = Excel.XlPageOrientation.xlPortrait;
 
                 tmp = this.Properties["Orientation"].Value;
                 if (!string.IsNullOrEmpty(tmp) && tmp.ToLower() == "landscape")
                 {
-                    pPOrient = Excel.XlPageOrientation.xlLandscape;
+                    orientation = Excel.XlPageOrientation.xlLandscape;
                 }
 
                 try
                 {
                     foreach (Excel.Worksheet sheet in workBook.Worksheets)
                     {
-                        sheet.PageSetup.Orientation = pPOrient;
+                        sheet.PageSetup.Orientation = orientation;
                     }
                 }
                 catch
