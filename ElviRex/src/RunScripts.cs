@@ -78,31 +78,31 @@ namespace ElviRex
 
                 //running scripts
                 WindowsSystemUpdates();
-                AntiVirusInforamtion();
+                AntiVirusInformation();
                 CPUInformation();
-                DriveInformation2();
+                DriveInformation();
                 this.DiskSpaceInformation();
-                ScheduledTasks2();
+                ScheduledTaskInformation();
                 SystemInformation();
 
                 //returning file 
 
-                PutParametersUsingTicket2();
+                PutParametersUsingTicket();
 
                 // The timer is stopped before a normal exit so that it cannot fire a timeout exit
                 // code during shutdown.
                 timer.Stop();
 
                 // Every path ends in Environment.Exit, so the return below is not reached once
-                // CloseApp2 runs.
-                CloseApp2(ExitCode.EXIT_CODE_GOOD);
+                // CloseApp runs.
+                CloseApp(ExitCode.EXIT_CODE_GOOD);
             }
             catch (Exception e)
             {
                 string str = e.ToString();
                 // Any exception escaping the steps above maps to exit code 2.
                 Constants.Logging("ERROR:", e, string.Format("Exception StartScripts Error Code: {0}" , Convert.ToInt16(ExitCode.EXIT_CODE_TOP_EXCEPTION)), ref logging, ref logLocation);
-                CloseApp2(ExitCode.EXIT_CODE_TOP_EXCEPTION);
+                CloseApp(ExitCode.EXIT_CODE_TOP_EXCEPTION);
             }
 
             return " ";
@@ -243,7 +243,7 @@ namespace ElviRex
                 if (0 == Request.sPort)
                 {
                     Constants.Logging("DEB:", null, string.Format("BAD PORT: {0}", Request.sPort), ref bDebugLogging, ref logLocation);
-                    CloseApp2(ExitCode.EXIT_CODE_PORT_NUMBER_ERROR);
+                    CloseApp(ExitCode.EXIT_CODE_PORT_NUMBER_ERROR);
                 }
 
                 //getting host server
@@ -255,7 +255,7 @@ namespace ElviRex
                 {
                     Constants.Logging("DEB:", null, "Missing host", ref bDebugLogging, ref logLocation);
                     // HOST is required, and its absence exits with code 1.
-                    CloseApp2(ExitCode.EXIT_CODE_ERROR);
+                    CloseApp(ExitCode.EXIT_CODE_ERROR);
                 }
 
                 //getting parent process
@@ -285,13 +285,13 @@ namespace ElviRex
             catch (Exception e)
             {
                 Constants.Logging("ERROR:", e, "Exception GetParametersUsingTicket", ref logging, ref logLocation);
-                CloseApp2(ExitCode.EXIT_CODE_ERROR);
+                CloseApp(ExitCode.EXIT_CODE_ERROR);
             }
         }
         /// <summary>
         /// 
         /// </summary>
-        private void PutParametersUsingTicket2()
+        private void PutParametersUsingTicket()
         {
             string returnJSONString = "";
             string successString = "";
@@ -319,7 +319,7 @@ namespace ElviRex
 
                         Constants.Logging("DEB:", null, string.Format("ERROR: Return JSON file error.") 
                             , ref bDebugLogging, ref logLocation);
-                        CloseApp2(ExitCode.EXIT_CODE_RETURN_FILE_ERROR);
+                        CloseApp(ExitCode.EXIT_CODE_RETURN_FILE_ERROR);
                         break;
 
                     case ReturnFileCode.FILE_CODE_GOOD:
@@ -368,7 +368,7 @@ namespace ElviRex
                         }
 
                         // Exit code 4 is raised only after the file copy above has been written.
-                        if (!bFound) CloseApp2(ExitCode.EXIT_CODE_HTTP_CONNECTION_ERROR);
+                        if (!bFound) CloseApp(ExitCode.EXIT_CODE_HTTP_CONNECTION_ERROR);
 
                         break;
                 }
@@ -376,7 +376,7 @@ namespace ElviRex
             catch (Exception e)
             {
                 Constants.Logging("ERROR:", e, "Exception PutParametersUsingTicket", ref logging, ref logLocation);
-                // Here the process exits directly with code 1, without the CloseApp2 log line.
+                // Here the process exits directly with code 1, without the CloseApp log line.
                 Environment.Exit(Convert.ToInt16(ExitCode.EXIT_CODE_ERROR));
             }
         }
@@ -688,9 +688,9 @@ namespace ElviRex
                                          ExitCode.EXIT_CODE_ERROR, requestedComp.ToUpper()), ref logging, ref logLocation);
                                 }
                                 
-                                // CloseApp2 calls Environment.Exit, so nothing after this line
+                                // CloseApp calls Environment.Exit, so nothing after this line
                                 // runs and no JSON is sent.
-                                CloseApp2(ExitCode.EXIT_CODE_ERROR);
+                                CloseApp(ExitCode.EXIT_CODE_ERROR);
                                 break;
 
                             case "autoupdate_notification_level":
@@ -879,7 +879,7 @@ namespace ElviRex
         /// <summary>
         /// 
         /// </summary>
-        private void AntiVirusInforamtion()
+        private void AntiVirusInformation()
         {
             try
             {
@@ -1230,7 +1230,7 @@ namespace ElviRex
         /// <summary>
         /// 
         /// </summary>
-        private void ScheduledTasks2()
+        private void ScheduledTaskInformation()
         {
             try
             {
@@ -1370,7 +1370,7 @@ namespace ElviRex
         /// <summary>
         /// 
         /// </summary>
-        private void DriveInformation2()
+        private void DriveInformation()
         {
             try
             {
@@ -1665,7 +1665,7 @@ namespace ElviRex
                             }
                             catch (Exception eTry)
                             {
-                                // As in ScheduledTasks2, bList marks a parse failure, and a failed
+                                // As in ScheduledTaskInformation, bList marks a parse failure, and a failed
                                 // entry keeps the item out of appList.
                                 bList = true;
                                 string str = eTry.ToString();
@@ -2088,7 +2088,7 @@ namespace ElviRex
             catch (Exception e)
             {
                 Constants.Logging("ERROR:", e, "Exception StartTimer", ref logging, ref logLocation);
-                CloseApp2(ExitCode.EXIT_CODE_ERROR);
+                CloseApp(ExitCode.EXIT_CODE_ERROR);
             }
         }
 
@@ -2105,7 +2105,7 @@ namespace ElviRex
                 Constants.Logging("NORMAL:", null, string.Format("#### DropDead_Elapsed Closing Application on {0}. [{1}]", requestedComp.ToUpper(), GetTimerValue()), ref logging, ref logLocation);
                 // The timeout exits with code 3 from the timer's thread pool thread while the
                 // scripts may still be running.
-                CloseApp2(ExitCode.EXIT_CODE_SCRIPT_TIMEOUT); 
+                CloseApp(ExitCode.EXIT_CODE_SCRIPT_TIMEOUT); 
             }
             catch (Exception eTimer)
             {
@@ -2141,7 +2141,7 @@ namespace ElviRex
             Constants.Logging("NORMAL:", null, string.Format("**** Close ElviRex on {0} [{1}]", requestedComp.ToUpper(), GetTimerValue()), ref logging, ref logLocation);
             Environment.Exit(Convert.ToInt16(ExitCode.EXIT_CODE_GOOD));
         }
-        private void CloseApp2(ExitCode exitCode)
+        private void CloseApp(ExitCode exitCode)
         {
             Constants.Logging("NORMAL:", null, string.Format("**** Close ElviRex on {0} [Exit Code: {1}] [{2}]", requestedComp.ToUpper(), exitCode, GetTimerValue()), ref logging, ref logLocation);
             // Environment.Exit ends the whole process, including any script still running on
