@@ -114,7 +114,7 @@ namespace ElviRex
         /// <returns></returns>
         private bool CheckMyRegistryValue()
         {
-            bool bTest = false;
+            bool bSwitchOn = false;
             string key = @"SOFTWARE\Kestrelworks";
             string sValueName = "MyDebugSwitch";
 
@@ -125,14 +125,14 @@ namespace ElviRex
 
                 // Only the exact string "1" turns the switch on. A missing value, any other text,
                 // or an exception leaves it off.
-                if (sValue == "1") bTest = true;
+                if (sValue == "1") bSwitchOn = true;
             }
             catch (Exception e)
             {
                 Constants.Logging("ERROR:", e, "Exception CheckMyRegistryValue: ", ref logging, ref logLocation);
             }
 
-            return bTest;
+            return bSwitchOn;
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace ElviRex
                 string[] commandLineArgs = Environment.GetCommandLineArgs();
                 Arguments commandLine = new Arguments(commandLineArgs);
 
-                string mybug = "";
+                string parameters = "";
                 // Switches are tested for presence only. For ODS, DEBUG and OUTPUT the value does
                 // not matter, except that OUTPUT's value is the file path.
                 if (commandLine["ODS"] != null) Constants.bLogToOutputDebugString = true;
@@ -192,7 +192,7 @@ namespace ElviRex
                     bDebugLogging = true;
                 }
 
-                mybug += string.Format(", Debug Set: {0}", bDebugLogging);
+                parameters += string.Format(", Debug Set: {0}", bDebugLogging);
 
                 //getting output Json file
                 if (commandLine["OUTPUT"] != null)
@@ -201,7 +201,7 @@ namespace ElviRex
                     jsonOutPutFile = commandLine["OUTPUT"];
                 }
 
-                mybug += string.Format(", Output File Location: {0}", jsonOutPutFile);
+                parameters += string.Format(", Output File Location: {0}", jsonOutPutFile);
 
 
                 //getting compID
@@ -210,7 +210,7 @@ namespace ElviRex
                     compID = commandLine["CID"];
                 }
 
-                mybug += string.Format(", compID: {0}", compID);
+                parameters += string.Format(", compID: {0}", compID);
 
                 //getting groupID
                 if (commandLine["GID"] != null)
@@ -226,7 +226,7 @@ namespace ElviRex
                     requestedComp = System.Environment.MachineName;
                 }
 
-                mybug += string.Format(", Group ID: {0}", groupID);
+                parameters += string.Format(", Group ID: {0}", groupID);
 
                 //getting port number
                 if (commandLine["PORT"] != null)
@@ -236,7 +236,7 @@ namespace ElviRex
                     Request.sPort = Convert.ToUInt16(commandLine["PORT"]);
                 }
 
-                mybug += string.Format(", Port: {0}", Request.sPort);
+                parameters += string.Format(", Port: {0}", Request.sPort);
 
                 // Port 0, whether given or left as the Request default, exits with code 6 before
                 // any script runs.
@@ -279,7 +279,7 @@ namespace ElviRex
                 }
 
                 //outputting command line parameters
-                Constants.Logging("NORMAL:", null, string.Format(" Parameters on {0}: " + mybug, requestedComp.ToUpper()), ref logging, ref logLocation);
+                Constants.Logging("NORMAL:", null, string.Format(" Parameters on {0}: " + parameters, requestedComp.ToUpper()), ref logging, ref logLocation);
                 Constants.Logging("NORMAL:", null, string.Format("Finished GetParametersUsingTicket on {0}" , requestedComp.ToUpper()), ref logging, ref logLocation);
             }
             catch (Exception e)
@@ -295,7 +295,7 @@ namespace ElviRex
         {
             string returnJSONString = "";
             string successString = "";
-            bool bFound = true;
+            bool bSent = true;
 
             Request reqResp = new
             Request();
@@ -346,7 +346,7 @@ namespace ElviRex
 
                                 if (i == 3)
                                 {
-                                    bFound = false;
+                                    bSent = false;
                                     Constants.Logging("ERROR:", null, string.Format("PutParametersUsingTicket Could Not Send Data for {0} After 3 Tries [Exit Return Code: {1}]", requestedComp.ToUpper()
                                         , Convert.ToInt16(ExitCode.EXIT_CODE_HTTP_CONNECTION_ERROR)), ref logging, ref logLocation);
                                 }
@@ -368,7 +368,7 @@ namespace ElviRex
                         }
 
                         // Exit code 4 is raised only after the file copy above has been written.
-                        if (!bFound) CloseApp(ExitCode.EXIT_CODE_HTTP_CONNECTION_ERROR);
+                        if (!bSent) CloseApp(ExitCode.EXIT_CODE_HTTP_CONNECTION_ERROR);
 
                         break;
                 }
@@ -530,20 +530,20 @@ namespace ElviRex
                 StreamReader readScript = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(fileName));
 
                 //set up powershell
-                PowerShell powerShell1 = PowerShell.Create().AddScript("$computername='" + System.Management.Automation.Language.CodeGeneration.EscapeSingleQuotedStringContent(requestedComp) + "'");
+                PowerShell powerShell = PowerShell.Create().AddScript("$computername='" + System.Management.Automation.Language.CodeGeneration.EscapeSingleQuotedStringContent(requestedComp) + "'");
 
                 script = readScript.ReadToEnd();
-                powerShell1.Commands.AddScript(script);
+                powerShell.Commands.AddScript(script);
 
                 Constants.Logging("DEB:", null, "Pipeline Commands read in", ref bDebugLogging, ref logLocation);
 
                 // execute the script
 
-                IAsyncResult asynRes = powerShell1.BeginInvoke();
+                IAsyncResult asyncResult = powerShell.BeginInvoke();
                 // The wait is capped at 240000 ms, which is 4 minutes. EndInvoke below still
                 // blocks until the script actually finishes.
-                asynRes.AsyncWaitHandle.WaitOne(240000, true);
-                PSDataCollection<PSObject> psOutput = powerShell1.EndInvoke(asynRes);
+                asyncResult.AsyncWaitHandle.WaitOne(240000, true);
+                PSDataCollection<PSObject> psOutput = powerShell.EndInvoke(asyncResult);
 
                 foreach (PSObject result in psOutput)
                 {
@@ -586,7 +586,7 @@ namespace ElviRex
 
                 bool bList = false;
                 bool bSuccessParsing = true;
-                short returnCode = 0;
+                short updateCount = 0;
 
                 results = LoadRunScript(fileName);
 
@@ -634,15 +634,15 @@ namespace ElviRex
                                 // The running total is a short. A sum above 32767 makes
                                 // Convert.ToInt16 throw, and the section ends through the catch.
                                 // Example: 3 critical + 5 important + 2 optional gives 10.
-                                returnCode = Convert.ToInt16(returnCode + value);
+                                updateCount = Convert.ToInt16(updateCount + value);
                                 break;
 
                             case "important_count":
-                                returnCode = Convert.ToInt16(returnCode + value);
+                                updateCount = Convert.ToInt16(updateCount + value);
                                 break;
 
                             case "optional_count":
-                                returnCode = Convert.ToInt16(returnCode + value);
+                                updateCount = Convert.ToInt16(updateCount + value);
                                 break;
 
                             // These monthly counts are only validated as numbers. They are not
@@ -719,7 +719,7 @@ namespace ElviRex
                     // and the resulting exception is caught below.
                     if (bSuccessParsing)
                     {
-                        wu.total_count = Convert.ToUInt16(returnCode); ;
+                        wu.total_count = Convert.ToUInt16(updateCount); ;
                     }
                     else
                     {
@@ -727,7 +727,7 @@ namespace ElviRex
                     }
 
                     // The log shows the summed count even when total_count was nulled.
-                    Constants.Logging("NORMAL:", null, string.Format(" WU: Total Count of Updates [Server:{0} Count:{1}] [{2}]", requestedComp.ToUpper(), Convert.ToUInt16(returnCode), GetTimerValue()), ref logging, ref logLocation);
+                    Constants.Logging("NORMAL:", null, string.Format(" WU: Total Count of Updates [Server:{0} Count:{1}] [{2}]", requestedComp.ToUpper(), Convert.ToUInt16(updateCount), GetTimerValue()), ref logging, ref logLocation);
                 }
                 else
                 {
@@ -1096,7 +1096,7 @@ namespace ElviRex
                 string fileName = "ElviRex.Script_CPUInformation.txt";
                 Collection<PSObject> results;
 
-                bool bList1 = false;
+                bool bList = false;
                 int i;
 
                 results = LoadRunScript(fileName);
@@ -1114,7 +1114,7 @@ namespace ElviRex
                         // A fresh object is created per result, so values from one processor never
                         // carry over to the next.
                         ci = new CPUInfomation();
-                        bList1 = false;
+                        bList = false;
 
                         // Each result object is one processor, given as an array of [name, value]
                         // pairs.
@@ -1166,7 +1166,7 @@ namespace ElviRex
                                     ci.name = szValue;
                                     // A processor is kept only when it reports a non-empty name.
                                     // Results without a name are parsed but discarded.
-                                    if (szValue != "" && szValue != null) bList1 = true;
+                                    if (szValue != "" && szValue != null) bList = true;
                                     break;
 
                                 case "number_of_cores":
@@ -1200,10 +1200,10 @@ namespace ElviRex
                         }
 
                         //will be returned in JSON return string
-                        if (bList1)
+                        if (bList)
                         {
                             cpuList.Add(ci);
-                            bList1 = false;
+                            bList = false;
                         }
                     }
                 }
@@ -1239,7 +1239,7 @@ namespace ElviRex
                 string fileName = "ElviRex.Script_SchTasksInfo.txt";
                 Collection<PSObject> results;
 
-                bool bList = false;
+                bool bFail = false;
                 int i;
 
                 results = LoadRunScript(fileName);
@@ -1250,7 +1250,7 @@ namespace ElviRex
                 {
                     foreach (PSObject obj in results)
                     {
-                        bList = false;
+                        bFail = false;
                         for (i = 0; i < ((object[])obj.BaseObject).Length; i++)
                         {
                             //extract ps return
@@ -1270,14 +1270,13 @@ namespace ElviRex
                             }
                             catch (Exception eTry)
                             {
-                                // bList here means the entry failed to parse as a pair, not that
-                                // an item was found. A task that hit the fallback path is not
-                                // added to the list.
-                                bList = true;
+                                // bFail marks an entry that failed to parse as a pair. A task that
+                                // hit the fallback path is not added to the list.
+                                bFail = true;
                                 string str = eTry.ToString();
                             }
 
-                            if (!bList)
+                            if (!bFail)
                             {
                                 szValue = CleanUpString(((object[])((object[])obj.BaseObject)[i])[1].ToString());
                             }
@@ -1351,7 +1350,7 @@ namespace ElviRex
                             }
                         }
 
-                        if (!bList) tasksList.Add(st);
+                        if (!bFail) tasksList.Add(st);
                     }
                 }
                 else
@@ -1636,7 +1635,7 @@ namespace ElviRex
                 string fileName = "ElviRex.Script_AppInventoryInfo.txt";
                 Collection<PSObject> results;
 
-                bool bList = false;
+                bool bFail = false;
                 int i;
 
                 results = LoadRunScript(fileName);
@@ -1647,7 +1646,7 @@ namespace ElviRex
                 {
                     foreach (PSObject obj in results)
                     {
-                        bList = false;
+                        bFail = false;
                         for (i = 0; i < ((object[])obj.BaseObject).Length; i++)
                         {
                             //extract ps return
@@ -1665,13 +1664,13 @@ namespace ElviRex
                             }
                             catch (Exception eTry)
                             {
-                                // As in ScheduledTaskInformation, bList marks a parse failure, and a failed
+                                // As in ScheduledTaskInformation, bFail marks a parse failure, and a failed
                                 // entry keeps the item out of appList.
-                                bList = true;
+                                bFail = true;
                                 string str = eTry.ToString();
                             }
 
-                            if (!bList)
+                            if (!bFail)
                             {
 
                                 // A null value is sent as an empty string rather than causing
@@ -1731,7 +1730,7 @@ namespace ElviRex
                         }
 
                         //will be returned in JSON return string
-                        if (!bList) appList.Add(ai);
+                        if (!bFail) appList.Add(ai);
                     }
                 }
                 else
@@ -1879,16 +1878,16 @@ namespace ElviRex
         /// <returns></returns>
         private string ConvertPSNameToClassName(string text)
         {
-            StringBuilder pascalCase = null;
+            StringBuilder snakeCase = null;
 
             try
             {
                 if (String.IsNullOrEmpty(text)) return "";
 
                 // Capacity is doubled because at most one underscore is added per input character.
-                pascalCase = new StringBuilder(text.Length * 2);
+                snakeCase = new StringBuilder(text.Length * 2);
 
-                pascalCase.Append(text[0]);
+                snakeCase.Append(text[0]);
                 for (int i = 1; i < text.Length; i++)
                 {
                     // An underscore goes before every upper-case letter unless the previous
@@ -1897,8 +1896,8 @@ namespace ElviRex
                     // o_s_architecture, which is why the switch in SystemInformation matches
                     // "o_s_architecture".
                     if (Char.IsUpper(text[i]) && text[i - 1] != ' ')
-                        pascalCase.Append('_');
-                    pascalCase.Append(text[i]);
+                        snakeCase.Append('_');
+                    snakeCase.Append(text[i]);
                 }
 
             }
@@ -1911,7 +1910,7 @@ namespace ElviRex
             // The lower-cased result is what every switch statement matches on, so a new script
             // property must be spelled here in this snake form. An empty or null name returns an
             // empty string, which falls to each switch's default case.
-            return pascalCase.ToString().ToLower();
+            return snakeCase.ToString().ToLower();
         }
 
         /// <summary>
@@ -2170,20 +2169,20 @@ namespace ElviRex
                     // the form yyyyMMddHHmmss.ffffff+UUU becomes yyyyMMddHHmmss.fff. That is 14
                     // digits, the dot and 3 digits, 18 characters in all. The UTC offset and the
                     // remaining fraction digits are dropped.
-                    string date1 = date.Substring(0, date.IndexOf('.') + 4);
+                    string trimmedDate = date.Substring(0, date.IndexOf('.') + 4);
 
                     // Any other length (for example fewer than three fraction digits) leaves
                     // newDate at DateTime.MinValue, which callers treat as "no date".
-                    if (date1.Length == 18)
+                    if (trimmedDate.Length == 18)
                     {
-                        int year = Convert.ToInt32(date1.Substring(0, 4));
-                        int month = Convert.ToInt32(date1.Substring(4, 2));
-                        int day = Convert.ToInt32(date1.Substring(6, 2));
-                        int hour = Convert.ToInt32(date1.Substring(8, 2));
-                        int minute = Convert.ToInt32(date1.Substring(10, 2));
-                        int second = Convert.ToInt32(date1.Substring(12, 2));
+                        int year = Convert.ToInt32(trimmedDate.Substring(0, 4));
+                        int month = Convert.ToInt32(trimmedDate.Substring(4, 2));
+                        int day = Convert.ToInt32(trimmedDate.Substring(6, 2));
+                        int hour = Convert.ToInt32(trimmedDate.Substring(8, 2));
+                        int minute = Convert.ToInt32(trimmedDate.Substring(10, 2));
+                        int second = Convert.ToInt32(trimmedDate.Substring(12, 2));
                         // Characters 15 to 17 are the milliseconds. Index 14 is the dot.
-                        int millisecond = Convert.ToInt32(date1.Substring(15, 3));
+                        int millisecond = Convert.ToInt32(trimmedDate.Substring(15, 3));
                         // The result has DateTimeKind.Unspecified. The offset cut off above is not
                         // applied, so the time stays in the remote machine's local clock.
                         newDate = new DateTime(year, month, day, hour, minute, second, millisecond);
