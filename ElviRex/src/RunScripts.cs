@@ -342,7 +342,7 @@ namespace ElviRex
                                 Thread.Sleep(i * 2000);
 
                                 Constants.Logging("DEB:", null, string.Format("PutParametersUsingTicket can't send returnJSONString on {0} [{1}] (TRY# {2}, RC: {3}) ",
-                                    requestedComp.ToUpper(), GetTimerValue(), i, ((Request.rrCode)rr).ToString("X")), ref bDebugLogging, ref logLocation);
+                                    requestedComp.ToUpper(), GetTimerValue(), i, rr.ToString("X")), ref bDebugLogging, ref logLocation);
 
                                 if (i == 3)
                                 {
@@ -443,7 +443,6 @@ namespace ElviRex
                 Constants.Logging("DEB:", null, "Starting LoadRunScript", ref bDebugLogging, ref logLocation);
 
                 string script;
-                StringBuilder returnJSONString = new StringBuilder();
 
                 LoggingScripts log = new LoggingScripts();
 
@@ -524,7 +523,6 @@ namespace ElviRex
                 Constants.Logging("DEB:", null, "Starting LoadRunScript", ref bDebugLogging, ref logLocation);
 
                 string script;
-                StringBuilder returnJSONString = new StringBuilder();
 
                 // read the script file and add the script to the command pipeline
                 StreamReader readScript = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(fileName));
@@ -719,7 +717,7 @@ namespace ElviRex
                     // and the resulting exception is caught below.
                     if (bSuccessParsing)
                     {
-                        wu.total_count = Convert.ToUInt16(updateCount); ;
+                        wu.total_count = Convert.ToUInt16(updateCount);
                     }
                     else
                     {
@@ -891,7 +889,6 @@ namespace ElviRex
                 avi = new AVInformation();
                 // avi is always assigned a new object before the lookup. antivirus_information is
                 // therefore present in the JSON even when the lookup finds nothing or throws.
-                AVInformation avi2 = new AVInformation();
 
                 string fileName = av.FindAVProduct(requestedComp, ref avi);
 
@@ -1953,80 +1950,70 @@ namespace ElviRex
                 if (wu != null)
                 {
                     returnJSONString += strFileWU;                    
-                    string json = ConverterObjectToJson(wu);                    
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(wu);
                 }
 
                 //antiviurs status
                 if (avs != null)
                 {
                     returnJSONString += strFileAVS;
-                    string json = ConverterObjectToJson(avs);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(avs);
                 }
 
                 //antiviurs information
                 if (avi != null)
                 {
                     returnJSONString += strFileAIS;
-                    string json = ConverterObjectToJson(avi);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(avi);
                 }
 
                 //system information
                 if (si != null)
                 {
                     returnJSONString += strFileSI;
-                    string json = ConverterObjectToJson(si);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(si);
                 }
 
                 //cpu information
                 if (cpuList != null)
                 {
                     returnJSONString += strFileCI;
-                    string json = ConverterObjectToJson(cpuList);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(cpuList);
                 }
 
                 //drive information
                 if (diskInformation != null)
                 {
                     returnJSONString += strFileDI;
-                    string json = ConverterObjectToJson(diskInformation);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(diskInformation);
                 }
 
                 //drive space information
                 if (diskSpaceList != null)
                 {
                     returnJSONString += strFileDSI;
-                    string json = ConverterObjectToJson(diskSpaceList);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(diskSpaceList);
                 }
 
                 //scheduled tasks information
                 if (tasksList != null)
                 {
                     returnJSONString += strFileST;
-                    string json = ConverterObjectToJson(tasksList);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(tasksList);
                 }
 
                 //application information
                 if (appList != null)
                 {
                     returnJSONString += strFileAI;
-                    string json = ConverterObjectToJson(appList);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(appList);
                 }
 
                 //bios information
                 if (bi != null)
                 {
                     returnJSONString += strFileBI;
-                    string json = ConverterObjectToJson(bi);
-                    returnJSONString += json;
+                    returnJSONString += ConverterObjectToJson(bi);
                 }
 
                 //log entries
