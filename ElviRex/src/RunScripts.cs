@@ -1950,70 +1950,70 @@ namespace ElviRex
                 if (wu != null)
                 {
                     returnJSONString += strFileWU;                    
-                    returnJSONString += ConverterObjectToJson(wu);
+                    returnJSONString += ConvertObjectToJson(wu);
                 }
 
                 //antiviurs status
                 if (avs != null)
                 {
                     returnJSONString += strFileAVS;
-                    returnJSONString += ConverterObjectToJson(avs);
+                    returnJSONString += ConvertObjectToJson(avs);
                 }
 
                 //antiviurs information
                 if (avi != null)
                 {
                     returnJSONString += strFileAIS;
-                    returnJSONString += ConverterObjectToJson(avi);
+                    returnJSONString += ConvertObjectToJson(avi);
                 }
 
                 //system information
                 if (si != null)
                 {
                     returnJSONString += strFileSI;
-                    returnJSONString += ConverterObjectToJson(si);
+                    returnJSONString += ConvertObjectToJson(si);
                 }
 
                 //cpu information
                 if (cpuList != null)
                 {
                     returnJSONString += strFileCI;
-                    returnJSONString += ConverterObjectToJson(cpuList);
+                    returnJSONString += ConvertObjectToJson(cpuList);
                 }
 
                 //drive information
                 if (diskInformation != null)
                 {
                     returnJSONString += strFileDI;
-                    returnJSONString += ConverterObjectToJson(diskInformation);
+                    returnJSONString += ConvertObjectToJson(diskInformation);
                 }
 
                 //drive space information
                 if (diskSpaceList != null)
                 {
                     returnJSONString += strFileDSI;
-                    returnJSONString += ConverterObjectToJson(diskSpaceList);
+                    returnJSONString += ConvertObjectToJson(diskSpaceList);
                 }
 
                 //scheduled tasks information
                 if (tasksList != null)
                 {
                     returnJSONString += strFileST;
-                    returnJSONString += ConverterObjectToJson(tasksList);
+                    returnJSONString += ConvertObjectToJson(tasksList);
                 }
 
                 //application information
                 if (appList != null)
                 {
                     returnJSONString += strFileAI;
-                    returnJSONString += ConverterObjectToJson(appList);
+                    returnJSONString += ConvertObjectToJson(appList);
                 }
 
                 //bios information
                 if (bi != null)
                 {
                     returnJSONString += strFileBI;
-                    returnJSONString += ConverterObjectToJson(bi);
+                    returnJSONString += ConvertObjectToJson(bi);
                 }
 
                 //log entries
@@ -2041,7 +2041,7 @@ namespace ElviRex
         /// 
         /// </summary>
         /// <param name="obj"></param>
-        private String ConverterObjectToJson(object obj)
+        private String ConvertObjectToJson(object obj)
         {
            // Objects are serialised compactly with Json.NET defaults, so null members appear as
            // null instead of being omitted.
