@@ -176,11 +176,11 @@ namespace ElviRex
                 {
                     requestedComp = commandLine["COMPUTER"];
                     // "." is accepted as shorthand for the local machine name.
-                    if (requestedComp == ".") requestedComp = System.Environment.MachineName;     
+                    if (requestedComp == ".") requestedComp = Environment.MachineName;     
                 }
                 else
                 {
-                    requestedComp = System.Environment.MachineName;      
+                    requestedComp = Environment.MachineName;      
                 }
 
                 Constants.Logging("NORMAL:", null, string.Format("**** Starting ElviRex on {0} User:{1} ", requestedComp.ToUpper(), System.Security.Principal.WindowsIdentity.GetCurrent().Name), ref logging, ref logLocation);
@@ -223,7 +223,7 @@ namespace ElviRex
                     }
 
                     // A group ID always forces the local machine, overriding any COMPUTER value.
-                    requestedComp = System.Environment.MachineName;
+                    requestedComp = Environment.MachineName;
                 }
 
                 parameters += string.Format(", Group ID: {0}", groupID);
