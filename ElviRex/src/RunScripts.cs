@@ -926,7 +926,6 @@ namespace ElviRex
 
                     foreach (PSObject obj in results)
                     {
-#pragma warning disable 420
                         // Each result is one flat [name, value] pair. For a two-element array this
                         // loop runs once, and the body always reads indices 0 and 1, never i.
                         for (int i = 0; i < ((object[])obj.BaseObject).Length-1; i++)
@@ -1058,8 +1057,6 @@ namespace ElviRex
                             }
                         }
                     }
-
-#pragma warning restore 420
                 }
                 else
                 {
