@@ -262,19 +262,19 @@ namespace Zaltenor.Forms
             if (EnableLogging)
                 Tracer.TraceDebug("Path='" + path);
             TreeListNode result = null;
-            bool myVar;
+            bool exists;
             try
             {
                 // This is used as an existence probe. Only IOException marks the path as missing;
                 // other exceptions pass up to the caller.
                 File.GetAttributes(path);
-                myVar = true;
+                exists = true;
             }
             catch (IOException)
             {
-                myVar = false;
+                exists = false;
             }
-            if (myVar)
+            if (exists)
             {
                 // The update lock is only taken and released here if no caller already holds it.
                 // This keeps a nested call from ending an outer update early.
@@ -321,7 +321,7 @@ namespace Zaltenor.Forms
             if (this.EnableLogging)
                 Tracer.TraceDebug("Path='" + checkPath);
 
-            TreeListNode _result = null;
+            TreeListNode result = null;
             foreach (TreeListNode node in nodes)
             {
                 string nodepath = this.GetNodePath(node).ToUpper();
@@ -334,27 +334,27 @@ namespace Zaltenor.Forms
                 if (nodepath == "DESKTOP")
                 {
                     node.Expanded = true;
-                    TreeListNode _res = this.SelectNodeByPath(node.Nodes, checkPath);
-                    if (_res != null)
+                    TreeListNode found = this.SelectNodeByPath(node.Nodes, checkPath);
+                    if (found != null)
                     {
-                        _result = _res;
+                        result = found;
                         break;
                     }
                 }
                 if (checkPath == nodepath) // Check if this Node is the Search Node
                 {
-                    _result = node;
+                    result = node;
                     break;
                 }
                 else if (checkPath.IndexOf(nodepath) > -1) // Check if search Node is in subnodes
                 {
                     this.CurrentTreeControl.LoadNode(node);
 
-                    if ((_result = this.SelectNodeByPath(node.Nodes, checkPath)) != null)
+                    if ((result = this.SelectNodeByPath(node.Nodes, checkPath)) != null)
                         break;
                 }
             }
-            return _result;
+            return result;
         }
 
         private void _OnMouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -526,11 +526,11 @@ namespace Zaltenor.Forms
         {
             if (sender is System.Windows.Forms.Timer)
             {
-                System.Windows.Forms.Timer _timer = (System.Windows.Forms.Timer)sender;
-                _timer.Enabled = false;
-                _timer.Stop();
+                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)sender;
+                timer.Enabled = false;
+                timer.Stop();
 
-                _timer.Tick -= new EventHandler(this._ExpandTimer_Tick);
+                timer.Tick -= new EventHandler(this._ExpandTimer_Tick);
             }
             this._rootNode.Expanded = true;
         }
@@ -562,11 +562,11 @@ namespace Zaltenor.Forms
 
                 // 2012-08-23Bugfix : Es kommt zu falschen Breiten der Zuweisung der Einträge evtl. Dies verhindern in dem ein Timer aufgezogen wird
                 // und der Root nach aufbau evtl. um 20Ms verzögter expandiert wird.
-                Timer _expandTimer = new Timer();
-                _expandTimer.Tick += this._ExpandTimer_Tick;
-                _expandTimer.Interval = 20;
-                _expandTimer.Enabled = true;
-                _expandTimer.Start();
+                Timer expandTimer = new Timer();
+                expandTimer.Tick += this._ExpandTimer_Tick;
+                expandTimer.Interval = 20;
+                expandTimer.Enabled = true;
+                expandTimer.Start();
             }
         }
 

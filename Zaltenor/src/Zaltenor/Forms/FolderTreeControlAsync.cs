@@ -372,8 +372,8 @@ namespace Zaltenor.Forms {
 						}
 						_CurrentTreeControl.BeginUpdate();
 					}
-					FolderItem shellItem = item as FolderItem;
-					context.folderItem = shellItem;
+					FolderItem folderItem = item as FolderItem;
+					context.folderItem = folderItem;
 					// Placeholder child shown until the expansion result replaces it.
 					DevExpress.XtraTreeList.Nodes.TreeListNode expandNode = _CurrentTreeControl.AppendTreeNode(node, new PlaceholderItem()); // Wait for folder info
 					context.placeholderNode = expandNode;
@@ -381,7 +381,7 @@ namespace Zaltenor.Forms {
 						Thread thread = new Thread(context.RunExpandOnThread);
 						thread.Priority = ThreadPriority.BelowNormal;
 						if (EnableLogging) {
-							Tracer.TraceDebug(StringTable.GetString205() + shellItem.GetShellItem().Path);
+							Tracer.TraceDebug(StringTable.GetString205() + folderItem.GetShellItem().Path);
 						}
 						// Added before Start so the thread is already listed when it finishes; ids
 						// come from the new Thread object.
@@ -391,7 +391,7 @@ namespace Zaltenor.Forms {
 					else {
 						// Synchronous expansion runs on the calling thread and completes before
 						// this method returns.
-						ExpandFolder(shellItem, node, expandNode);
+						ExpandFolder(folderItem, node, expandNode);
 					}
 				}
 				finally {
@@ -542,10 +542,10 @@ namespace Zaltenor.Forms {
         /// </summary>
         private void Timer_Tick( object sender, EventArgs e ) {
             if( sender is System.Windows.Forms.Timer) {
-                System.Windows.Forms.Timer item = (System.Windows.Forms.Timer)sender;
-                item.Enabled = false;
-                item.Stop();
-                item.Tick -= new System.EventHandler( this.Timer_Tick );
+                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)sender;
+                timer.Enabled = false;
+                timer.Stop();
+                timer.Tick -= new System.EventHandler( this.Timer_Tick );
             }
             _rootNode.Expanded = true;
         }

@@ -160,12 +160,12 @@ namespace Zaltenor.Forms {
 			try {
 				ITreeDataItem item = TreeControl.GetNodeItem(node);
 				if (item.GetType() == typeof(FolderItem)) {
-					FolderItem shellItem = item as FolderItem;
-					int iIndex = shellItem.GetShellItem().ImageIndex;
+					FolderItem folderItem = item as FolderItem;
+					int iIndex = folderItem.GetShellItem().ImageIndex;
 					if (iIndex >= 0) {
 						node.ImageIndex = _GetImageLazy(iIndex, node);
 					}
-					int iSelectedIndex = shellItem.GetShellItem().SelectedImageIndex;
+					int iSelectedIndex = folderItem.GetShellItem().SelectedImageIndex;
 					if (iSelectedIndex >= 0) {
 						node.SelectImageIndex = _GetImageLazy(iSelectedIndex, node);
 					}

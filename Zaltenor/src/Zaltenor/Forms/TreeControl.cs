@@ -14,7 +14,7 @@ namespace Zaltenor.Forms
 {
     public class TreeControl : BaseControl
     {
-        private static readonly log4net.ILog APS = log4net.LogManager.GetLogger(typeof(TreeControl));
+        private static readonly log4net.ILog _log = log4net.LogManager.GetLogger(typeof(TreeControl));
         // --- Properties ---
         public bool Bookmarks { get; set; }
 
@@ -200,9 +200,9 @@ namespace Zaltenor.Forms
                     if (cur == null) break;
                 }
             }
-            catch (Exception fud)
+            catch (Exception ex)
             {
-                Zaltenor.Toys.Tracer.TraceException(fud, false, Zaltenor.Toys.ErrorLevel.Warning);
+                Zaltenor.Toys.Tracer.TraceException(ex, false, Zaltenor.Toys.ErrorLevel.Warning);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Zaltenor.Forms
         /// </summary>
         public void ReloadTree(TreeListNode node, bool reload)
         {
-            APS.Debug(@"+ ReloadTree");
+            _log.Debug(@"+ ReloadTree");
 
             if (!(node.Tag as FolderItem).IsFolder) return;
 
@@ -264,7 +264,7 @@ namespace Zaltenor.Forms
                 if (reload) node.TreeList.EndUpdate();
             }
 
-            APS.Debug(@"- ReloadTree");
+            _log.Debug(@"- ReloadTree");
         }
 
         public TreeListNode AppendTreeNode(TreeListNode parent, ITreeDataItem item, int imageIndex, int selImageIndex)
@@ -545,13 +545,13 @@ namespace Zaltenor.Forms
                 // The drag location is mapped from screen to client coordinates before the hit
                 // test.
                 TreeListHitInfo hitInfo = TreeList.CalcHitInfo(PointToClient(e.Location));
-                TreeListNode[] _nodes = PrepareUniqueSelection();
+                TreeListNode[] nodes = PrepareUniqueSelection();
 
                 // The host is notified even with nothing selected, as long as the drag started on
                 // a node.
-                if ((_nodes.Length > 0) || (hitInfo.Node != null))
+                if ((nodes.Length > 0) || (hitInfo.Node != null))
                 {
-                    TreeDraggingEventArgs args = new TreeDraggingEventArgs(hitInfo, _nodes);
+                    TreeDraggingEventArgs args = new TreeDraggingEventArgs(hitInfo, nodes);
                     StartDragging.Invoke(this, args);
                 }
             }
