@@ -129,14 +129,14 @@ namespace Zaltenor.Forms
             }
         }
 
-        private bool m_Menu = true;
+        private bool m_MenuEnabled = true;
         /// <summary>
         /// Gets or sets a value indicating whether the context menu is enabled.
         /// </summary>
         public bool MenuEnabled
         {
-            get { return m_Menu; }
-            set { m_Menu = value; }
+            get { return m_MenuEnabled; }
+            set { m_MenuEnabled = value; }
         }
 
         /// <summary>
@@ -267,9 +267,9 @@ namespace Zaltenor.Forms
         /// Hooked to MouseClick, so the menu appears on button release; clicks on empty space show
         /// no menu.
         /// </summary>
-        private void OnMouseDown(object sender, MouseEventArgs e)
+        private void OnTreeListMouseClick(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right && m_Menu)
+            if (e.Button == MouseButtons.Right && m_MenuEnabled)
             {
                 TreeListHitInfo info = m_TreeList.CalcHitInfo(e.Location);
                 if (info.Node != null)
@@ -403,7 +403,7 @@ namespace Zaltenor.Forms
             this.m_TreeList.Size = new System.Drawing.Size(504, 429);
             this.m_TreeList.TabIndex = 0;
             this.m_TreeList.DragOver += new System.Windows.Forms.DragEventHandler(this.OnDragOver);
-            this.m_TreeList.MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnMouseDown);
+            this.m_TreeList.MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnTreeListMouseClick);
             this.m_TreeList.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnDragDrop);
             // 
             // barManager1

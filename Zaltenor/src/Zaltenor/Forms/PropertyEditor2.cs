@@ -99,8 +99,8 @@ namespace Zaltenor.Forms
 						row.Properties.Value = element.Value.Value;
 						break;
 					case Property.ValueType.Bool:
-						RepositoryItemCheckEdit repositoryItemCheckEdit1 = new RepositoryItemCheckEdit();
-						row.Properties.RowEdit = repositoryItemCheckEdit1;
+						RepositoryItemCheckEdit checkEdit = new RepositoryItemCheckEdit();
+						row.Properties.RowEdit = checkEdit;
 						// Text that bool.Parse rejects, such as "yes" or null, shows as unchecked.
 						try
 						{
@@ -360,21 +360,21 @@ namespace Zaltenor.Forms
 
 			try
 			{
-				FolderBrowserDialog sfd = new FolderBrowserDialog();
-				sfd.RootFolder = Environment.SpecialFolder.MyComputer;
-				sfd.Description = StringTable.GetString164();
-				sfd.ShowNewFolderButton = true;
+				FolderBrowserDialog dialog = new FolderBrowserDialog();
+				dialog.RootFolder = Environment.SpecialFolder.MyComputer;
+				dialog.Description = StringTable.GetString164();
+				dialog.ShowNewFolderButton = true;
 				// Starts the browser at the current path when there is one.
 				if (!String.IsNullOrEmpty(buttonEdit.Text))
 				{
-					sfd.SelectedPath = buttonEdit.Text;
+					dialog.SelectedPath = buttonEdit.Text;
 				}
-				if (DialogResult.OK == sfd.ShowDialog())
+				if (DialogResult.OK == dialog.ShowDialog())
 				{
 					ctrl.ShowEditor();
-					buttonEdit.Text = sfd.SelectedPath;
+					buttonEdit.Text = dialog.SelectedPath;
 				}
-				sfd.Dispose();
+				dialog.Dispose();
 			}
 			catch (Exception ex)
 			{

@@ -93,13 +93,13 @@ namespace Zaltenor.Forms {
 
 		public event EventHandler Cancel {
 			add {
-				_Cancel2 = (EventHandler)Delegate.Combine(_Cancel2, value);
+				_cancel = (EventHandler)Delegate.Combine(_cancel, value);
 			}
 			remove {
-				_Cancel2 = (EventHandler)Delegate.Remove(_Cancel2, value);
+				_cancel = (EventHandler)Delegate.Remove(_cancel, value);
 			}
 		}
-		EventHandler _Cancel2;
+		EventHandler _cancel;
 
 		public event EventHandler DoModalWork;
 	}

@@ -32,7 +32,7 @@ namespace Zaltenor.Forms {
 				try {
 					// The cancel button appears only if a Cancel handler is attached before the
 					// form is shown.
-					button_Cancle.Visible = _Cancel2 != null;
+					button_Cancle.Visible = _cancel != null;
 					Context.Yield();
 					DoModalWork(this, EventArgs.Empty);
 				} finally {
@@ -64,14 +64,14 @@ namespace Zaltenor.Forms {
 		/// before the caller continues.
 		/// </summary>
 		new public void Show() {
-			button_Cancle.Visible = _Cancel2 != null;
+			button_Cancle.Visible = _cancel != null;
 			base.Show(Context.MainForm);
 			Context.Yield();
 		}
 
-		void button_Cancle_Click(object ignore, EventArgs nil) {
-			if(_Cancel2 != null) {
-				_Cancel2(this, EventArgs.Empty);
+		void button_Cancle_Click(object sender, EventArgs e) {
+			if(_cancel != null) {
+				_cancel(this, EventArgs.Empty);
 			}
 		}
 
