@@ -43,7 +43,7 @@ namespace FolderTree.Shell {
 				if (_path == null) {
 					_path =
 						_item.Equals(_item.Browser.DesktopItem) ?
-						System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) :
+						Environment.GetFolderPath(Environment.SpecialFolder.Desktop) :
 						ShellItem.GetRealPath(_item);
 				}
 				return _path;

@@ -51,7 +51,7 @@ namespace Zaltenor.Forms
 
             // Handlers are wired only outside design mode, so the designer never fires selection
             // or timer events.
-            if (!Zaltenor.Toys.Context.DesignMode)
+            if (!Context.DesignMode)
             {
                 m_TreeList.AfterFocusNode += new NodeEventHandler(OnAfterFocusNode);
                 m_TreeList.KeyUp += new KeyEventHandler(OnTreeListKeyUp);
@@ -167,7 +167,7 @@ namespace Zaltenor.Forms
         /// <summary>
         /// Gets the menu.
         /// </summary>
-        public DevExpress.XtraBars.PopupMenu Menu { get { return ppMenu; } }
+        public PopupMenu Menu { get { return ppMenu; } }
 
         #endregion
 
@@ -295,7 +295,7 @@ namespace Zaltenor.Forms
             }
         }
 
-        private void OnClickOpen(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private void OnClickOpen(object sender, ItemClickEventArgs e)
         {
             string path = this.SelectedFolder;
             try
@@ -311,7 +311,7 @@ namespace Zaltenor.Forms
             }
         }
 
-        private void OnClickProperty(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private void OnClickProperty(object sender, ItemClickEventArgs e)
         {
             string path = this.SelectedFolder;
             try
@@ -325,7 +325,7 @@ namespace Zaltenor.Forms
             }
         }
 
-        private void OnClickRefresh(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private void OnClickRefresh(object sender, ItemClickEventArgs e)
         {
             m_TreeList.RefreshAll();
         }

@@ -160,13 +160,13 @@ namespace Zaltenor.Forms
             if (this.CurrentTreeControl.TreeList.FocusedNode != null)
                 this.ReloadTreeNode(this.CurrentTreeControl.TreeList.FocusedNode);
         }
-        protected override void OnResize(System.EventArgs e)
+        protected override void OnResize(EventArgs e)
         {
             if (splitContainerControl != null)
                 splitContainerControl.Refresh();
             base.OnResize(e);
         }
-        protected override void OnLoad(System.EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
             this.SetStyle(ControlStyles.ResizeRedraw, true);
             base.OnLoad(e);
@@ -180,17 +180,17 @@ namespace Zaltenor.Forms
                 this._HandleControlDragging(this.tree.TreeList);
                 this._HandleControlDragging(this.treeBookMarks.TreeList);
                 this.Tree.TreeList.SelectImageList = (this._images = new ImageCollection());
-                this.Tree.PrepareNodeTree += new System.EventHandler<TreeNodeEventArgs>(this._OnPrepareNodeTree);
+                this.Tree.PrepareNodeTree += new EventHandler<TreeNodeEventArgs>(this._OnPrepareNodeTree);
 
-                this.Tree.TreeList.AfterFocusNode += new DevExpress.XtraTreeList.NodeEventHandler(this._OnAfterFocusNode);
-                this.Tree.TreeList.KeyUp += new System.Windows.Forms.KeyEventHandler(this._OnKeyUp);
-                this.Tree.TreeList.MouseClick += new System.Windows.Forms.MouseEventHandler(this._OnMouseClick);
+                this.Tree.TreeList.AfterFocusNode += new NodeEventHandler(this._OnAfterFocusNode);
+                this.Tree.TreeList.KeyUp += new KeyEventHandler(this._OnKeyUp);
+                this.Tree.TreeList.MouseClick += new MouseEventHandler(this._OnMouseClick);
 
                 this.TreeBookMarks.TreeList.SelectImageList = (this._imagesBookmarks = new ImageCollection());
-                this.TreeBookMarks.PrepareNodeTree += new System.EventHandler<TreeNodeEventArgs>(this._OnPrepareNodeTree);
-                this.TreeBookMarks.TreeList.AfterFocusNode += new DevExpress.XtraTreeList.NodeEventHandler(this._OnAfterFocusNode);
-                this.TreeBookMarks.TreeList.KeyUp += new System.Windows.Forms.KeyEventHandler(this._OnKeyUp);
-                this.TreeBookMarks.TreeList.MouseClick += new System.Windows.Forms.MouseEventHandler(this._OnMouseClick);
+                this.TreeBookMarks.PrepareNodeTree += new EventHandler<TreeNodeEventArgs>(this._OnPrepareNodeTree);
+                this.TreeBookMarks.TreeList.AfterFocusNode += new NodeEventHandler(this._OnAfterFocusNode);
+                this.TreeBookMarks.TreeList.KeyUp += new KeyEventHandler(this._OnKeyUp);
+                this.TreeBookMarks.TreeList.MouseClick += new MouseEventHandler(this._OnMouseClick);
 
                 m_PreviewHandlerHost = new PreviewHandlerHost();
                 m_PreviewHandlerHost.Dock = DockStyle.Fill;
@@ -202,7 +202,7 @@ namespace Zaltenor.Forms
             }
             
         }
-        private void _OnPreviewKeyDown(object sender, System.Windows.Forms.PreviewKeyDownEventArgs e) { }
+        private void _OnPreviewKeyDown(object sender, PreviewKeyDownEventArgs e) { }
         /// <summary>
         /// The bottom panel holds exactly one viewer at a time. Clearing it first keeps the mail
         /// viewer and the preview host from stacking. Removed controls are not disposed, so they
@@ -357,7 +357,7 @@ namespace Zaltenor.Forms
             return result;
         }
 
-        private void _OnMouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void _OnMouseClick(object sender, MouseEventArgs e)
         {
             TreeList treeList = sender as TreeList;
             // A right click focuses the node under the mouse before the popup opens, so that menu
@@ -383,7 +383,7 @@ namespace Zaltenor.Forms
                     // Only real files are previewed; clicks on folders leave the preview as it is.
                     // Files with the two mail extensions go to the mail viewer, and everything
                     // else goes to the system preview handler.
-                    if (System.IO.File.Exists(item.GetShellItem().Path))
+                    if (File.Exists(item.GetShellItem().Path))
                     {
                         try
                         {
@@ -472,18 +472,18 @@ namespace Zaltenor.Forms
                     if (this.EnableLogging)
                         Tracer.TraceDebug("Items='Load Childs'");
                     bool retVal = ftni.GetShellItem().Expand(true, true, this.Handle,
-                                                        this.EnableLogging ? new ShellDll.ShellItem.LogCallback(Tracer.TraceDebug) : null);
+                                                        this.EnableLogging ? new ShellItem.LogCallback(Tracer.TraceDebug) : null);
                     if (this.EnableLogging)
                         Tracer.TraceDebug(string.Format("result='{0}'", retVal));
 
                     if (this.EnableLogging)
                         Tracer.TraceDebug(string.Format("Source='{0}'", ftni.GetShellItem().Path));
-                    foreach (ShellDll.ShellItem shi in ftni.GetShellItem().SubFolders)
+                    foreach (ShellItem shi in ftni.GetShellItem().SubFolders)
                     {
                         TreeListNode newnode = tree.AppendTreeNode(e.Node, (new FolderItem(shi) as ITreeDataItem));
                         this._AssignIcon(newnode);
                     }
-                    foreach (ShellDll.ShellItem shi in ftni.GetShellItem().SubFiles)
+                    foreach (ShellItem shi in ftni.GetShellItem().SubFiles)
                     {
                         TreeListNode newnode = tree.AppendTreeNode(e.Node, (new FolderItem(shi) as ITreeDataItem));
                         this._AssignIcon(newnode);
@@ -524,9 +524,9 @@ namespace Zaltenor.Forms
         /// <param name="e"></param>
         private void _ExpandTimer_Tick(object sender, EventArgs e)
         {
-            if (sender is System.Windows.Forms.Timer)
+            if (sender is Timer)
             {
-                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)sender;
+                Timer timer = (Timer)sender;
                 timer.Enabled = false;
                 timer.Stop();
 
@@ -538,7 +538,7 @@ namespace Zaltenor.Forms
 
         #region Init Gui
 
-        private void _OnLoad(object sender, System.EventArgs e)
+        private void _OnLoad(object sender, EventArgs e)
         {
             this.InitializeTree();
         }
@@ -580,7 +580,7 @@ namespace Zaltenor.Forms
             this.TreeBookMarks.TreeList.ClearNodes();
             foreach (DirectoryInfo di in this.BookmarksList)
             {
-                TreeListNode newNode = this.TreeBookMarks.AppendTreeNode(null, new FolderItem(new ShellDll.ShellItem(this._browser, this._browser.DesktopItem, di, Tracer.TraceDebug)) as ITreeDataItem);
+                TreeListNode newNode = this.TreeBookMarks.AppendTreeNode(null, new FolderItem(new ShellItem(this._browser, this._browser.DesktopItem, di, Tracer.TraceDebug)) as ITreeDataItem);
                 this._AssignIcon(newNode);
             }
 

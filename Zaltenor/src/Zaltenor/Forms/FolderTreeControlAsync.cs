@@ -188,7 +188,7 @@ namespace Zaltenor.Forms {
 		public override string GetNodePath(DevExpress.XtraTreeList.Nodes.TreeListNode node) {
 			// The root node reports the desktop directory rather than its item's path; a null node
 			// gives an empty string.
-			return node == null ? string.Empty : _rootNode == node ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) : (TreeControl.GetNodeItem(node) as IFolderTreeNodeItem).Path;
+			return node == null ? string.Empty : _rootNode == node ? Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) : (TreeControl.GetNodeItem(node) as IFolderTreeNodeItem).Path;
 		}
 
 		public override void RefreshFocusedTree() {
@@ -545,7 +545,7 @@ namespace Zaltenor.Forms {
                 System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)sender;
                 timer.Enabled = false;
                 timer.Stop();
-                timer.Tick -= new System.EventHandler( this.Timer_Tick );
+                timer.Tick -= new EventHandler( this.Timer_Tick );
             }
             _rootNode.Expanded = true;
         }

@@ -34,7 +34,7 @@ namespace Zaltenor.Forms
 			set { m_Properties = value; }
 		}
 
-		private void OnLoad(object sender, System.EventArgs e)
+		private void OnLoad(object sender, EventArgs e)
 		{
 			LoadProperties();
 		}

@@ -76,7 +76,7 @@ namespace Zaltenor.Forms
 			vGridControl1.CloseEditor();
 			vGridControl1.Rows.Clear();
 
-			foreach (System.Collections.Generic.KeyValuePair<string, Property> element in ds)
+			foreach (KeyValuePair<string, Property> element in ds)
 			{
 				EditorRow row = new EditorRow();
 				row.Properties.Caption = element.Key;
@@ -340,7 +340,7 @@ namespace Zaltenor.Forms
 					buttonEdit.Text = sfd.FileName;
 				}
 			}
-			catch (System.Exception ex)
+			catch (Exception ex)
 			{
 				NotifyBox.ShowError(ex.Message);
 			}

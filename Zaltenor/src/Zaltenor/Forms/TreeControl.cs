@@ -54,11 +54,11 @@ namespace Zaltenor.Forms
                 browseColumn = TreeList.Columns[0];
 
                 _HandleControlDragging(TreeList);
-                TreeList.BeforeExpand += new DevExpress.XtraTreeList.BeforeExpandEventHandler(TreeNodes_OnBeforeExpand);
+                TreeList.BeforeExpand += new BeforeExpandEventHandler(TreeNodes_OnBeforeExpand);
                 base.StartDragging += new MouseEventHandler(TreeNodes_OnStartDragging);
 
                 TreeList.HiddenEditor += new EventHandler(TreeNodes_HiddenEditor);
-                TreeList.FocusedNodeChanged += new DevExpress.XtraTreeList.FocusedNodeChangedEventHandler(TreeNodes_FocusedNodeChanged);
+                TreeList.FocusedNodeChanged += new FocusedNodeChangedEventHandler(TreeNodes_FocusedNodeChanged);
                 TreeList.MouseDoubleClick += new MouseEventHandler(TreeNodes_MouseDoubleClick);
                 TreeList.SelectionChanged += new EventHandler(TreeNodes_SelectionChanged);
                 TreeList.MouseClick += new MouseEventHandler(TreeNodes_MouseClick);
@@ -101,7 +101,7 @@ namespace Zaltenor.Forms
             }
         }
 
-        public void AddIcon(System.Drawing.Icon icon)
+        public void AddIcon(Icon icon)
         {
             ImageList.AddImage(Zaltenor.Toys.ImageHelper.ConvertIconToImage(icon));
         }
@@ -323,7 +323,7 @@ namespace Zaltenor.Forms
         /// Each call appends new images to the shared list, so repeated calls grow it. With no
         /// normal icon, index 0 is used; with no selected icon, the normal index is reused.
         /// </summary>
-        public void AssignNodeIcons(TreeListNode node, System.Drawing.Icon normal, System.Drawing.Icon selected)
+        public void AssignNodeIcons(TreeListNode node, Icon normal, Icon selected)
         {
             int imIdx = 0;
             int imSelIdx = 0;
@@ -504,7 +504,7 @@ namespace Zaltenor.Forms
             return (1 == node.Nodes.Count) && (String.Compare(DummyIdentifier, node.Nodes[0].Tag.ToString()) == 0);
         }
 
-        private void TreeNodes_OnBeforeExpand(object sender, DevExpress.XtraTreeList.BeforeExpandEventArgs e)
+        private void TreeNodes_OnBeforeExpand(object sender, BeforeExpandEventArgs e)
         {
             if (PrepareNodeTree != null)
             {
@@ -628,7 +628,7 @@ namespace Zaltenor.Forms
         private void TreeNodes_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             TreeListHitInfo hitInfo = TreeList.CalcHitInfo(e.Location);
-            if (hitInfo.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Cell && hitInfo.Node != null)
+            if (hitInfo.HitInfoType == HitInfoType.Cell && hitInfo.Node != null)
             {
                 treeNodes.FocusedNode = hitInfo.Node;
 
@@ -655,7 +655,7 @@ namespace Zaltenor.Forms
             if (SelectionChanged != null) SelectionChanged.Invoke(this, EventArgs.Empty);
         }
 
-        private void TreeNodes_FocusedNodeChanged(object sender, DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e)
+        private void TreeNodes_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e)
         {
             // Plain navigation drops the multi-selection; Ctrl or Shift held keeps it so it can be
             // extended.
@@ -708,12 +708,12 @@ namespace Zaltenor.Forms
             }
         }
 
-        private void TreeNodes_AfterExpand(object sender, DevExpress.XtraTreeList.NodeEventArgs e)
+        private void TreeNodes_AfterExpand(object sender, NodeEventArgs e)
         {
             _AdjustNodesColumns();
         }
 
-        private void TreeNodes_AfterCollapse(object sender, DevExpress.XtraTreeList.NodeEventArgs e)
+        private void TreeNodes_AfterCollapse(object sender, NodeEventArgs e)
         {
             _AdjustNodesColumns();
         }

@@ -52,7 +52,7 @@ namespace Zaltenor.Forms.Controls {
 				return;
 			}
 
-			MVCOM.MailItem objMail = null;
+			MailItem objMail = null;
 			objMail = objBroker.Read();
 			if(objMail != null) {
 				ShowHeader(objMail);
@@ -60,7 +60,7 @@ namespace Zaltenor.Forms.Controls {
 		}
 
 		// ==================================================================
-		void ShowHeader(MVCOM.MailItem mail) {
+		void ShowHeader(MailItem mail) {
 			if(mail != null) {
 				// Line breaks in folded header values become spaces so each row stays on one line.
 				this.listView1.Items[0].SubItems[1].Text = mail.From.Replace("\r\n", "\u0020");
@@ -74,13 +74,13 @@ namespace Zaltenor.Forms.Controls {
 
 				lvw_Att.Items.Clear();
 				if(mail.HasAttachments) {
-					foreach(MVCOM.AttachmentItem att in mail.Attachments) {
-						MVCOM.AttachmentType aType = (MVCOM.AttachmentType)att.Type;
+					foreach(AttachmentItem att in mail.Attachments) {
+						AttachmentType aType = (AttachmentType)att.Type;
 						string name;
 
 						// Embedded messages have no file name, so their display name gets ".msg"
 						// appended.
-						if(MVCOM.AttachmentType.AttachEmbeddedMsg == aType) {
+						if(AttachmentType.AttachEmbeddedMsg == aType) {
 							name = att.Name + ".msg";
 						}
 						else {
