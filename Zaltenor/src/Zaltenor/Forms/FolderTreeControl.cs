@@ -480,12 +480,12 @@ namespace Zaltenor.Forms
                         Tracer.TraceDebug(string.Format("Source='{0}'", ftni.GetShellItem().Path));
                     foreach (ShellItem shi in ftni.GetShellItem().SubFolders)
                     {
-                        TreeListNode newnode = tree.AppendTreeNode(e.Node, (new FolderItem(shi) as ITreeDataItem));
+                        TreeListNode newnode = tree.AppendTreeNode(e.Node, new FolderItem(shi));
                         this._AssignIcon(newnode);
                     }
                     foreach (ShellItem shi in ftni.GetShellItem().SubFiles)
                     {
-                        TreeListNode newnode = tree.AppendTreeNode(e.Node, (new FolderItem(shi) as ITreeDataItem));
+                        TreeListNode newnode = tree.AppendTreeNode(e.Node, new FolderItem(shi));
                         this._AssignIcon(newnode);
                     }
                     if (this.EnableLogging)
@@ -550,7 +550,7 @@ namespace Zaltenor.Forms
                 this.Tree.BeginUpdate();
 
                 // root node (desktop)
-                this._rootNode = this.Tree.AppendTreeNode(null, new FolderItem(this._browser.DesktopItem) as ITreeDataItem);
+                this._rootNode = this.Tree.AppendTreeNode(null, new FolderItem(this._browser.DesktopItem));
                 this._AssignIcon(this._rootNode);
 
                 this.Tree.EndUpdate();
@@ -580,7 +580,7 @@ namespace Zaltenor.Forms
             this.TreeBookMarks.TreeList.ClearNodes();
             foreach (DirectoryInfo di in this.BookmarksList)
             {
-                TreeListNode newNode = this.TreeBookMarks.AppendTreeNode(null, new FolderItem(new ShellItem(this._browser, this._browser.DesktopItem, di, Tracer.TraceDebug)) as ITreeDataItem);
+                TreeListNode newNode = this.TreeBookMarks.AppendTreeNode(null, new FolderItem(new ShellItem(this._browser, this._browser.DesktopItem, di, Tracer.TraceDebug)));
                 this._AssignIcon(newNode);
             }
 

@@ -107,7 +107,7 @@ namespace Zaltenor.Forms
                 // The row handle is used directly as an index into m_GRData, which holds only
                 // while sorting, filtering and grouping stay disabled as set up in
                 // InitializeComponent.
-                int row = (int)e.RowHandle;
+                int row = e.RowHandle;
 
                 GridRecord rec = (GridRecord)m_GRData[row];
                 Property prop = rec.prop;

@@ -645,8 +645,7 @@ namespace Zaltenor.Forms
         {
             if ((e.Button == MouseButtons.Right) && (ShowPopupMenu != null))
             {
-                Point p = e.Location;
-                _DoPopupMenu(p);
+                _DoPopupMenu(e.Location);
             }
         }
 

@@ -52,8 +52,7 @@ namespace Zaltenor.Forms.Controls {
 				return;
 			}
 
-			MailItem objMail = null;
-			objMail = objBroker.Read();
+			MailItem objMail = objBroker.Read();
 			if(objMail != null) {
 				ShowHeader(objMail);
 			}
